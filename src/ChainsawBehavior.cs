@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Accessory behaviour that also exposes the chainsaw's animator.
+/// </summary>
+public class ChainsawBehavior : AccessoryBehavior
+{
+    public Animator m_animator;
+}

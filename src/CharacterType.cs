@@ -1,0 +1,9 @@
+/// <summary>
+/// Stored values depend on this order.
+/// </summary>
+public enum CharacterType
+{
+    Player,
+    NPC,
+    Dummy
+}

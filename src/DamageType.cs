@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty base for kinds of damage.
+/// </summary>
+public class DamageType
+{
+}

@@ -1,0 +1,18 @@
+/// <summary>
+/// Invalid is value 0, so an unset slot reads as Invalid.
+/// </summary>
+public enum EEquipmentSlot
+{
+  Invalid,
+  PrimaryWeapon,
+  SpecialWeapon,
+  MeleeWeapon,
+  Accessory,
+  Boost,
+  Skin,
+  PrimaryAmmo,
+  SecondaryAmmo,
+  Cash,
+  Health,
+  AccessoryPickup
+}

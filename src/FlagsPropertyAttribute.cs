@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker only; it has no fields for a drawer to read.
+/// </summary>
+public class FlagsPropertyAttribute : PropertyAttribute
+{
+}

@@ -1,0 +1,69 @@
+using System;
+using UnityEngine;
+
+public class HandheldMoviePlayer : MonoBehaviour
+{
+
+  /// <summary>
+  /// This will play a fullscreen movie durring game
+  /// using Handheld.PlayFullScreenMovie
+  /// </summary>
+  /// <summary>
+  /// This will start a movie on start, unless PlayOnStart is deactivated
+  /// It's important that you set the path to whatever AVF/MOV/MPEG file you wish to play, including file extension.
+  /// </summary>
+  public string Path = string.Empty;
+  public bool PlayOnStart = true;
+  public Color BackgroundColor = Color.black;
+  public FullScreenMovieControlMode Controls = FullScreenMovieControlMode.Hidden;
+  public FullScreenMovieScalingMode Scaling = FullScreenMovieScalingMode.AspectFill;
+
+    void Awake()
+    {
+        // Whatever Controls the inspector sets is replaced here, so input can always cancel
+        // playback.
+        Controls = FullScreenMovieControlMode.CancelOnInput;
+
+        // Add .mp4 if necessary
+        if (!Path.ToLower().EndsWith(".mp4"))
+        {
+            // A Path with no extension such as "intro" becomes "intro.mp4"; the test ignores case,
+            // so "Intro.MP4" stays as is.
+            Path += ".mp4";
+        }
+        if (PlayerPrefs.GetInt("Movie" + Path, 0) == 1)
+        {
+            Controls = FullScreenMovieControlMode.CancelOnInput;
+        }
+    }
+    void Start()
+    {
+        if (PlayOnStart)
+        {
+            Play();
+        }
+    }
+
+    /// <summary>
+    /// Immediately plays a fullscreen movie with the variables set here.
+    /// </summary>
+    public virtual void Play()
+    {
+        if (BeforeMovieEvent != null)
+        {
+            BeforeMovieEvent();
+        }
+        Handheld.PlayFullScreenMovie(Path, BackgroundColor, Controls, Scaling);
+        // The shown flag is keyed by "Movie" plus the final Path and is set once the call returns,
+        // whether or not playback was cancelled.
+        PlayerPrefs.SetInt("Movie" + Path, 1);
+
+        if (AfterMovieEvent != null)
+        {
+            AfterMovieEvent();
+        }
+    }
+
+    public Action BeforeMovieEvent;
+    public Action AfterMovieEvent;
+}

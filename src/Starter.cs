@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Starter : MonoBehaviour
+{
+	void Start() 	
+	{
+		Game.Instance();
+	}
+}

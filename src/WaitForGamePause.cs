@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class WaitForGamePause : CustomYieldInstruction
+{
+	public override bool keepWaiting
+	{
+		get
+		{	
+			return Game.Instance().IsPaused;
+		}
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty kind of damage for weapons.
+/// </summary>
+public class WeaponDamageType : DamageType
+{
+}
