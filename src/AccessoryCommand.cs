@@ -1,5 +1,4 @@
 using UnityEngine;
-using SmartLocalization;
 
 public abstract class AccessoryCommand : Command
 {

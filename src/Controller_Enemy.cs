@@ -539,7 +539,7 @@ public class Controller_Enemy : MachineMonoBehaviour<Controller_Enemy, EnemyStat
         var damage = new DamageInfo()
         {
             Attacker = Game.Instance().Player,
-            AttackerType = isGrenadeKill ? DamageTarget.NoDamageBoost : DamageTarget.Player,
+            AttackerType = isGrenadeKill ? DamageTarget.Other : DamageTarget.Player,
             VictimType = DamageTarget.Zombie,
             DamageType = EEnemyDamageType.Explosion,
             DamageAmount = m_hitPoints,

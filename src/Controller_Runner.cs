@@ -6,6 +6,9 @@ using Rust.ObjectPooling;
 
 public class Controller_Runner : MachineMonoBehaviour<Controller_Runner, PlayerState>, IRecyclable, IActor, ICharacter
 {
+	public const int AIM_FORWARD = 1;
+	public const int AIM_BACKWARD = 2;
+	public const int AIM_FOWARD_BACKWARD = 3;
 	public bool m_lockPositionX = false;
 	public bool m_lockPositionY = true;
 	public bool m_lockPositionZ = true;
@@ -2109,7 +2112,7 @@ public class Controller_Runner : MachineMonoBehaviour<Controller_Runner, PlayerS
 	{
 		if (State.GetType() == typeof(PlayerState_Move))
 		{
-			return Movement == (int)EPlayerMovement.Stand;
+			return Movement == (int)EPlayerMovement.Idle;
 		}
 		
 		return false;
@@ -2119,7 +2122,7 @@ public class Controller_Runner : MachineMonoBehaviour<Controller_Runner, PlayerS
 	{
 		if (State.GetType() == typeof(PlayerState_Move))
 		{
-			return Movement > (int)EPlayerMovement.Stand;
+			return Movement > (int)EPlayerMovement.Idle;
 		}
 		
 		return false;

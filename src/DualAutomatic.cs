@@ -49,7 +49,7 @@ public class DualAutomatic : Automatic
             return;
 
         GameObject muzzle = m_muzzleSocket;
-        if ((Owner as Controller_Runner).AimState == EAimState.Side || (Owner as Controller_Runner).AimState == EAimState.Uphill)
+        if ((Owner as Controller_Runner).AimState == (int)EAimState.Side || (Owner as Controller_Runner).AimState == (int)EAimState.Uphill)
         {
             // Odd shot counts use the second gun's socket, so in side and uphill aim the muzzle
             // flash alternates between hands.

@@ -6,5 +6,7 @@ public enum EAimState
   None,
   Forward,
   Backward,
-  Both
+  Both,
+  Side = Both,
+  Uphill
 }

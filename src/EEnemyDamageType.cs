@@ -23,5 +23,7 @@ public enum EEnemyDamageType
 	Powerup,
 	MeleeDecapitate,
 	Explosion,
-	Dummy
+	Dummy,
+	HeavyHead,
+	Struggle
 }

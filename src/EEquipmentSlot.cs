@@ -14,5 +14,7 @@ public enum EEquipmentSlot
   SecondaryAmmo,
   Cash,
   Health,
-  AccessoryPickup
+  AccessoryPickup,
+  None = Invalid,
+  NULL = Invalid
 }

@@ -6,5 +6,6 @@ public enum EPurchaseResult
 	Success,
 	FailedPlayerLevelLocked,
 	FailedInsufficientFunds,
-	Failed
+	Failed,
+	Completed = Success
 }

@@ -45,7 +45,7 @@ public class EnemyState_Idle : EnemyState
         if(m_machine.Animator.isActiveAndEnabled)
         {
             // reset the IDLE state or the alert animation will be interrupted.
-            m_machine.Animator.SetInteger(EnemyAnimParameters.IDLE_TYPE, (int)EIdleType.IDLE);
+            m_machine.Animator.SetInteger(EnemyAnimParameters.IDLE_TYPE, (int)EIdleType.None);
             m_machine.Animator.SetBool(EnemyAnimParameters.IDLE, false);
         }
 

@@ -35,7 +35,7 @@ public class EnemyState_Struggle : EnemyState
             m_machine.Animator.SetBool(EnemyAnimParameters.STRUGGLE, value: false);
         }
         // Colliders are re-enabled on every exit, whatever the next state.
-        m_machine.EnableColliders(val: true);
+        m_machine.EnableColliders(enabled: true);
         base.Stop(machine, nextState);
     }
 

@@ -28,8 +28,8 @@ public class HolsterCommand : Command
 					// When MoveOverride is set, aim and movement are left unchanged.
 					if(!Player.MoveOverride)
 					{
-						Player.AimState = Controller_Runner.EAimState.Aiming;
-						Player.Movement = Controller_Runner.EMove.Run;
+						Player.AimState = Controller_Runner.AIM_FORWARD;
+						Player.Movement = MovementType.Run;
 					}
 				}
 				else
@@ -45,7 +45,7 @@ public class HolsterCommand : Command
 		Player = null;
 		Weapon = null;
 		// Resets Game.Instance().Player, not the Subject this command started on.
-		Game.Instance().Player.AimState = Controller_Runner.EAimState.Locomotion;
+		Game.Instance().Player.AimState = AimingType.None;
 		Game.Instance().m_animEventManager.SheathWeapon -= HandleEvent_SheathWeapon;
 		Game.Instance().m_animEventManager.SheathWeaponComplete -= HandleEvent_SheathWeaponComplete;
 		base.EndCommand();

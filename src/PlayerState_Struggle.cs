@@ -332,7 +332,7 @@ public class PlayerState_Struggle : PlayerState
                     }
                     else
                     {
-                        m_machine.MeleeType = (int)EWeaponType.MeleeThrust;
+                        m_machine.MeleeType = (int)EWeaponType.MeleeStab;
                     }
 
                     // Begin anim
@@ -365,7 +365,7 @@ public class PlayerState_Struggle : PlayerState
                 info.Victim = null;
                 info.WeaponType = m_machine.MeleeWeapon.WeaponType;
                 info.WeaponDesc = m_machine.MeleeWeapon.Desc as WeaponDesc;
-                info.DamageType = critical ? EEnemyDamageType.CriticalMelee : EEnemyDamageType.NormalMelee;
+                info.DamageType = critical ? EEnemyDamageType.CriticalMelee : EEnemyDamageType.Melee;
                 info.Dismembered = false;
                 // Every hit deals at least 1 damage.
                 info.DamageAmount = Mathf.Max(1, m_machine.MeleeWeapon.Damage);

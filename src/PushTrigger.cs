@@ -18,7 +18,7 @@ public class PushTrigger : DamageTrigger
 		Destructible destructible = Object.GetComponent<Destructible>();
 		// Objects set to STAY_STILL are never pushed.
 		if(destructible != null
-		   && destructible.PhysicsSettings.Behavior == Destructible.DestroyBehavior.STAY_STILL)
+		   && destructible.PhysicsSettings.Behavior == DestructablePhysics.DestructablePhysicsBehavior.CanOnlyBeShot)
 			return;
 
 		Object.SendMessage("OnPush",this.gameObject, SendMessageOptions.DontRequireReceiver);

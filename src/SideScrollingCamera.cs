@@ -418,7 +418,7 @@ public class SideScrollingCamera : MonoBehaviour
     /// RotateCamera Function to initiate a GoTween Tween animation to rotate the camera to the passed in Euler angles.  Also sets
 	/// the current Duration and Curve values for the animation.
     /// </summary>
-    public void RotateCamera(Vector3 Euler, float Duration, AnimationCurve Curve)
+    public void RotateCamera(Vector3 Euler, float Duration, AnimationCurve Curve = null)
     {
 		// Override values are used once; the finished callback restores the defaults.
 		m_rotationCurve = Curve;
@@ -482,7 +482,7 @@ public class SideScrollingCamera : MonoBehaviour
     /// Call to start an animation to move the location of the camera, uses the passed in Vector3 values, Passed in duration, and tween curve.
     /// </summary>
     /// <param name="Offset"></param>
-    public void OffsetCamera(Vector3 Offset, float Duration, AnimationCurve Curve)
+    public void OffsetCamera(Vector3 Offset, float Duration, AnimationCurve Curve = null)
 	{
 		m_offsetCurve = Curve;
 		m_offsetDuration = Duration;
@@ -545,7 +545,7 @@ public class SideScrollingCamera : MonoBehaviour
     /// <param name="ZoomPosition"></param>
     /// <param name="Duration"></param>
     /// <param name="Curve"></param>
-		public void ZoomCamera(Vector3 ZoomPosition, float Duration, AnimationCurve Curve)
+		public void ZoomCamera(Vector3 ZoomPosition, float Duration, AnimationCurve Curve = null)
 	{
 		m_zoomCurve = Curve;
 		m_zoomDuration = Duration;

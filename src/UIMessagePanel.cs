@@ -55,7 +55,7 @@ public class UIMessagePanel : MonoBehaviour
     /// Shows the message with only the OK button. OnCancel is not cleared, so it still holds any
     /// callback from an earlier call.
     /// </summary>
-    public void ShowMessage(string message, string okText, OnOkDelegate okCallback)
+    public void ShowMessage(string message, string okText, OnOkDelegate okCallback = null)
     {
         gameObject.SetActive(true);
 

@@ -16,6 +16,19 @@ public class UIPlayerBar : MonoBehaviour
 		NoBack			= 1 << 2
     }
 
+	// Show(uint) values as callers name them. The bar has no switch for the cash count itself; the
+	// shop button is how cash is added.
+	public static class HideFlag
+	{
+		public const uint CASH = (uint)EFlags.NoShop;
+		public const uint ADDCASH = (uint)EFlags.NoShop;
+	}
+
+	public static class BarState
+	{
+		public const uint CurrencyOnly = (uint)(EFlags.NoShop | EFlags.NoBack);
+	}
+
 	[Header("Grab Bag")]
 	public int m_maxTriesForItem = 10; // how many times we check availability of item result
 	[Range(1,9999)]

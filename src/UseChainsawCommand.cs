@@ -91,7 +91,7 @@ public class UseChainsawCommand : UseItemCommand
         // Auto hand placement puts the chainsaw in the hand not holding the weapon; with no weapon
         // it keeps the left hand.
         AccessoryDesc.AccessoryHand hand = Behavior.m_accessory.HandPlacement;
-        if (hand == AccessoryDesc.AccessoryHand.Auto)
+        if (hand == AccessoryDesc.AccessoryHand.Default)
         {
             WeaponRanged currentWeapon = Game.Instance().Player.CurrentWeapon;
             if (currentWeapon != null)

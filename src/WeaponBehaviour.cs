@@ -238,7 +238,7 @@ public abstract class WeaponBehaviour : MonoBehaviour
         }
 
         // Only damage dealt by the player pays out perks.
-        if( damageInfo.AttackerType == DamageSource.Player )
+        if( damageInfo.AttackerType == DamageTarget.Player )
         {
             if( Weapon != null )
             {

@@ -48,7 +48,7 @@ public abstract class WeaponRangedBehaviour : WeaponBehaviour
     public override void OnWeaponGameStart()
     {
         base.OnWeaponGameStart();
-        RangedWeapon.AccuracyBonus += (float)Game.Instance().Player.CurrentSkin.Attributes.AccuracyBonus;
+        RangedWeapon.AccuracyBonus += (int)Game.Instance().Player.CurrentSkin.Attributes.AccuracyBonus;
     }
 
 	// Methods - Fire
@@ -162,7 +162,7 @@ public abstract class WeaponRangedBehaviour : WeaponBehaviour
 	{
 		return new DamageInfo
 		{
-			WeaponCategory	= (m_RangedWeapon.EquipmentSlot == EEquipmentSlot.PrimaryWeapon ? EWeaponCategory.PrimaryWeapon:EWeaponCategory.SecondaryWeapon),
+			WeaponCategory	= (m_RangedWeapon.EquipmentSlot == EEquipmentSlot.PrimaryWeapon ? EWeaponCategory.Primary:EWeaponCategory.Secondary),
 			AttackerType 	= DamageTarget.Player,
 			Attacker 		= Owner,
 			WeaponType 		= m_RangedWeapon.WeaponType,

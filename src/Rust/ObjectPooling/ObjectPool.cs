@@ -279,7 +279,8 @@ namespace Rust.ObjectPooling
 		{
 			if(pooledObject != null)
 			{
-				return GetPrefab(pooledObject.GetComponent<ResourcePath>());
+				ResourcePathBehaviour resourcePath = pooledObject.GetComponent<ResourcePathBehaviour>();
+				return resourcePath != null ? GetPrefab(resourcePath.m_path) : null;
 			}
 
 			return null;

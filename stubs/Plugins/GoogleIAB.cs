@@ -1,0 +1,101 @@
+// Stand-in for the Prime31 Google In-App Billing plugin (GoogleIAB, GoogleIABManager, IAP, IAPProduct,
+// GooglePurchase). Nothing is paid: billing reports itself supported, product data comes back empty, nothing
+// is owned (restore finds nothing, consume fails) and every purchase fails with an error string, unless a test
+// sets IAP.TestPurchaseResult = true, in which case purchases succeed.
+using System;
+using System.Collections.Generic;
+
+public class GooglePurchase
+{
+	public enum GooglePurchaseState
+	{
+		Purchased,
+		Canceled,
+		Refunded
+	}
+
+	public string productId;
+	public GooglePurchaseState purchaseState;
+	public string purchaseToken;
+}
+
+public class IAPProduct
+{
+	public string productId;
+	public string price;
+	public string currencyCode;
+}
+
+public static class GoogleIABManager
+{
+	public static event Action billingSupportedEvent;
+	public static event Action<string> billingNotSupportedEvent;
+	public static event Action<GooglePurchase> purchaseSucceededEvent;
+	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
+	public static event Action<string> consumePurchaseFailedEvent;
+
+	internal static void OnBillingSupported()
+	{
+		billingSupportedEvent?.Invoke();
+	}
+
+	internal static void OnPurchaseSucceeded(GooglePurchase purchase)
+	{
+		purchaseSucceededEvent?.Invoke(purchase);
+	}
+
+	internal static void OnConsumePurchaseFailed(string error)
+	{
+		consumePurchaseFailedEvent?.Invoke(error);
+	}
+}
+
+public static class GoogleIAB
+{
+	public static void enableLogging(bool shouldEnable)
+	{
+	}
+
+	public static void consumeProduct(string sku)
+	{
+		GoogleIABManager.OnConsumePurchaseFailed("Item not owned: " + sku);
+	}
+}
+
+public static class IAP
+{
+	public static bool? TestPurchaseResult;
+
+	public static List<GooglePurchase> androidPurchasedItems { get; } = new List<GooglePurchase>();
+
+	public static void init(string androidPublicKey)
+	{
+		GoogleIABManager.OnBillingSupported();
+	}
+
+	public static void requestProductData(string[] iosProductIdentifiers, string[] androidSkus, Action<List<IAPProduct>> completionHandler)
+	{
+		completionHandler(new List<IAPProduct>());
+	}
+
+	public static void purchaseConsumableProduct(string productId, Action<bool, string> completionHandler)
+	{
+		Purchase(productId, completionHandler);
+	}
+
+	public static void purchaseNonconsumableProduct(string productId, Action<bool, string> completionHandler)
+	{
+		Purchase(productId, completionHandler);
+	}
+
+	static void Purchase(string productId, Action<bool, string> completionHandler)
+	{
+		if (TestPurchaseResult != true)
+		{
+			completionHandler(false, "Purchase failed: billing unavailable, nothing paid");
+			return;
+		}
+		GoogleIABManager.OnPurchaseSucceeded(new GooglePurchase { productId = productId, purchaseState = GooglePurchase.GooglePurchaseState.Purchased, purchaseToken = "test-purchase-token" });
+		completionHandler(true, null);
+	}
+}

@@ -1,0 +1,81 @@
+// Stand-in for the Unity engine (UnityEngine): Screen, Handheld, SystemInfo, the Android bridge, WWW, AssetBundle.
+// Plain: a fixed 1280x720 screen; no movie is played; the Android bridge does nothing and answers default
+// values; there is no network, so every WWW has failed at once. WWW.EscapeURL escapes for real.
+using System;
+using System.Text;
+
+namespace UnityEngine
+{
+	public static class Screen
+	{
+		public static int width { get { return 1280; } }
+		public static int height { get { return 720; } }
+		public static void SetResolution(int width, int height, bool fullscreen) { }
+	}
+
+	public static class SystemInfo
+	{
+		public static int systemMemorySize { get { return 4096; } }
+	}
+
+	public enum FullScreenMovieControlMode { CancelOnInput = 2, Hidden = 3 }
+
+	public enum FullScreenMovieScalingMode { AspectFill = 2 }
+
+	public enum AndroidActivityIndicatorStyle { Large = 0 }
+
+	public static class Handheld
+	{
+		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) { return false; }
+		public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { }
+		public static void StartActivityIndicator() { }
+		public static void StopActivityIndicator() { }
+	}
+
+	public class AndroidJavaObject : IDisposable
+	{
+		internal AndroidJavaObject() { }
+
+		public FieldType GetStatic<FieldType>(string fieldName) { return default(FieldType); }
+		public void CallStatic(string methodName, params object[] args) { }
+		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
+		public ReturnType Call<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
+		public void Dispose() { }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) { }
+	}
+
+	public class AssetBundle : Object
+	{
+		public Object[] LoadAllAssets() { return new Object[0]; }
+	}
+
+	public class WWW : CustomYieldInstruction
+	{
+		public WWW(string url) { }
+
+		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
+
+		public bool isDone { get { return true; } }
+		public string error { get { return "no network"; } }
+		public byte[] bytes { get { return new byte[0]; } }
+		public AssetBundle assetBundle { get { return null; } }
+		public override bool keepWaiting { get { return false; } }
+
+		public static string EscapeURL(string s)
+		{
+			if (s == null) return null;
+			StringBuilder sb = new StringBuilder();
+			foreach (byte b in Encoding.UTF8.GetBytes(s))
+			{
+				if (b == ' ') sb.Append('+');
+				else if (b <= 0x20 || b >= 0x7f || "@&;:<>=?\"'/\\!#%+$,{}|^[]`".IndexOf((char)b) >= 0) sb.Append('%').Append(b.ToString("x2"));
+				else sb.Append((char)b);
+			}
+			return sb.ToString();
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// A fresh engine world and an empty data folder for each test.
+public abstract class TestWorld : IDisposable
+{
+	protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+	protected TestWorld()
+	{
+		Directory.CreateDirectory(DataPath);
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
+		Engine.Reset();
+	}
+
+	public virtual void Dispose()
+	{
+		Engine.Reset();
+		Directory.Delete(DataPath, true);
+	}
+}
