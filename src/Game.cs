@@ -676,6 +676,8 @@ public class Game : MonoBehaviour, IOnClickEventHandler
         // Transition to the main menu.
         if (m_interfaceManager != null && m_mainMenu)
         {
+            // The menus' panels and the back button reach the player bar from the first screen on.
+            UIPlayerBar.RequestInstance();
             // m_loadLevelParam is static so it survives the scene load. It is cleared once used,
             // so it applies to a single load only.
             if (m_loadLevelParam != string.Empty)

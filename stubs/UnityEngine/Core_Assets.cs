@@ -67,8 +67,8 @@ namespace UnityEngine
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
 			string prefix = path.Replace('\\', '/').Trim('/') + "/";
-			return Files.Keys.Where(k => prefix == "/" || k.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) || string.Equals(k + "/", prefix, StringComparison.OrdinalIgnoreCase))
-				.OrderBy(k => k).Select(k => AsType(LoadAsset(k), systemTypeInstance)).Where(a => a != null).ToArray();
+			return Object.Typed(Files.Keys.Where(k => prefix == "/" || k.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) || string.Equals(k + "/", prefix, StringComparison.OrdinalIgnoreCase))
+				.OrderBy(k => k).Select(k => AsType(LoadAsset(k), systemTypeInstance)).Where(a => a != null), systemTypeInstance);
 		}
 		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
 		public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.Complete(); return op; }
@@ -96,8 +96,11 @@ namespace UnityEngine
 		{
 			Type t;
 			if (s_types.TryGetValue(name, out t)) return t;
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies().ToArray())
+				foreach (AssemblyName r in a.GetReferencedAssemblies())
+					if (!AppDomain.CurrentDomain.GetAssemblies().Any(x => x.GetName().Name == r.Name)) try { Assembly.Load(r); } catch (Exception) { }
 			t = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
-				.Where(x => x.FullName == name || x.Name == name).OrderBy(x => x.FullName == name ? 0 : 1).FirstOrDefault();
+				.Where(x => (x.FullName == name || x.Name == name) && typeof(Object).IsAssignableFrom(x)).OrderBy(x => x.FullName == name ? 0 : 1).FirstOrDefault();
 			if (t == null) throw new ArgumentException("Unknown type '" + name + "' in an asset");
 			return s_types[name] = t;
 		}
@@ -172,8 +175,7 @@ namespace UnityEngine
 					Component comp;
 					if (typeof(Transform).IsAssignableFrom(type))
 					{
-						if (type == typeof(RectTransform)) go.ReplaceTransform(new RectTransform { localPosition = go.transform.localPosition });
-						if (parent != null) go.transform.SetParent(parent, false);
+						if (type == typeof(RectTransform) && !(go.transform is RectTransform)) go.ReplaceTransform(new RectTransform());
 						comp = go.transform;
 					}
 					else comp = go.AttachComponent((Component)Create(type));
@@ -283,7 +285,17 @@ namespace UnityEngine
 						f.SetValue(target, v);
 					}
 				}
-				if (v != null && !t.IsValueType && !(v is Object) && !(v is string) && !(v is IList) && !(v is UnityEventBase)) FillDefaults(v, depth + 1);
+				if (v is IList list)
+				{
+					Type e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+					if (e.IsValueType || e == typeof(string) || typeof(Object).IsAssignableFrom(e) || e.IsAbstract) continue;
+					for (int i = 0; i < list.Count; i++)
+					{
+						if (list[i] == null) list[i] = Activator.CreateInstance(e);
+						FillDefaults(list[i], depth + 1);
+					}
+				}
+				else if (v != null && !t.IsValueType && !(v is Object) && !(v is string) && !(v is UnityEventBase)) FillDefaults(v, depth + 1);
 			}
 		}
 
@@ -369,8 +381,8 @@ namespace UnityEngine
 			go.layer = src.layer;
 			if (src.transform is RectTransform srcRect)
 			{
-				go.ReplaceTransform(new RectTransform());
-				RectTransform r = (RectTransform)go.transform;
+				RectTransform r = new RectTransform();
+				go.ReplaceTransform(r);
 				r.sizeDelta = srcRect.sizeDelta; r.anchorMin = srcRect.anchorMin; r.anchorMax = srcRect.anchorMax; r.pivot = srcRect.pivot;
 				r.offsetMin = srcRect.offsetMin; r.offsetMax = srcRect.offsetMax;
 			}

@@ -46,11 +46,13 @@ namespace UnityEngine
 
 		internal void ReplaceTransform(Transform t)
 		{
-			m_components.Remove(m_transform);
-			m_transform.m_destroyed = true;
+			Transform old = m_transform;
+			m_components.Remove(old);
+			old.m_destroyed = true;
 			m_transform = t;
 			t.m_gameObject = this;
 			m_components.Insert(0, t);
+			t.TakeOver(old);
 		}
 
 		internal Component AttachComponent(Component c)
@@ -84,7 +86,7 @@ namespace UnityEngine
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(string type) { return Live().FirstOrDefault(c => c.GetType().Name == type); }
 		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-		public Component[] GetComponents(Type type) { return Live().Where(type.IsInstanceOfType).ToArray(); }
+		public Component[] GetComponents(Type type) { return Typed(Live().Where(type.IsInstanceOfType), type); }
 		public T[] GetComponents<T>() { return Live().OfType<T>().ToArray(); }
 		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(Live().OfType<T>()); }
 
@@ -105,7 +107,7 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return Descendants(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray(); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return Typed(Descendants(includeInactive).SelectMany(g => g.GetComponents(type)), type); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Descendants(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray(); }
 		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
@@ -114,7 +116,7 @@ namespace UnityEngine
 		public Component GetComponentInParent(Type type, bool includeInactive) { return GetComponentInParent(type); }
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
 		public T GetComponentInParent<T>(bool includeInactive) { return GetComponentInParent<T>(); }
-		public Component[] GetComponentsInParent(Type type, bool includeInactive = false) { return Ancestors().SelectMany(g => g.GetComponents(type)).ToArray(); }
+		public Component[] GetComponentsInParent(Type type, bool includeInactive = false) { return Typed(Ancestors().SelectMany(g => g.GetComponents(type)), type); }
 		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return Ancestors().SelectMany(g => g.GetComponents<T>()).ToArray(); }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }

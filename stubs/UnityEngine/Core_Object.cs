@@ -69,7 +69,16 @@ namespace UnityEngine
 			}
 			if (typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(Object))
 				found.AddRange(Resources.LoadedAssets().Where(a => type.IsInstanceOfType(a) && !(a is GameObject)));
-			return found.ToArray();
+			return Typed<Object>(found, type);
+		}
+
+		// Unity hands back arrays of the asked type, so callers may cast them.
+		internal static T[] Typed<T>(IEnumerable<T> items, Type type)
+		{
+			T[] list = items.ToArray();
+			T[] typed = (T[])Array.CreateInstance(type.IsValueType || !typeof(T).IsAssignableFrom(type) ? typeof(T) : type, list.Length);
+			Array.Copy(list, typed, list.Length);
+			return typed;
 		}
 	}
 }

@@ -75,6 +75,13 @@ namespace UnityEngine
 			}
 			if (gameObject.m_inScene) Engine.HierarchyActivationChanged(gameObject, was);
 		}
+		internal void TakeOver(Transform old)
+		{
+			m_localPosition = old.m_localPosition; m_localRotation = old.m_localRotation; m_localScale = old.m_localScale;
+			m_parent = old.m_parent;
+			if (m_parent != null) m_parent.m_children[m_parent.m_children.IndexOf(old)] = this;
+			foreach (Transform c in old.m_children) { c.m_parent = this; m_children.Add(c); }
+		}
 		internal void DetachFromParent() { if (m_parent != null) m_parent.m_children.Remove(this); m_parent = null; }
 
 		public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }

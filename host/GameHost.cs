@@ -1,0 +1,44 @@
+// The start: the host does the engine's part and no more. It registers the builder of the scene that the game
+// loads for the menus and for a survival run, loads it, and runs frames. The builder creates in code what that
+// scene holds in the editor and nothing in the game creates otherwise.
+using Rust.ObjectPooling;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class GameHost
+{
+	public const string MenuScene = "SurvivalLevel_GD_All";
+
+	public static void Start()
+	{
+		Engine.RegisterScene(MenuScene, BuildSurvivalLevel);
+		SceneManager.LoadScene(MenuScene);
+	}
+
+	static void BuildSurvivalLevel()
+	{
+		GameObject cameraObject = new GameObject("Main Camera");
+		cameraObject.tag = "MainCamera";
+		cameraObject.AddComponent<Camera>();
+		SideScrollingCamera sideScrollingCamera = cameraObject.AddComponent<SideScrollingCamera>();
+
+		new GameObject("PlayerSpawnPoint").AddComponent<PlayerSpawnPoint>();
+		new GameObject("GameEventManager").AddComponent<GameEventManager>();
+		new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
+		new GameObject("ObjectPool").AddComponent<ObjectPool>();
+		new GameObject("DeferredInitializationManager").AddComponent<DeferredInitializationManager>();
+		new GameObject("Starter").AddComponent<Starter>();
+
+		GameObject gameObject = new GameObject("Game");
+		gameObject.SetActive(false);
+		Game game = gameObject.AddComponent<Game>();
+		gameObject.AddComponent<UIManager>();
+		gameObject.AddComponent<InputManager>();
+		gameObject.AddComponent<SpawnManager>();
+		gameObject.AddComponent<EnvironmentManager>().EnvironmentDesc = Resources.Load<EnvironmentDesc>("Desc/Environment/Chapter1");
+		gameObject.AddComponent<LevelBehavior>().m_levelDesc = Resources.Load<LevelDesc>("Desc/Levels/SurvivalLevel");
+		game.m_startGame = false;
+		game.m_camera = sideScrollingCamera;
+		gameObject.SetActive(true);
+	}
+}

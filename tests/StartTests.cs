@@ -1,0 +1,29 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class StartTests : TestWorld
+{
+	[Fact]
+	public void StartOpensTheMainMenuAndASecondStartReadsTheSave()
+	{
+		GameHost.Start();
+		Engine.Run(90);
+
+		UIManager ui = Game.Instance().InterfaceManager;
+		Assert.Equal(ui.m_screenList.m_mainMenuScreenPath, ui.CurrentPath);
+		Assert.True(File.Exists(Path.Combine(DataPath, "SaveData.sav")));
+		Assert.NotNull(Game.Instance().Player);
+		Assert.NotNull(UIPlayerBar.Instance);
+		Assert.Equal(1000, GameData.Instance.SoftCurrency);
+
+		GameData.Instance.SoftCurrency = 4321;
+		GameData.Instance.SaveInternal();
+		Engine.Reset();
+
+		GameHost.Start();
+		Engine.Run(10);
+		Assert.Equal(4321, GameData.Instance.SoftCurrency);
+		Assert.Equal(5, GameData.Instance.PlayerData.InventoryItems.Count);
+	}
+}
