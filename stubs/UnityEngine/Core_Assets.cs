@@ -96,13 +96,23 @@ namespace UnityEngine
 		{
 			Type t;
 			if (s_types.TryGetValue(name, out t)) return t;
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies().ToArray())
-				foreach (AssemblyName r in a.GetReferencedAssemblies())
-					if (!AppDomain.CurrentDomain.GetAssemblies().Any(x => x.GetName().Name == r.Name)) try { Assembly.Load(r); } catch (Exception) { }
-			t = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
-				.Where(x => (x.FullName == name || x.Name == name) && typeof(Object).IsAssignableFrom(x)).OrderBy(x => x.FullName == name ? 0 : 1).FirstOrDefault();
+			for (int pass = 0; pass < 2 && t == null; pass++)
+			{
+				if (pass == 1)
+					foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies().Where(IsScriptAssembly).ToArray())
+						foreach (AssemblyName r in a.GetReferencedAssemblies())
+							try { Assembly.Load(r); } catch (Exception) { }
+				t = AppDomain.CurrentDomain.GetAssemblies().Where(IsScriptAssembly).SelectMany(a => a.GetTypes())
+					.Where(x => (x.FullName == name || x.Name == name) && typeof(Object).IsAssignableFrom(x)).OrderBy(x => x.FullName == name ? 0 : 1).FirstOrDefault();
+			}
 			if (t == null) throw new ArgumentException("Unknown type '" + name + "' in an asset");
 			return s_types[name] = t;
+		}
+
+		// The engine's own assembly and the ones built against it hold every type an asset can name.
+		static bool IsScriptAssembly(Assembly a)
+		{
+			return a == typeof(Object).Assembly || a.GetReferencedAssemblies().Any(r => r.Name == typeof(Object).Assembly.GetName().Name);
 		}
 
 		public static object Create(Type t)
