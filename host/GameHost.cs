@@ -12,6 +12,9 @@ public static class GameHost
 	public static void Start()
 	{
 		Engine.RegisterScene(MenuScene, BuildSurvivalLevel);
+		StoryLevels.Register();
+		// StoreData loads the store's items scene additively; what it holds is the prefab of the same name.
+		Engine.RegisterScene("StoreItems", () => Object.Instantiate(Resources.Load("Store/StoreItems")));
 		SceneManager.LoadScene(MenuScene);
 	}
 
@@ -27,6 +30,9 @@ public static class GameHost
 		new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
 		new GameObject("ObjectPool").AddComponent<ObjectPool>();
 		new GameObject("DeferredInitializationManager").AddComponent<DeferredInitializationManager>();
+		new GameObject("MissionTracker").AddComponent<MissionTracker>();
+		Object.Instantiate(Resources.Load("Store/StoreData"));
+		new GameObject("LeaderboardSpawns").AddComponent<LeaderboardSpawns>();
 		new GameObject("Starter").AddComponent<Starter>();
 
 		GameObject gameObject = new GameObject("Game");
@@ -39,6 +45,8 @@ public static class GameHost
 		gameObject.AddComponent<LevelBehavior>().m_levelDesc = Resources.Load<LevelDesc>("Desc/Levels/SurvivalLevel");
 		game.m_startGame = false;
 		game.m_camera = sideScrollingCamera;
+		game.Settings = Resources.Load<SettingsDesc>("Desc/Settings");
+		game.PurchasableInventory = Resources.Load<InventoryDesc>("Desc/Inventory/PurchasableInventory");
 		gameObject.SetActive(true);
 	}
 }

@@ -79,7 +79,7 @@ public class EnvironmentManager : MonoBehaviour
         int numChunks = System.Enum.GetNames( typeof( EChunkIndex ) ).Length;
         m_stagedChunks = new ChunkInstanceInfo[ numChunks ];
 
-        for( int i = 0; i < numChunks; i++ )
+        for( int i = 0; i < (int)EChunkIndex.Pending; i++ )
         {
             m_stagedChunks[i]               = new ChunkInstanceInfo();
             m_stagedChunks[i].PrefabIndex   = -1;
@@ -590,7 +590,7 @@ public class EnvironmentManager : MonoBehaviour
                         int landmark = GetRandomLandmark();
                         if( landmark == -1 )
                         {
-                            m_spawningLandmark = true;
+                            m_spawningLandmark = false;
                         }
                         else
                         {
@@ -623,11 +623,11 @@ public class EnvironmentManager : MonoBehaviour
             randIdx = 0;
         }
 
-        int finalIdx = -1;
+        int finalIdx = randIdx;
         bool first = true;
         // Starting at a random index, walks forward with wrap-around to the first prefab that is
         // not the last removed piece, the current or forward piece, or an already used single-use
-        // piece. After one full lap with no match it returns -1.
+        // piece. After one full lap with no match it keeps the random index.
         for( int i = randIdx; i < m_desc.m_chunkPrefabs.Length; )
         {
             if( first == false && i == randIdx )

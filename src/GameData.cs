@@ -602,6 +602,11 @@ public class GameData : SingletonMonoBehaviour<GameData>
                 yield return new WaitForSeconds(1.0f);
             }
         }
+
+        if (HasLoginDate)
+        {
+            CheckLoginReward(CurrentLoginDate.Date);
+        }
     }
 
 

@@ -572,7 +572,7 @@ public class Inventory : MonoBehaviour {
                 return EPurchaseResult.FailedPlayerLevelLocked;
             }
 
-            if( SoftCurrency >= item.NextLevelCost ) {
+            if( SoftCurrency >= cost ) {
                 AddCurrency(ECurrencyType.SoftCurrency, -cost);
                 item.Level = Mathf.Min(item.Level + points, item.MaxLevel );
                 SaveInventory();

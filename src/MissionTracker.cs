@@ -168,6 +168,18 @@ public class MissionTracker : SingletonMonoBehaviour<MissionTracker>
 						break;
 					}
 				}
+				// A mission whose quests are all done is completed, paid and replaced by the next.
+				int done = 0;
+				for (q = 0; q < CurrentMission.QuestCount; q++)
+				{
+					done += CurrentMission[q].IsComplete(SingletonMonoBehaviour<GameData>.Instance.PlayerData.MissionSave[q]) ? 1 : 0;
+				}
+				if (done == CurrentMission.QuestCount)
+				{
+					SingletonMonoBehaviour<GameData>.Instance.CompleteMission(CurrentMission);
+					CurrentMission.AddRewardsList();
+					CurrentMission = SingletonMonoBehaviour<GameData>.Instance.FindNextMission();
+				}
 				SingletonMonoBehaviour<GameData>.Instance.Save();
 			}
 			break;

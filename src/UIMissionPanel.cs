@@ -90,12 +90,13 @@ public class UIMissionPanel : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Relies on Start having set Animator and on MissionQuest being non-null. Saves before the
-	/// animation and the analytics.
+	/// Relies on Start having set Animator and on MissionQuest being non-null. Charges SkipCost and
+	/// saves before the animation and the analytics.
 	/// </summary>
 	public void DoSkip()
 	{
 		MissionQuest.SetCompleted( MissionSave );
+		UIPlayerBar.StaticGainCash( -MissionQuest.SkipCost );
         SingletonMonoBehaviour<GameData>.Instance.Save();
 		Animator.SetTrigger("JustCompleted");
 		

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Shows the rewards queued in GameData.Rewards (they were granted when queued; this screen only
-/// lists them) and empties the queue. Continue goes to NextScreen, which the opener sets to the
-/// screen it came from.
+/// lists them) and empties the queue, with the player bar's buttons put away meanwhile. Continue goes
+/// to NextScreen, which the opener sets to the screen it came from.
 /// </summary>
 public class UIRewardScreen : Rust.UI.UIScreen
 {
@@ -31,6 +31,10 @@ public class UIRewardScreen : Rust.UI.UIScreen
 		{
 			RewardText.text = lines.ToString().TrimEnd();
 		}
+		if (UIPlayerBar.Instance != null)
+		{
+			UIPlayerBar.Instance.RewardScreenStarted();
+		}
 
 		return base.Start();
 	}
@@ -40,6 +44,10 @@ public class UIRewardScreen : Rust.UI.UIScreen
 		UIManager interfaceManager = Game.Instance().InterfaceManager;
 		string next = string.IsNullOrEmpty(NextScreen) ? interfaceManager.m_screenList.m_gameModeScreenPath : NextScreen;
 		NextScreen = string.Empty;
+		if (UIPlayerBar.Instance != null)
+		{
+			UIPlayerBar.Instance.RewardScreenEnded();
+		}
 		interfaceManager.TransitionScreen(next);
 	}
 

@@ -64,6 +64,7 @@ public class UIScreen_Store : Rust.UI.UIScreen
 
 		Refresh();
 		Refresh();
+		TryRequestProductData();
 
 		RequestPlayerBar();
 

@@ -24,6 +24,6 @@ public class StartTests : TestWorld
 		GameHost.Start();
 		Engine.Run(10);
 		Assert.Equal(4321, GameData.Instance.SoftCurrency);
-		Assert.Equal(7, GameData.Instance.PlayerData.InventoryItems.Count);
+		Assert.Equal(10, GameData.Instance.PlayerData.InventoryItems.Count);
 	}
 }

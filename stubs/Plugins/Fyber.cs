@@ -1,6 +1,6 @@
 // Stand-in for the Fyber ads SDK (FyberPlugin). Nothing reaches the network: every request reports an ad as
 // available at once, and a started ad reports itself as watched to the end (rewarded video: "CLOSE_FINISHED").
-// FyberPlugin.Location is part of the game's tree (src/FyberPlugin/Location.cs).
+// FyberPlugin.Location is part of the game's tree (src/FyberPlugin/Location.cs). A world reset drops the callbacks.
 using System;
 
 namespace FyberPlugin
@@ -49,6 +49,11 @@ namespace FyberPlugin
 		public static event Action<AdResult> AdFinished;
 		public static event Action<VirtualCurrencyResponse> VirtualCurrencySuccess;
 		public static event Action<VirtualCurrencyErrorResponse> VirtualCurrencyError;
+
+		static FyberCallback()
+		{
+			UnityEngine.Engine.WorldReset += () => { NativeError = null; AdAvailable = null; AdNotAvailable = null; RequestFail = null; AdStarted = null; AdFinished = null; VirtualCurrencySuccess = null; VirtualCurrencyError = null; };
+		}
 
 		internal static void OnAdAvailable(Ad ad)
 		{

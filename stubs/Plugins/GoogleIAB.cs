@@ -1,7 +1,8 @@
 // Stand-in for the Prime31 Google In-App Billing plugin (GoogleIAB, GoogleIABManager, IAP, IAPProduct,
 // GooglePurchase). Nothing is paid: billing reports itself supported, product data comes back empty, nothing
-// is owned (restore finds nothing, consume fails) and every purchase fails with an error string, unless a test
-// sets IAP.TestPurchaseResult = true, in which case purchases succeed.
+// is owned (restore finds nothing, consume fails) and every purchase fails with an error string. Only a test's
+// own IAP.TestPurchaseResult changes that: once set, the requested products come back with a test price, and a
+// purchase succeeds when it is true, fails when false. A world reset clears it and the events.
 using System;
 using System.Collections.Generic;
 
@@ -33,6 +34,11 @@ public static class GoogleIABManager
 	public static event Action<GooglePurchase> purchaseSucceededEvent;
 	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
 	public static event Action<string> consumePurchaseFailedEvent;
+
+	static GoogleIABManager()
+	{
+		UnityEngine.Engine.WorldReset += () => { billingSupportedEvent = null; billingNotSupportedEvent = null; purchaseSucceededEvent = null; consumePurchaseSucceededEvent = null; consumePurchaseFailedEvent = null; };
+	}
 
 	internal static void OnBillingSupported()
 	{
@@ -66,6 +72,11 @@ public static class IAP
 {
 	public static bool? TestPurchaseResult;
 
+	static IAP()
+	{
+		UnityEngine.Engine.WorldReset += () => TestPurchaseResult = null;
+	}
+
 	public static List<GooglePurchase> androidPurchasedItems { get; } = new List<GooglePurchase>();
 
 	public static void init(string androidPublicKey)
@@ -75,7 +86,11 @@ public static class IAP
 
 	public static void requestProductData(string[] iosProductIdentifiers, string[] androidSkus, Action<List<IAPProduct>> completionHandler)
 	{
-		completionHandler(new List<IAPProduct>());
+		List<IAPProduct> products = new List<IAPProduct>();
+		if (TestPurchaseResult != null)
+			foreach (string sku in androidSkus)
+				products.Add(new IAPProduct { productId = sku, price = "0.99", currencyCode = "USD" });
+		completionHandler(products);
 	}
 
 	public static void purchaseConsumableProduct(string productId, Action<bool, string> completionHandler)

@@ -2,7 +2,7 @@
 // the serializer that fills prefabs and assets from that JSON, Instantiate's copy, and JsonUtility.
 // Asset format: {"type": "<class>", ...fields} for a ScriptableObject (or other asset), or a prefab
 // {"name", "active", "tag", "layer", "components": [{"type", ...fields}], "children": [...]}; a field that references an
-// asset is {"asset": "<load path>"}, one inside the same prefab {"ref": "<child path>", "component": "<class>"}; a
+// asset is {"asset": "<load path>"}, one inside the same prefab {"ref": "<child path>"} (either with "component": "<class>"); a
 // UnityEvent is a list of calls [{"target": <ref or asset>, "method": "Name", "argument": value}].
 using System;
 using System.Collections;
@@ -42,6 +42,7 @@ namespace UnityEngine
 
 		static Object LoadAsset(string path)
 		{
+			if (path == null) return null;
 			path = path.Replace('\\', '/').Trim('/');
 			Object asset;
 			if (s_cache.TryGetValue(path, out asset) && asset != null) return asset;
@@ -216,7 +217,11 @@ namespace UnityEngine
 			if (j == null) return null;
 			if (typeof(Object).IsAssignableFrom(t))
 			{
-				if (j.ContainsKey("asset")) return Resources.Load((string)j["asset"], t);
+				if (j.ContainsKey("asset"))
+				{
+					Object asset = Resources.Load((string)j["asset"], t);
+					return j.ContainsKey("component") && asset is GameObject prefab ? prefab.GetComponent(FindType((string)j["component"])) : asset;
+				}
 				string path = (string)j["ref"];
 				GameObject go = path == "" ? root : root.transform.Find(path)?.gameObject;
 				if (go == null) { Debug.LogError("Prefab reference '" + path + "' not found in " + root.name); return null; }

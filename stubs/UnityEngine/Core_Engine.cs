@@ -81,7 +81,11 @@ namespace UnityEngine
 			Time.Reset();
 			SceneManager.s_active = default(Scene);
 			IsQuitting = false;
+			if (WorldReset != null) WorldReset();
 		}
+
+		// The SDK stand-ins drop what a finished world left in their statics (a new process starts without it).
+		public static event Action WorldReset;
 
 		// --- objects ---
 		internal static void Register(GameObject go) { s_objects.Add(go); }
@@ -268,7 +272,7 @@ namespace UnityEngine
 					continue;
 				}
 				object y = top.Current;
-				if (y is IEnumerator nested) { co.m_stack.Push(nested); continue; }
+				if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { co.m_stack.Push(nested); continue; }
 				co.m_wait = y;
 				co.m_frame = Time.frameCount;
 				if (y is WaitForSeconds w) co.m_resumeAt = Time.time + w.m_Seconds;

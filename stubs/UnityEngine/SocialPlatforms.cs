@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.Social, UnityEngine.SocialPlatforms, .Impl, .GameCenter).
-// Plain: the local user is never signed in; every report and load calls back false, and the UIs show nothing.
+// Plain: off iOS Unity's default platform is the Local one "which can be used for testing" (Social docs): its local
+// user authenticates at once; every report and load calls back false, and the UIs show nothing.
 using System;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.SocialPlatforms.Impl;
@@ -78,7 +79,7 @@ namespace UnityEngine.SocialPlatforms.Impl
 {
 	public class LocalUser : ILocalUser
 	{
-		public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
+		public void Authenticate(Action<bool> callback) { if (callback != null) callback(true); }
 	}
 
 	public class Leaderboard : ILeaderboard

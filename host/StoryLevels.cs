@@ -1,0 +1,61 @@
+// The story levels: one scene per episode of the season (its EpisodeDesc.levelName). Each builder creates in code
+// what the episode's scene holds: the scene's singletons, the camera, the spawn point, the Game object in story mode
+// (the episode, the story inventory, the level's LevelDesc), a checkpoint and the level's end trigger.
+using Rust.ObjectPooling;
+using UnityEngine;
+
+public static class StoryLevels
+{
+	public static void Register()
+	{
+		EpisodeDesc[] episodes = DescLoader.LoadDesc<SeasonDesc>("Season1").Episodes;
+		for (int i = 0; i < episodes.Length; i++)
+		{
+			string next = i + 1 < episodes.Length ? episodes[i + 1].levelName : GameHost.MenuScene;
+			string path = "Desc/Episodes/" + episodes[i].DescID;
+			string level = episodes[i].levelName;
+			Engine.RegisterScene(level, () => Build(path, level, next));
+		}
+	}
+
+	static void Build(string episodePath, string level, string nextLevel)
+	{
+		GameObject cameraObject = new GameObject("Main Camera");
+		cameraObject.tag = "MainCamera";
+		cameraObject.AddComponent<Camera>();
+		SideScrollingCamera sideScrollingCamera = cameraObject.AddComponent<SideScrollingCamera>();
+
+		new GameObject("PlayerSpawnPoint").AddComponent<PlayerSpawnPoint>();
+		new GameObject("GameEventManager").AddComponent<GameEventManager>();
+		new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
+		new GameObject("ObjectPool").AddComponent<ObjectPool>();
+		new GameObject("DeferredInitializationManager").AddComponent<DeferredInitializationManager>();
+		new GameObject("MissionTracker").AddComponent<MissionTracker>();
+		new GameObject("Starter").AddComponent<Starter>();
+
+		GameObject gameObject = new GameObject("Game");
+		gameObject.SetActive(false);
+		Game game = gameObject.AddComponent<Game>();
+		gameObject.AddComponent<UIManager>();
+		gameObject.AddComponent<InputManager>();
+		gameObject.AddComponent<SpawnManager>();
+		gameObject.AddComponent<EnvironmentManager>().EnvironmentDesc = Resources.Load<EnvironmentDesc>("Desc/Environment/Chapter1");
+		gameObject.AddComponent<LevelBehavior>().m_levelDesc = Resources.Load<LevelDesc>("Desc/Levels/" + level);
+		game.m_gameMode = EGameMode.Story;
+		game.m_mainMenu = false;
+		game.EpisodeDesc = Resources.Load<EpisodeDesc>(episodePath);
+		game.StoryInventory = Resources.Load<InventoryDesc>("Desc/Inventory/StartingInventory");
+		game.m_camera = sideScrollingCamera;
+		gameObject.SetActive(true);
+
+		GameObject checkPoint = new GameObject("CheckPoint");
+		checkPoint.transform.position = new Vector3(40f, 0f, 0f);
+		checkPoint.AddComponent<BoxCollider>();
+		checkPoint.AddComponent<Trigger_CheckPoint>();
+
+		GameObject levelEnd = new GameObject("LevelComplete");
+		levelEnd.transform.position = new Vector3(110f, 0f, 0f);
+		levelEnd.AddComponent<BoxCollider>();
+		levelEnd.AddComponent<LevelCompleteTrigger>().NextLevelToLoad = nextLevel;
+	}
+}

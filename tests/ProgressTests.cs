@@ -1,0 +1,286 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class ProgressTests : TestWorld
+{
+	static void Click(string path) { GameObject.Find(path).GetComponent<Button>().onClick.Invoke(); }
+
+	static UIManager UI { get { return Game.Instance().InterfaceManager; } }
+
+	static PlayerSaveData Save { get { return GameData.Instance.PlayerData; } }
+
+	// A damage report as the weapons and zombies send it.
+	static void Damage(DamageTarget attacker, DamageTarget victim, bool killed, bool savedCivilian = false)
+	{
+		DamageInfo info = new DamageInfo { AttackerType = attacker, VictimType = victim, VictimKilled = killed, SavedCivilian = savedCivilian };
+		GameEventManager.Instance.SendGameEvent(GameEventType.DamageEvent, info);
+	}
+
+	static void OpenMissions()
+	{
+		UI.TransitionScreen(UI.m_screenList.m_missionScreenPath);
+		Engine.Run(5);
+	}
+
+	static void OpenSeason1()
+	{
+		Click("UIMainMenu(Clone)/SeasonPanel/PlayButton");
+		Engine.Run(2);
+		Click("UILevelSelect(Clone)/SelectSeason/Season1Button");
+	}
+
+	// From the menus into the first episode's level, until its run has started.
+	static void PlayEpisode1()
+	{
+		OpenSeason1();
+		Click("UILevelSelect(Clone)/EpisodePlaceHolder/Episode1Button");
+		Click("UILevelSelect(Clone)/EpisodePlaceHolder/PlayButton");
+		for (int i = 0; i < 900 && !(SceneManager.GetActiveScene().name == "Episode1" && Game.Instance().GameRunning); i++)
+		{
+			Engine.Step(1f / 30f);
+		}
+		Assert.True(Game.Instance().GameRunning);
+	}
+
+	static void Enter(string trigger)
+	{
+		GameObject.Find(trigger).SendMessage("OnTriggerEnter", Game.Instance().Player.GetComponent<Collider>());
+	}
+
+	[Fact]
+	public void GameEventsAdvanceTheQuestsAndTheMissionsScreenPaysAndReplacesTheDoneMission()
+	{
+		GameHost.Start();
+		Engine.Run(60);
+		Click("UIMainMenu(Clone)/SurvivalPanel/PlayButton");
+		Engine.Run(45);
+		Click("UICharacterSelect(Clone)/NextButton");
+		Engine.Run(3);
+		Click("UIAmmo(Clone)/NextButton");
+		Engine.Run(5);
+		Assert.Equal(UI.m_screenList.m_missionScreenPath, UI.CurrentPath);
+		Assert.Equal("Mission1", Save.CurrentMission);
+
+		for (int i = 0; i < 3; i++)
+		{
+			Damage(DamageTarget.Player, DamageTarget.Zombie, true);
+		}
+		Damage(DamageTarget.Player, DamageTarget.Zombie, false, true);
+		Assert.Equal(3, Save.MissionSave[0].Progress);
+		Assert.Equal(1, Save.MissionSave[1].Progress);
+
+		Click("UIMission(Clone)/Quest3/SkipButton");
+		Assert.Equal(500, Save.SoftCurrency);
+
+		Click("UIPlayerBar(Clone)/Panel/BackButton");
+		Engine.Run(3);
+		Click("UIAmmo(Clone)/NextButton");
+		Engine.Run(5);
+		Assert.True(Save.MissionsCompleted["Mission1"]);
+		Assert.Equal("Mission2", Save.CurrentMission);
+		Assert.Equal(750, Save.SoftCurrency);
+		Assert.Equal(150, Save.PlayerExperience);
+		Assert.Equal(UI.m_screenList.m_rewardScreenPath, UI.CurrentPath);
+
+		Click("UIReward(Clone)/ContinueButton");
+		Engine.Run(5);
+		Assert.Equal(UI.m_screenList.m_missionScreenPath, UI.CurrentPath);
+		Assert.Equal("KILL 10 ZOMBIES", GameObject.Find("UIMission(Clone)/Quest1/Text").GetComponent<Text>().text);
+	}
+
+	[Fact]
+	public void QuestsCountOnlyThePlayersDeedsAndRunQuestsRestartWithEachRun()
+	{
+		GameHost.Start();
+		Engine.Run(60);
+		OpenMissions();
+
+		Damage(DamageTarget.NPC, DamageTarget.Zombie, true);
+		Damage(DamageTarget.Player, DamageTarget.Civilian, true);
+		Damage(DamageTarget.Player, DamageTarget.Zombie, false);
+		Damage(DamageTarget.Player, DamageTarget.Zombie, true);
+		Damage(DamageTarget.Player, DamageTarget.Zombie, false, true);
+		Assert.Equal(1, Save.MissionSave[0].Progress);
+		Assert.Equal(1, Save.MissionSave[1].Progress);
+
+		GameEventManager.Instance.SendGameEvent(GameEventType.LevelStarted);
+		Assert.Equal(0, Save.MissionSave[0].Progress);
+		Assert.Equal(1, Save.MissionSave[1].Progress);
+
+		OpenMissions();
+		Assert.Equal("Mission1", Save.CurrentMission);
+		Assert.False(Save.MissionsCompleted.ContainsKey("Mission1"));
+
+		GameData.Instance.SoftCurrency = 400;
+		Engine.Run(1);
+		Assert.False(GameObject.Find("UIMission(Clone)/Quest3/SkipButton").GetComponent<Button>().interactable);
+		Assert.True(GameObject.Find("UIMission(Clone)/Quest1/SkipButton").GetComponent<Button>().interactable);
+	}
+
+	[Fact]
+	public void TheLoginDateGrantsTheDailyRewardOnceADay()
+	{
+		GameHost.Start();
+		Engine.Run(30);
+		GameData data = GameData.Instance;
+		data.CurrentLoginDate = new DateTime(2030, 5, 1, 9, 30, 0);
+		data.CurrentLoginDateState = 2;
+		Engine.Run(60);
+		Assert.Equal(1100, Save.SoftCurrency);
+		Assert.Equal(1, Save.LoginDays);
+		RewardData reward = data.Rewards[data.Rewards.Count - 1];
+		Assert.Equal(RewardData.ERewardType.DailyCash, reward.RewardType);
+		Assert.Equal(200, reward.DailyNextCash);
+
+		Engine.Pause(true);
+		Engine.Pause(false);
+		Engine.Run(30);
+		data.CurrentLoginDate = new DateTime(2030, 5, 1, 18, 0, 0);
+		data.CurrentLoginDateState = 2;
+		Engine.Run(60);
+		Assert.Equal(1100, Save.SoftCurrency);
+		Assert.Single(data.Rewards);
+	}
+
+	[Fact]
+	public void TheLoginStreakGrowsDayByDayRestartsAfterAMissedDayAndCyclesTheTable()
+	{
+		GameHost.Start();
+		Engine.Run(5);
+		GameData data = GameData.Instance;
+		DateTime day = new DateTime(2030, 5, 1);
+
+		data.CheckLoginReward(day.AddDays(1));
+		data.CheckLoginReward(day.AddDays(2));
+		Assert.Equal(2, Save.LoginDays);
+		Assert.Equal(1300, Save.SoftCurrency);
+
+		data.CheckLoginReward(day.AddDays(4));
+		Assert.Equal(1, Save.LoginDays);
+		Assert.Equal(1400, Save.SoftCurrency);
+
+		for (int i = 5; i <= 11; i++)
+		{
+			data.CheckLoginReward(day.AddDays(i));
+		}
+		Assert.Equal(8, Save.LoginDays);
+		Assert.Equal(1400 + 200 + 300 + 400 + 500 + 750 + 1000 + 100, Save.SoftCurrency);
+	}
+
+	[Fact]
+	public void AQueuedRewardOpensTheRewardScreenFromThePlayerBarAndReturns()
+	{
+		GameHost.Start();
+		Engine.Run(60);
+		GameData.Instance.RewardDesc = Resources.Load<EpisodeDesc>("Desc/Episodes/Episode1");
+
+		OpenSeason1();
+		Engine.Run(3);
+		Assert.Equal(UI.m_screenList.m_rewardScreenPath, UI.CurrentPath);
+		Assert.Empty(GameData.Instance.Rewards);
+		Assert.Equal(1500, Save.SoftCurrency);
+		Assert.Equal(200, Save.PlayerExperience);
+		Assert.NotNull(Game.Instance().Player.GetComponent<Inventory>().GetItem(Resources.Load<ItemDesc>("Desc/Items/Weapons/Revolver")));
+		Assert.Equal("+200 XP\nLEVEL 2\n+$500\nRevolver", GameObject.Find("UIReward(Clone)/RewardText").GetComponent<Text>().text.Replace("\r", ""));
+
+		Click("UIReward(Clone)/ContinueButton");
+		Engine.Run(2);
+		Assert.Equal(UI.m_screenList.m_levelSelectScreenPath, UI.CurrentPath);
+	}
+
+	[Fact]
+	public void ASeasonListsItsEpisodesAndTheUnlockedOneLoadsItsLevel()
+	{
+		GameHost.Start();
+		Engine.Run(60);
+		PlayEpisode1();
+
+		Game game = Game.Instance();
+		Assert.False(game.SurvivalMode);
+		Assert.Equal("Episode1", GameData.Instance.CurrentEpisode.DescID);
+		Assert.NotNull(game.Player);
+		Assert.True(game.MainCamera.Locked);
+	}
+
+	[Fact]
+	public void ALockedEpisodeLeadsToTheStoreUntilTheEpisodeBeforeItIsCompleted()
+	{
+		GameHost.Start();
+		Engine.Run(60);
+		OpenSeason1();
+		Text play = GameObject.Find("UILevelSelect(Clone)/EpisodePlaceHolder/PlayButton/Text").GetComponent<Text>();
+		Assert.Equal("PLAY", play.text);
+		Click("UILevelSelect(Clone)/EpisodePlaceHolder/Episode2Button");
+		Assert.Equal("UNLOCK", play.text);
+		Click("UILevelSelect(Clone)/EpisodePlaceHolder/PlayButton");
+		Click("UIPlayerBar(Clone)/MessagePanel_OkCancel/ButtonOk");
+		Assert.Equal(UI.m_screenList.m_storeScreenPath, UI.CurrentPath);
+		Engine.Run(150);
+		Click("UIPlayerBar(Clone)/Panel/BackButton");
+		Engine.Run(2);
+		Click("UILevelSelect(Clone)/SelectSeason/Season1Button");
+		play = GameObject.Find("UILevelSelect(Clone)/EpisodePlaceHolder/PlayButton/Text").GetComponent<Text>();
+
+		GameData.Instance.CurrentEpisode = Resources.Load<EpisodeDesc>("Desc/Episodes/Episode1");
+		LevelCompleteTrigger levelEnd = new GameObject("LevelComplete").AddComponent<LevelCompleteTrigger>();
+		levelEnd.RewardEpisodeComplete();
+		Assert.Same(GameData.Instance.CurrentEpisode, GameData.Instance.RewardDesc);
+		Assert.Equal(1, PlayerPrefs.GetInt("EPISODE_Episode2firstUnlock"));
+		levelEnd.RewardEpisodeComplete();
+		Assert.Equal(300, GameData.Instance.RewardDesc.Cash);
+		Assert.Equal(300, GameData.Instance.RewardDesc.Experience);
+
+		Click("UILevelSelect(Clone)/EpisodePlaceHolder/Episode1Button");
+		Click("UILevelSelect(Clone)/EpisodePlaceHolder/Episode2Button");
+		Assert.Equal("PLAY", play.text);
+	}
+
+	[Fact]
+	public void AStoryLevelCrossesACheckpointAndItsCompletionUnlocksAndSavesTheNextEpisode()
+	{
+		GameHost.Start();
+		Engine.Run(60);
+		PlayEpisode1();
+
+		Enter("CheckPoint");
+		Assert.Equal(40f, CheckPointManager.Instance.CheckPointData.PlayerPosition.x);
+
+		Enter("LevelComplete");
+		for (int i = 0; i < 900 && (Game.Instance() == null || UI.CurrentPath != UI.m_screenList.m_levelSelectScreenPath); i++)
+		{
+			Engine.Step(1f / 30f);
+		}
+		Assert.Equal(UI.m_screenList.m_levelSelectScreenPath, UI.CurrentPath);
+		Assert.Null(CheckPointManager.Instance.CheckPointData);
+		float unlocked;
+		Assert.True(SaveData.LoadFromFile<PlayerSaveData>().GetScriptSaveValue("EPISODE_Episode2", out unlocked));
+		Assert.Equal(1f, unlocked);
+	}
+
+	[Fact]
+	public void ARetryAfterDeathRestartsTheLevelAtTheLastCheckpoint()
+	{
+		GameHost.Start();
+		Engine.Run(60);
+		PlayEpisode1();
+
+		Vector3 cameraAtCheckPoint = new Vector3(40f, 2f, -10f);
+		Game.Instance().MainCamera.transform.position = cameraAtCheckPoint;
+		Enter("CheckPoint");
+		Game.Instance().GameOver();
+		Game.Instance().Reset();
+		Engine.Run(5);
+		for (int i = 0; i < 900 && !(SceneManager.GetActiveScene().name == "Episode1" && Game.Instance() != null && Game.Instance().GameRunning); i++)
+		{
+			Engine.Step(1f / 30f);
+		}
+
+		Game game = Game.Instance();
+		Assert.Equal(40f, game.Player.transform.position.x);
+		Assert.Equal(cameraAtCheckPoint, game.MainCamera.transform.position);
+		Assert.True(game.MainCamera.Locked);
+	}
+}

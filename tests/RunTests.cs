@@ -1,0 +1,151 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class RunTests : TestWorld
+{
+	// Starts the game on its main menu, then a survival run (BeginRun).
+	public static Game StartRun()
+	{
+		GameHost.Start();
+		Engine.Run(30);
+		return BeginRun();
+	}
+
+	// From the menu, starts a survival run as the boost screen's Next does, and returns once the runner runs
+	// (GameRunning, input unlocked, the HUD open).
+	public static Game BeginRun()
+	{
+		Game.Instance().StartGame();
+		for (int i = 0; i < 10 && !Game.Instance().GameRunning; i++)
+		{
+			Engine.Step(1f / 30f);
+		}
+		Engine.Run(2);
+		return Game.Instance();
+	}
+
+	// The engine's part of running frames: the runner's animator gives `step` metres of root motion along the
+	// track (+x) and the engine calls OnAnimatorMove, then the frame runs.
+	public static void Advance(int frames, float step = 0.25f)
+	{
+		Controller_Runner runner = Game.Instance().Player;
+		Animator animator = runner.GetComponent<Animator>();
+		for (int i = 0; i < frames; i++)
+		{
+			animator.SetRootMotion(new Vector3(step, 0f, 0f), Quaternion.identity);
+			runner.SendMessage("OnAnimatorMove");
+			Engine.Step(1f / 30f);
+		}
+	}
+
+	static Transform Hud(string path)
+	{
+		return Object.FindObjectOfType<UIDistance>().transform.parent.Find(path);
+	}
+
+	static float[] ActiveChunkXs()
+	{
+		return Object.FindObjectsOfType<EnvironmentChunk>().Select(c => c.transform.position.x).OrderBy(x => x).ToArray();
+	}
+
+	[Fact]
+	public void ARunStreamsTheTrackCountsTheDistanceAndTheHudReadsIt()
+	{
+		GameHost.Start();
+		Engine.Run(30);
+		GameData.Instance.PlayerData.SetSurvivalBestDistance(250f, 250f);
+		GameData.Instance.SaveInternal();
+		Game game = BeginRun();
+		UIManager ui = game.InterfaceManager;
+		Assert.Equal(ui.m_screenList.m_hudScreenPath, ui.CurrentPath);
+		Assert.True(game.Player.IsRunning());
+		Assert.False(game.InputManager.Locked);
+		GameObject first = Object.FindObjectsOfType<EnvironmentChunk>().First(c => c.transform.position.x == 0f).gameObject;
+
+		Advance(600);
+
+		Assert.Equal(150f, game.DistanceTraveled, 1);
+		Assert.Equal(new float[] { 80f, 120f, 160f }, ActiveChunkXs());
+		Assert.True(first == null);
+		Assert.Equal("150.0 m", Hud("Distance").GetComponent<Text>().text);
+		Assert.Equal("BEST: 250.0 m", Hud("DistanceBest").GetComponent<Text>().text);
+		Assert.Equal("$0", Hud("Cash/TotalCash").GetComponent<Text>().text);
+		Assert.Equal(1f, Hud("Health").GetComponent<Slider>().value);
+		Assert.Equal(game.Player.CurrentWeapon.CurrentClip.ToString(), Hud("AmmoPanel/CurrentWeaponButton/ClipText").GetComponent<Text>().text);
+	}
+
+	[Fact]
+	public void AReloadPassingStartGameGoesThroughTheLoadingScreenIntoARun()
+	{
+		GameHost.Start();
+		Engine.Run(30);
+		Game.Instance().LoadLevel(GameHost.MenuScene, "StartGame");
+		Assert.NotNull(Object.FindObjectOfType<UILoadingScreen>());
+		Engine.Run(120);
+		Assert.False(Game.Instance().GameRunning);
+		Assert.True(UILoadingScreen.Loading);
+
+		Engine.Run(90);
+
+		Assert.False(UILoadingScreen.Loading);
+		Assert.Null(Object.FindObjectOfType<UILoadingScreen>());
+		Assert.True(Game.Instance().GameRunning);
+		Assert.Equal(Game.Instance().InterfaceManager.m_screenList.m_hudScreenPath, Game.Instance().InterfaceManager.CurrentPath);
+	}
+
+	[Fact]
+	public void TheTrackKeepsOnePieceBehindAndOneAheadAndIntensityRisesEveryFrequencyPieces()
+	{
+		GameHost.Start();
+		Engine.Step(1f / 30f); // the scene is built and its first pieces load at the default frequency 1
+		EnvironmentManager environment = Game.Instance().EnvironmentManager;
+		environment.IntensificationFrequency = 2;
+		int intensity = EncounterManager.Intensity, loaded = intensity - environment.StartingIntensity;
+		Engine.Run(30);
+		BeginRun();
+		Advance(10, 0.5f);
+
+		for (int k = 1; k <= 6; k++)
+		{
+			Advance(80, 0.5f);
+			Assert.Equal(new float[] { 40f * (k - 1), 40f * k, 40f * (k + 1) }, ActiveChunkXs());
+			Assert.Equal(40f * k, environment.CurrentChunk.PrefabObject.transform.position.x);
+			Assert.Equal(intensity + (k + 3) / 2 - loaded / 2, EncounterManager.Intensity);
+		}
+	}
+
+	[Theory]
+	[InlineData(false, false)]
+	[InlineData(true, false)]
+	[InlineData(true, true)]
+	public void ALandmarkFollowsEveryThreePiecesOnceItsEpisodeIsUnlockedAndNotRemoved(bool unlocked, bool removed)
+	{
+		GameHost.Start();
+		Engine.Run(30);
+		EpisodeDesc episode = GameData.Instance.ChapterDesc.m_landmarkPrefabs[0].EpisodeDesc;
+		if (unlocked)
+		{
+			GameData.Instance.PlayerData.SetScriptSaveValue(episode.UnlockPrefString, 1f);
+		}
+		PlayerPrefs.SetInt(episode.levelName + "removeFromChunk", removed ? 1 : 0);
+		BeginRun();
+		Advance(10, 0.5f);
+
+		Dictionary<float, string> placed = new Dictionary<float, string>();
+		for (int i = 0; i < 32; i++)
+		{
+			Advance(40, 0.5f);
+			foreach (EnvironmentChunk chunk in Object.FindObjectsOfType<EnvironmentChunk>())
+			{
+				placed[chunk.transform.position.x] = chunk.name;
+			}
+		}
+
+		Assert.Equal(Enumerable.Range(0, 18).Select(i => 40f * i), placed.Keys.OrderBy(x => x));
+		float[] landmarks = placed.Where(p => p.Value.StartsWith("Landmark_")).Select(p => p.Key).OrderBy(x => x).ToArray();
+		Assert.Equal(unlocked && !removed ? new float[] { 120f, 280f, 440f, 600f } : new float[0], landmarks);
+	}
+}
