@@ -30,7 +30,7 @@ public static class GameHost
 		new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
 		new GameObject("ObjectPool").AddComponent<ObjectPool>();
 		new GameObject("DeferredInitializationManager").AddComponent<DeferredInitializationManager>();
-		new GameObject("MissionTracker").AddComponent<MissionTracker>();
+		SingletonMonoBehaviour<MissionTracker>.RequestInstance();
 		Object.Instantiate(Resources.Load("Store/StoreData"));
 		new GameObject("LeaderboardSpawns").AddComponent<LeaderboardSpawns>();
 		new GameObject("Starter").AddComponent<Starter>();

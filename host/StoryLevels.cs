@@ -30,7 +30,7 @@ public static class StoryLevels
 		new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
 		new GameObject("ObjectPool").AddComponent<ObjectPool>();
 		new GameObject("DeferredInitializationManager").AddComponent<DeferredInitializationManager>();
-		new GameObject("MissionTracker").AddComponent<MissionTracker>();
+		SingletonMonoBehaviour<MissionTracker>.RequestInstance();
 		new GameObject("Starter").AddComponent<Starter>();
 
 		GameObject gameObject = new GameObject("Game");

@@ -96,7 +96,9 @@ public class ProgressTests : TestWorld
 	{
 		GameHost.Start();
 		Engine.Run(60);
-		OpenMissions();
+		Game.Instance().ReturnToMenus(UI.m_screenList.m_missionScreenPath);
+		Engine.Run(300);
+		Assert.Equal(UI.m_screenList.m_missionScreenPath, UI.CurrentPath);
 
 		Damage(DamageTarget.NPC, DamageTarget.Zombie, true);
 		Damage(DamageTarget.Player, DamageTarget.Civilian, true);

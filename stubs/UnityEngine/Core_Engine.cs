@@ -149,7 +149,8 @@ namespace UnityEngine
 				s_pendingStart.Clear();
 				foreach (MonoBehaviour mb in batch)
 				{
-					if (mb.m_started || mb.m_destroyed || !mb.isActiveAndEnabled) continue;
+					// A script destroyed in Awake or OnEnable gets no Start, as in Unity.
+					if (mb.m_started || mb.m_destroyed || mb.m_destroyPending || mb.gameObject.m_destroyPending || !mb.isActiveAndEnabled) continue;
 					mb.m_started = true;
 					if (Call(mb, "Start") is IEnumerator e) StartCoroutine(mb, e, "Start");
 				}
@@ -327,6 +328,7 @@ namespace UnityEngine
 		{
 			if (obj is GameObject go && !go.m_inScene || obj is Component c && (c.gameObject == null || !c.gameObject.m_inScene)) { DestroyNow(obj); return; }
 			s_destroys.Add(new DestroyEntry { obj = obj, due = Time.time + t });
+			if (t <= 0f) obj.m_destroyPending = true;
 		}
 
 		static void RunDestroys(bool all)

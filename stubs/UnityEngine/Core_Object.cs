@@ -12,7 +12,7 @@ namespace UnityEngine
 	{
 		static int s_nextId;
 		int m_id = ++s_nextId;
-		internal bool m_destroyed;
+		internal bool m_destroyed, m_destroyPending;
 		string m_name = "";
 
 		public virtual string name { get { return m_name; } set { m_name = value ?? ""; } }
