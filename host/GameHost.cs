@@ -24,6 +24,7 @@ public static class GameHost
 		cameraObject.tag = "MainCamera";
 		cameraObject.AddComponent<Camera>();
 		SideScrollingCamera sideScrollingCamera = cameraObject.AddComponent<SideScrollingCamera>();
+		sideScrollingCamera.m_followOffset = new Vector3(-1.5f, 1.5f, -8f);
 
 		new GameObject("PlayerSpawnPoint").AddComponent<PlayerSpawnPoint>();
 		new GameObject("GameEventManager").AddComponent<GameEventManager>();
@@ -40,11 +41,14 @@ public static class GameHost
 		Game game = gameObject.AddComponent<Game>();
 		gameObject.AddComponent<UIManager>();
 		gameObject.AddComponent<InputManager>();
-		gameObject.AddComponent<SpawnManager>();
+		SpawnManager spawnManager = gameObject.AddComponent<SpawnManager>();
+		spawnManager.EncounterList = Resources.Load<EncounterList>("Desc/Encounters/Survival");
+		spawnManager.EnemySet = Resources.Load<EnemySet>("Desc/Encounters/Zombies");
 		gameObject.AddComponent<EnvironmentManager>().EnvironmentDesc = Resources.Load<EnvironmentDesc>("Desc/Environment/Chapter1");
 		gameObject.AddComponent<LevelBehavior>().m_levelDesc = Resources.Load<LevelDesc>("Desc/Levels/SurvivalLevel");
 		game.m_startGame = false;
 		game.m_camera = sideScrollingCamera;
+		game.m_deathExplosion = Resources.Load<Destructible_Explosion>("Destructibles/DeathExplosion");
 		game.Settings = Resources.Load<SettingsDesc>("Desc/Settings");
 		game.PurchasableInventory = Resources.Load<InventoryDesc>("Desc/Inventory/PurchasableInventory");
 		gameObject.SetActive(true);

@@ -351,6 +351,7 @@ public class Game : MonoBehaviour, IOnClickEventHandler
         psd.Plays++;
         psd.PlaysSinceAd++;
         psd.Kills += ZombieKills;
+        psd.AddSurvivalZombieKills(ZombieKills);
         psd.Headshots += Headshots;
         psd.Rescues += Rescues;
         psd.MeleeKills += MeleeKills;
@@ -362,7 +363,6 @@ public class Game : MonoBehaviour, IOnClickEventHandler
 
         MergeDictStats(psd.WeaponKills, WeaponKills);
 
-        AddCharacterPlay(Instance().Player.Desc.DescID);
         AddCharacterPlay(Instance().Player.Desc.DescID);
 
         UIPlayerBar.StaticGainExperience(PlayerExperienceEarned);

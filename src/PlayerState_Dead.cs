@@ -52,7 +52,7 @@ public class PlayerState_Dead : PlayerState
         // Damage equal to current hit points always brings health to zero.
         info.DamageAmount = machine.HitPoints;
 
-        machine.TakeDamage(ref info);
+        machine.TakeDamageNoReaction(info.DamageAmount);
         
         base.Start(machine, prevState);
 
@@ -129,6 +129,7 @@ public class PlayerState_Dead : PlayerState
             Game.Instance().GameOver();
 
             m_machine.ShaveOffExtraAmmo();
+            Game.Instance().InterfaceManager.TransitionScreen(Game.Instance().InterfaceManager.m_screenList.m_gameOverScreenPath);
         }
 
         if (SingletonMonoBehaviour<GameEventManager>.Instance != null)

@@ -3,7 +3,7 @@ using UnityEngine;
 
 // Base of the points that place an actor in the level. SpawnActor takes an actor of ActorDesc
 // from the pool, puts it at this point, lets the subclass configure it (OnSpawn), gives a zombie
-// its name tag when ActorName is set, and then raises OnSpawnEvent.
+// its name tag when ActorName is set, raises OnSpawnEvent and returns the actor (null when none spawned).
 public class SpawnPoint : MonoBehaviour
 {
 	public ActorDesc ActorDesc;
@@ -12,18 +12,18 @@ public class SpawnPoint : MonoBehaviour
 
 	public event Action OnSpawnEvent;
 
-	public void SpawnActor()
+	public IActor SpawnActor()
 	{
 		if (ActorDesc == null)
 		{
 			Debug.LogWarning("SpawnPoint " + name + " has no ActorDesc.");
-			return;
+			return null;
 		}
 
 		IActor actor = ActorDesc.Instantiate();
 		if (actor == null)
 		{
-			return;
+			return null;
 		}
 
 		actor.GameObject.transform.position = transform.position;
@@ -40,6 +40,7 @@ public class SpawnPoint : MonoBehaviour
 		{
 			OnSpawnEvent();
 		}
+		return actor;
 	}
 
 	protected virtual void OnSpawn(IActor actor)

@@ -109,7 +109,6 @@ public class UIGameOver : MonoBehaviour
 			// update Survival stats
 			if(GameData.Instance != null)
 			{
-				GameData.Instance.PlayerData.AddSurvivalZombieKills(GameData.Instance.ZombieKills);
 				GameData.Instance.PlayerData.SetSurvivalBestDistance(DistanceTraveled, longestDistance);
 			}
 		}

@@ -30,6 +30,7 @@ public class UIManager : MonoBehaviour
 
     void Start()
     {
+        ContinueToRunEvent += () => TransitionScreen(m_screenList.m_continueToRunScreenPath);
     }
     public void SpawnMainMenu()
     {

@@ -21,4 +21,5 @@ public class UIScreenList
 	public string m_optionsScreenPath = "UI/Screens/UIOptions";
 	public string m_optionsDevScreenPath = "UI/Screens/UIOptionsDev";
 	public string m_loadingScreenPath = "UI/Screens/UILoading";
+	public string m_continueToRunScreenPath = "UI/Screens/UIContinueToRun";
 }

@@ -55,12 +55,13 @@ public class ServicesTests : TestWorld
 		return log.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("GameAnalytics: ")).ToArray();
 	}
 	static void CloseRewards() { Tap(Object.FindObjectOfType<UIRewardScreen>(), "ContinueButton"); }
-	// What the game-over screen does when it opens after a run: the best distance, then PushStats.
-	static void EndRun(Game game)
+	// The run ends as a zombie's bite ends it: the runner dies and the game-over screen pays the run out.
+	static void EndRun()
 	{
-		game.GameOver();
-		Data.PlayerData.SetSurvivalBestDistance(game.DistanceTraveled, (int)game.DistanceTraveled);
-		game.PushStats();
+		Controller_Runner runner = Game.Instance().Player;
+		DamageInfo bite = new DamageInfo { AttackerType = DamageTarget.Zombie, VictimType = DamageTarget.Player, DamageAmount = runner.HitPoints + 30 };
+		runner.TakeDamage(ref bite);
+		Engine.Run(3);
 	}
 
 	[Fact]
@@ -113,6 +114,12 @@ public class ServicesTests : TestWorld
 
 		Tap(Store, "Filters/Packs");
 		StoreItemPanel pack = Panel("SurvivalPack");
+		Tap(pack, "Details");
+		UIScreen_StorePackDetails details = Object.FindObjectOfType<UIScreen_StorePackDetails>();
+		Assert.Equal("Survival pack", details.PackTitle.text);
+		Assert.Equal("Revolver", details.Info.Item.Desc.name);
+		Tap(details, "Info/ArrowRight");
+		Assert.Equal("Molotov", details.Info.Item.Desc.name);
 		string packKey = Key(pack.ProductID);
 		Tap(pack);
 		CloseRewards();
@@ -268,11 +275,11 @@ public class ServicesTests : TestWorld
 	[Fact]
 	public void ARunsAchievementsAndBestScoreAreKeptAndReadBackByTheNextStart()
 	{
-		Game game = RunTests.StartRun();
+		RunTests.StartRun();
 		Assert.True(AchievementsServiceManager.CurrentOnlineService is PlayerPrefService);
 		Assert.True(AchievementsServiceManager.CurrentOnlineService.IsAuthenticated);
 		RunTests.Advance(500);
-		EndRun(game);
+		EndRun();
 		Assert.Contains("Run100", PlayerPrefs.GetString("Achievements"));
 		Assert.Contains("\"12500\"", PlayerPrefs.GetString("Leaderboard"));
 
@@ -311,14 +318,13 @@ public class ServicesTests : TestWorld
 	[Fact]
 	public void ARunWritesOneAnalyticsLinePerEventWhilePushAndSocialSendNothing()
 	{
-		int cash = 0;
 		string[] lines = Analytics(() =>
 		{
-			Game game = RunTests.StartRun();
+			RunTests.StartRun();
 			RunTests.Advance(800);
-			EndRun(game);
-			cash = game.ChaosCash + game.ZombieCash + game.DistanceCash;
+			EndRun();
 		});
+		int cash = Game.Instance().ChaosCash + Game.Instance().ZombieCash + Game.Instance().DistanceCash;
 		Assert.Equal(1, lines.Count(l => l == "GameAnalytics: design survival:start 1"));
 		Assert.Contains("GameAnalytics: design survival:gear:primary_weapon:handgun 1", lines);
 		Assert.Contains("GameAnalytics: design survival:end 1", lines);

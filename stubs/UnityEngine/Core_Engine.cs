@@ -79,6 +79,8 @@ namespace UnityEngine
 			Resources.Clear();
 			PlayerPrefs.Reload();
 			Time.Reset();
+			Input.Reset();
+			Physics.CastHits = null;
 			SceneManager.s_active = default(Scene);
 			IsQuitting = false;
 			if (WorldReset != null) WorldReset();

@@ -1,19 +1,37 @@
 // Stand-in for the Unity engine (UnityEngine): Input, Touch, TouchPhase, KeyCode.
-// Plain: there is no input device, so no touch, no key and no mouse button is ever down.
+// Plain: there is no input device, so no key is ever down; a touch is only the finger that the host or a test reports
+// (SetTouch), and the mouse follows it as Unity simulates the mouse from touches.
 using System;
 
 namespace UnityEngine
 {
 	public static class Input
 	{
-		public static int touchCount { get { return 0; } }
-		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		static Touch s_touch;
+		static Vector3 s_position;
+		static int s_frame = -1;
+
+		static bool Touching { get { return s_frame == Time.frameCount; } }
+		static bool Down { get { return Touching && s_touch.phase != TouchPhase.Ended && s_touch.phase != TouchPhase.Canceled; } }
+
+		public static int touchCount { get { return Touching ? 1 : 0; } }
+		public static Touch GetTouch(int index) { if (index != 0 || !Touching) throw new ArgumentException("Index out of bounds."); return s_touch; }
+		public static Vector3 mousePosition { get { return s_position; } }
+		public static bool GetMouseButton(int button) { return button == 0 && Down; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && Down && s_touch.phase == TouchPhase.Began; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && Touching && !Down; }
 		public static bool anyKey { get { return false; } }
 		public static bool GetKeyDown(KeyCode key) { return false; }
+
+		// Not Unity's: the host's hook (the engine's part) that reports one finger at a screen point for the next frame.
+		public static void SetTouch(TouchPhase phase, Vector3 position)
+		{
+			s_touch = new Touch { fingerId = 0, phase = phase };
+			s_position = position;
+			s_frame = Time.frameCount + 1;
+		}
+
+		internal static void Reset() { s_frame = -1; s_position = Vector3.zero; }
 	}
 
 	public struct Touch

@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): physics queries, colliders, rigidbodies and layers.
-// Plain: no simulation and no collision world; every query hits nothing, forces have no effect,
-// and a RaycastHit is only what the caller (or a test) puts in it.
+// Plain: no simulation and no collision world; a cast hits only what the host or a test reports through CastHits (else
+// nothing), other queries hit nothing, forces have no effect, and a RaycastHit is only what the caller puts in it.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -9,16 +11,26 @@ namespace UnityEngine
 	{
 		public const int DefaultRaycastLayers = -5;
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		// Not Unity's: the host's hook (the engine's part). It answers a cast (its ray, its radius, 0 for a ray, and its
+		// length) with the hits that the collision world would give.
+		public static Func<Ray, float, float, RaycastHit[]> CastHits;
+
+		static RaycastHit[] Cast(Ray ray, float radius, float maxDistance)
 		{
-			hitInfo = new RaycastHit();
-			return false;
+			return (CastHits != null ? CastHits(ray, radius, maxDistance) : null) ?? new RaycastHit[0];
 		}
 
-		public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) { return new RaycastHit[0]; }
-		public static RaycastHit[] SphereCastAll(Ray ray, float radius) { return new RaycastHit[0]; }
-		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance) { return new RaycastHit[0]; }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			RaycastHit[] hits = Cast(ray, 0f, maxDistance).Where(h => h.collider != null && (layerMask & (1 << h.collider.gameObject.layer)) != 0).OrderBy(h => h.distance).ToArray();
+			hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
+			return hits.Length > 0;
+		}
+
+		public static RaycastHit[] RaycastAll(Ray ray) { return Cast(ray, 0f, Mathf.Infinity); }
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) { return Cast(new Ray(origin, direction), 0f, maxDistance); }
+		public static RaycastHit[] SphereCastAll(Ray ray, float radius) { return Cast(ray, radius, Mathf.Infinity); }
+		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance) { return Cast(new Ray(origin, direction), radius, maxDistance); }
 		public static Collider[] OverlapSphere(Vector3 position, float radius) { return new Collider[0]; }
 		public static void IgnoreCollision(Collider collider1, Collider collider2) { }
 	}
