@@ -107,14 +107,12 @@ public class CommandManager : MonoBehaviour
         return false;
     }
 
-    /// <summary>
-    /// This does not clear CurrentSequence; only Update clears it, once IsComplete is set.
-    /// </summary>
     public void EndCurrentSequence()
     {
         if (CurrentSequence != null)
         {
             CurrentSequence.EndSequence();
+            CurrentSequence = null;
         }
     }
 

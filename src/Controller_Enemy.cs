@@ -358,8 +358,7 @@ public class Controller_Enemy : MachineMonoBehaviour<Controller_Enemy, EnemyStat
 
         m_hitPoints -= damageAmount;
 
-        // Death in a struggle reports the kill here and also inside OnDeath when the desc is a
-        // zombie.
+        // Death in a struggle reports the kill through OnDeath, as TakeDamage does.
         if (m_hitPoints <= 0)
         {
             // Let crits override death type
@@ -374,7 +373,6 @@ public class Controller_Enemy : MachineMonoBehaviour<Controller_Enemy, EnemyStat
 
             OnDeath(damageInfo);
             damageInfo.VictimKilled = true;
-            Game.Instance().OnPlayerKill(this, damageInfo);
         }
         else
         {

@@ -627,12 +627,17 @@ public class Destructible : MonoBehaviour
     }
 
     /// <summary>
-    /// Reached by SendMessage from an exploding neighbour. A grenade source also reports a player
-    /// damage event. The prop breaks after distance times m_delayMultiplier seconds, and a source
-    /// at zero distance breaks it at once.
+    /// Reached by SendMessage from an exploding neighbour; a prop already broken ignores it. A grenade
+    /// source also reports a player damage event. The prop breaks after distance times
+    /// m_delayMultiplier seconds, and a source at zero distance breaks it at once.
     /// </summary>
     private void OnNearbyExplosion(GameObject Source)
     {
+        if (m_destroyed)
+        {
+            return;
+        }
+
         DamageTrigger dt = Source.GetComponent<DamageTrigger>();
 
         bool setDamageEvent = dt.m_weaponType == EWeaponType.Grenade;
@@ -657,7 +662,6 @@ public class Destructible : MonoBehaviour
             ActivateDestruction();
         }
 
-        // Reported on every call, even if the prop is already destroyed.
         Game.Instance().OnDestructableDestroyed(this);
     }
 

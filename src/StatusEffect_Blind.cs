@@ -31,11 +31,12 @@ public class StatusEffect_Blind : MonoBehaviour
 	{
 		m_countdown -= Time.deltaTime ;
 		
-		// Once the countdown reaches zero, the end message is broadcast every frame, because the
-		// component is neither removed nor reset.
+		// Once the countdown reaches zero, the end message is broadcast once and the effect removes
+		// itself, so it can be caught again.
 		if ( m_countdown <= 0.0f )
 		{
 			BroadcastMessage ( "OnEvent_EndBlindness", SendMessageOptions.DontRequireReceiver ) ;
+			Destroy ( this ) ;
 		}
 	}
 }

@@ -64,7 +64,7 @@ public class UseItemCommand : AccessoryCommand
                             (PowerUpDesc.EventToSend == "InfectedBlood" && Player.GetComponent<StatusEffect_InfectedBlood>()) || 
                             (PowerUpDesc.EventToSend == "SurvivorRage" && Player.GetComponent<StatusEffect_SurvivorRage>()) ||
                             (PowerUpDesc.EventToSend == "Shockwave" && Player.GetComponent<StatusEffect_Shockwave>()) ||
-                            (PowerUpDesc.EventToSend == "SniperSupport" && Player.GetComponent<StatusEffect_Shockwave>()))
+                            (PowerUpDesc.EventToSend == "SniperSupport" && Player.GetComponent<StatusEffect_SniperSupport>()))
                     {
                         IsComplete = true;
                     }

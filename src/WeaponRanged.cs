@@ -184,10 +184,10 @@ public class WeaponRanged : Weapon
 
         // How much reserve can we take out of?
         int spaceInClip = ClipSize - CurrentClip;
-        // The load is bounded by the request, the free clip space and the raw reserve. A clip of 3
-        // out of 8 with reserve 2 and count 10 loads 2.
+        // The load is bounded by the request, the free clip space and the reserve with its bonus
+        // ammo. A clip of 3 out of 8 with reserve 2 and count 10 loads 2.
         int amountToLoad = Mathf.Min(count, spaceInClip);
-        amountToLoad = Mathf.Min(amountToLoad, m_reserveAmmo);
+        amountToLoad = Mathf.Min(amountToLoad, ReserveAmmo);
         // Perform the load
         CurrentClip += amountToLoad;
 

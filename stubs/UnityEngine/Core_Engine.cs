@@ -81,6 +81,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Physics.CastHits = null;
+			Physics.OverlapHits = null;
 			SceneManager.s_active = default(Scene);
 			IsQuitting = false;
 			if (WorldReset != null) WorldReset();
@@ -345,17 +346,21 @@ namespace UnityEngine
 			if (obj is GameObject go)
 			{
 				GameObject[] all = go.Descendants(true).ToArray();
-				foreach (GameObject g in all)
-					foreach (Component c in g.Live().ToArray()) DestroyComponent(c);
+				Component[] components = all.SelectMany(g => g.Live()).ToArray();
+				// Every script is disabled, then destroyed, before any of them is gone, so OnDestroy still reaches its siblings.
+				foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>())
+					if (mb.m_enableCalled) { mb.m_enableCalled = false; Call(mb, "OnDisable"); }
+				foreach (Component c in components) DestroyComponent(c, false);
+				foreach (Component c in components) c.m_destroyed = true;
 				foreach (GameObject g in all) { g.m_destroyed = true; s_objects.Remove(g); }
 				go.transform.DetachFromParent();
 			}
 			else if (obj is Transform t) Debug.LogError("Can't destroy Transform component of '" + t.name + "'.");
-			else if (obj is Component c) { DestroyComponent(c); c.gameObject.m_components.Remove(c); }
+			else if (obj is Component c) { DestroyComponent(c, true); c.gameObject.m_components.Remove(c); }
 			else { Call(obj, "OnDisable"); Call(obj, "OnDestroy"); obj.m_destroyed = true; }
 		}
 
-		static void DestroyComponent(Component c)
+		static void DestroyComponent(Component c, bool markDestroyed)
 		{
 			if (c is MonoBehaviour mb)
 			{
@@ -364,7 +369,7 @@ namespace UnityEngine
 				StopCoroutines(mb, x => true);
 				CancelInvokes(mb, null);
 			}
-			c.m_destroyed = true;
+			if (markDestroyed) c.m_destroyed = true;
 		}
 
 		// --- scenes ---

@@ -1,0 +1,555 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class WorldTests : TestWorld
+{
+	const float Frame = 1f / 30f;
+
+	// A prefab of the level's props placed on the track, as a chunk places it.
+	static GameObject Place(string prefab, float x)
+	{
+		return Object.Instantiate(Resources.Load<GameObject>("Environment/Props/" + prefab), new Vector3(x, 0f, 0f), Quaternion.identity);
+	}
+
+	// The engine's part: a collider enters a trigger.
+	static void Touch(Component trigger, Component other)
+	{
+		trigger.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
+	}
+
+	static Controller_Enemy Zombie(Vector3 position)
+	{
+		Controller_Enemy zombie = (Controller_Enemy)Resources.Load<ActorDesc>("Desc/Actors/Zombie").Instantiate();
+		zombie.transform.position = position;
+		return zombie;
+	}
+
+	// The zombie wakes, chases and grabs its target; its root motion is played by moving it to the target.
+	static void Grab(Controller_Enemy zombie, IActor target)
+	{
+		for (int i = 0; i < 600 && !(zombie.State is EnemyState_Struggle); i++)
+		{
+			zombie.transform.position = Vector3.Lerp(zombie.transform.position, target.Position, 0.1f);
+			Engine.Step(Frame);
+		}
+		Assert.IsType<EnemyState_Struggle>(zombie.State);
+	}
+
+	// A run; from the menu, the runner owns and equips the accessory (as the gear screen does), and the track's
+	// encounters stay off unless asked for, so only the zombies a test places are about.
+	static Game Run(string accessory = null, bool encounters = false)
+	{
+		GameHost.Start();
+		Engine.Run(30);
+		Game.Instance().SpawnManager.DisableSpawns = !encounters;
+		if (accessory != null)
+		{
+			Game.Instance().Player.GetComponent<Inventory>().GiveItem(Resources.Load<ItemDesc>("Desc/Items/Accessories/" + accessory), true);
+		}
+		return RunTests.BeginRun();
+	}
+
+	static void PressAccessory(string button = "AccessoryButton")
+	{
+		Object.FindObjectOfType<UIPanel_Ammunition>().transform.Find(button).GetComponent<Button>().onClick.Invoke();
+	}
+
+	// The engine's part of the collision world for overlaps: the active colliders within the radius.
+	static void Overlaps()
+	{
+		Physics.OverlapHits = (centre, radius) => Object.FindObjectsOfType<Collider>()
+			.Where(c => c.gameObject.activeInHierarchy && Vector3.Distance(c.transform.position, centre) <= radius).ToArray();
+	}
+
+	// A tap on the object and the shot that the weapon's animation fires; the collision world's part: a cast hits the
+	// object while its collider is on.
+	static void Shoot(GameObject target)
+	{
+		Collider collider = target.GetComponent<Collider>();
+		Physics.CastHits = (ray, radius, length) => collider.enabled ? new[] { new RaycastHit { collider = collider, point = target.transform.position,
+			distance = Vector3.Distance(ray.origin, target.transform.position) } } : null;
+		Vector3 screen = Camera.main.WorldToScreenPoint(target.transform.position);
+		Input.SetTouch(TouchPhase.Began, screen);
+		Engine.Step(Frame);
+		Input.SetTouch(TouchPhase.Ended, screen);
+		Engine.Step(Frame);
+		Game.Instance().Player.AnimatorTagManager.SetTags(new[] { "CanShootForward", "CanShootBackward" });
+		Engine.Run(2);
+		Game.Instance().AnimEventManager.PlayMuzzleFlash(null);
+		Game.Instance().AnimEventManager.OnAnimEvent_FireRangedWeaponComplete(null);
+		Engine.Run(2);
+		Physics.CastHits = null;
+	}
+
+	// The accessory button, a tap on the point to throw at, and the throwing animation's events.
+	static void Throw(Vector3 target)
+	{
+		PressAccessory();
+		Vector3 screen = Camera.main.WorldToScreenPoint(target);
+		Input.SetTouch(TouchPhase.Began, screen);
+		Engine.Step(Frame);
+		Input.SetTouch(TouchPhase.Ended, screen);
+		Engine.Step(Frame);
+		Game.Instance().AnimEventManager.OnAnimEvent_TossGrenade(null);
+		Game.Instance().AnimEventManager.OnAnimEvent_TossGrenadeComplete(null);
+		Engine.Run(2);
+	}
+
+	static List<GameEventType> Events()
+	{
+		List<GameEventType> events = new List<GameEventType>();
+		GameEventManager.Instance.BroadcastGameEvent += e => events.Add(e.EventType);
+		return events;
+	}
+
+	static string[] Effects(Component actor)
+	{
+		return actor.GetComponents<MonoBehaviour>().Select(c => c.GetType().Name).Where(n => n.StartsWith("StatusEffect_")).ToArray();
+	}
+
+	[Fact]
+	public void ACivilianFromItsSpawnPointFollowsTheRunnerAndAShotAtTheZombieHoldingItRescuesIt()
+	{
+		Game game = Run();
+		GameObject spot = Place("CivilianSpawn", 10f);
+		RunTests.Advance(20);
+		Touch(spot.transform.Find("SpawnTrigger"), game.Player);
+		Engine.Run(2);
+		Controller_NPC civilian = Object.FindObjectOfType<Controller_NPC>();
+		Touch(spot.transform.Find("OffsetTrigger"), civilian);
+		Engine.Run(2);
+		Assert.Equal(new Vector3(10f, 0f, 0f), civilian.transform.position);
+		Assert.IsType<NPCState_Flee>(civilian.State);
+		Assert.Equal(game.Player.transform, civilian.m_fleeTarget);
+		Assert.Equal(new Vector3(1.5f, 0f, 0f), civilian.m_offsetFromPlayer);
+		Assert.Equal(1f, civilian.Speed);
+
+		Controller_Enemy zombie = Zombie(new Vector3(13f, 0f, 0f));
+		List<GameEventType> events = Events();
+		Grab(zombie, civilian);
+		Engine.Step(Frame);
+		Assert.IsType<NPCState_Struggle>(civilian.State);
+		Shoot(zombie.transform.Find("Head").gameObject);
+		Engine.Run(2);
+
+		Assert.Equal(1, game.Rescues);
+		Assert.Contains(GameEventType.PlayerSavedCivilian, events);
+		Assert.True(zombie.IsDead);
+		Assert.IsType<NPCState_Flee>(civilian.State);
+		Assert.Equal(3, civilian.HitPoints);
+	}
+
+	[Fact]
+	public void AShotGasCanBlowsUpInSlowMotionItsBlastBreaksTheAmmoBoxBesideItAndBothAreCountedAndTheAmmoPickedUp()
+	{
+		Game game = Run();
+		GameObject can = Place("GasCan", 8f), box = Place("AmmoBox", 10f);
+		Engine.Run(2);
+		WeaponRanged gun = game.Player.CurrentWeapon;
+		int reserve = gun.ReserveAmmo;
+
+		Shoot(can);
+		Engine.Run(16);
+		Assert.Equal(0.15f, Time.timeScale);
+		Transform blast = can.transform.Find("Blast");
+		Assert.True(blast.gameObject.activeSelf);
+		Touch(blast, box.transform);
+		Engine.Run(90);
+
+		Assert.Equal(2, game.DestructableDestroyed);
+		Assert.False(box.transform.Find("Intact").gameObject.activeSelf);
+		Assert.True(box.transform.Find("Broken").gameObject.activeSelf);
+		Assert.False(box.GetComponent<Collider>().enabled);
+		Assert.False(blast.gameObject.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(reserve + 3, gun.ReserveAmmo);
+	}
+
+	[Fact]
+	public void AGrenadeFromTheAccessoryButtonIsDrawnThrownOnATapAndItsBlastKillsTheZombieItTouches()
+	{
+		Game game = Run();
+		Controller_Runner runner = game.Player;
+		Accessory grenade = runner.CurrentAccessory;
+		Controller_Enemy zombie = Zombie(new Vector3(6f, 0f, 0f));
+		Engine.Run(2);
+
+		Throw(zombie.transform.position);
+		DamageTrigger blast = Object.FindObjectOfType<DamageTrigger>();
+		Assert.Equal(EWeaponType.Grenade, blast.m_weaponType);
+		Touch(blast, zombie);
+		Engine.Run(2);
+
+		Assert.True(zombie.IsDead);
+		Assert.Null(runner.CurrentSequence);
+		Assert.Equal(2, (int)runner.Movement);
+		Assert.Equal(2, grenade.Quantity);
+		Engine.Run(60);
+		Assert.Null(Object.FindObjectOfType<DamageTrigger>());
+	}
+
+	[Theory]
+	[InlineData("HealthPack", GameEventType.UsedHealthPack, 15, 0)]
+	[InlineData("AmmoPack", GameEventType.UsedAmmoPack, 0, 10)]
+	public void APowerUpFromTheAccessoryButtonHealsOrRefillsTheRunnerThroughItsEvent(string item, GameEventType sent, int healed, int ammo)
+	{
+		Controller_Runner runner = Run(item).Player;
+		List<GameEventType> events = Events();
+		runner.TakeDamageNoReaction(50);
+		int reserve = runner.CurrentWeapon.ReserveAmmo;
+
+		PressAccessory();
+		Engine.Step(Frame);
+
+		Assert.Equal(50 + healed, runner.HitPoints);
+		Assert.Equal(reserve + ammo, runner.CurrentWeapon.ReserveAmmo);
+		Assert.Equal(0, runner.CurrentAccessory.Quantity);
+		Assert.Contains(sent, events);
+		Assert.Null(runner.CurrentSequence);
+	}
+
+	[Fact]
+	public void AdrenalineSlowsTimeAndSpeedsTheRunnerUntilItEndsWithItsEvent()
+	{
+		Controller_Runner runner = Run("Adrenaline").Player;
+		List<GameEventType> events = Events();
+		int accuracy = runner.PrimaryWeapon.Accuracy;
+
+		PressAccessory();
+		Engine.Step(Frame);
+		Assert.Equal(new[] { "StatusEffect_Adrenaline" }, Effects(runner));
+		Assert.Equal(0.5f, Time.timeScale);
+		Assert.Equal(1.75f, runner.Animator.speed);
+		Assert.Equal(accuracy + 10, runner.PrimaryWeapon.Accuracy);
+		Assert.Equal(2, runner.StruggleManager.MaxEnemies);
+
+		Engine.Run(605);
+
+		Assert.Empty(Effects(runner));
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(1f, runner.Animator.speed);
+		Assert.Equal(accuracy, runner.PrimaryWeapon.Accuracy);
+		Assert.Equal(1, events.Count(e => e == GameEventType.UsedAdrenalineEND));
+	}
+
+	[Fact]
+	public void TheChainsawCutsDownTheZombieHoldingTheRunnerAndIsPutAwayAfterItsDuration()
+	{
+		Game game = Run("Chainsaw");
+		Controller_Runner runner = game.Player;
+		Controller_Enemy zombie = Zombie(runner.transform.position + new Vector3(3f, 0f, 0f));
+		Grab(zombie, runner);
+		Engine.Step(Frame);
+		Assert.True(runner.Struggling);
+		List<GameEventType> events = Events();
+
+		PressAccessory();
+		Engine.Run(45);
+
+		Assert.True(zombie.IsDead);
+		Assert.False(runner.StruggleManager.Struggling);
+		Assert.Contains(GameEventType.UsedChainsaw, events);
+		Assert.Equal(0, runner.CurrentAccessory.Quantity);
+		ChainsawBehavior chainsaw = (ChainsawBehavior)runner.CurrentAccessory.m_accessoryBehavior;
+		Assert.True(chainsaw.gameObject.activeSelf);
+
+		Engine.Run(300);
+		Assert.Null(runner.CurrentSequence);
+		Assert.False(chainsaw.gameObject.activeSelf);
+		Assert.True(runner.CurrentWeapon.WeaponBehaviour.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void AFlareTurnsTheZombiesWithinItsReachOntoItselfAndADecoyTurnsAllThatChaseTheRunner()
+	{
+		Game game = Run("Flare", true);
+		Overlaps();
+		RunTests.Advance(20);
+		List<IActor> zombies = game.SpawnManager.ActiveEnemies;
+		IActor near = zombies.Single(z => Vector3.Distance(z.Position, game.Player.Position) <= 6f);
+		IActor[] far = zombies.Where(z => z != near).ToArray();
+		Assert.NotEmpty(far);
+		Assert.True(near.AwarenessManager.Target.IsPlayer);
+
+		Throw(game.Player.Position + Vector3.right);
+
+		Assert.IsType<DummyTarget>(near.AwarenessManager.Target);
+		Assert.IsType<EnemyState_Chase>(((Controller_Enemy)near).State);
+		Assert.DoesNotContain(far, z => z.AwarenessManager.Target is DummyTarget);
+
+		Inventory inventory = game.Player.GetComponent<Inventory>();
+		inventory.EquipItem(inventory.GiveItem(Resources.Load<ItemDesc>("Desc/Items/Accessories/Decoy")));
+		RunTests.Advance(40);
+		IActor[] chasing = zombies.Where(z => z.AwarenessManager.Target != null && z.AwarenessManager.Target.IsPlayer).ToArray();
+		Assert.NotEmpty(chasing);
+		Throw(game.Player.Position + Vector3.right);
+
+		Controller_NPC decoy = Object.FindObjectOfType<Controller_NPC>();
+		Assert.All(chasing, z => Assert.Same(decoy, z.AwarenessManager.Target));
+		Assert.All(chasing, z => Assert.True(z.AwarenessManager.PriorityTarget));
+		Assert.Null(decoy.transform.parent);
+		Assert.Equal(game.Player.Position.z + 1f, decoy.transform.position.z);
+		Assert.IsType<DummyTarget>(near.AwarenessManager.Target);
+	}
+
+	[Fact]
+	public void ACivilianWaitingForHelpHoldsTheRunnerShootsTheZombieNearItAndLetsTheRunnerGoOnceItIsClose()
+	{
+		Game game = Run();
+		Controller_Runner runner = game.Player;
+		GameObject piece = Place("CivilianWaiting", 12f);
+		Controller_NPC civilian = piece.GetComponentInChildren<Controller_NPC>();
+		Controller_Enemy zombie = Zombie(new Vector3(23f, 0f, 0f));
+		RunTests.Advance(40);
+		Assert.True(zombie.IsDead);
+		Assert.IsType<NPCState_Idle>(civilian.State);
+		Assert.Null(civilian.m_fleeTarget);
+
+		RunTests.Advance(8);
+		Touch(piece.transform.Find("WaitTrigger"), runner);
+		Engine.Run(8);
+		Assert.True(runner.MoveOverride);
+		Assert.Equal((int)EPlayerMovement.Idle, runner.Movement);
+		Assert.Equal(runner.transform, civilian.m_fleeTarget);
+		Assert.IsType<NPCState_Flee>(civilian.State);
+
+		civilian.transform.position = runner.transform.position + Vector3.right;
+		Engine.Run(2);
+		Assert.False(runner.MoveOverride);
+		Assert.Equal(2, runner.Movement);
+	}
+
+	[Fact]
+	public void ACivilianHeldPastItsStruggleTimeDiesAndGoesBackToThePoolAndOneKilledByThePlayerIsCounted()
+	{
+		Game game = Run();
+		Controller_NPC civilian = (Controller_NPC)Resources.Load<ActorDesc>("Desc/Actors/CivilianActor").Instantiate();
+		civilian.transform.position = new Vector3(12f, 0f, 0f);
+		Grab(Zombie(new Vector3(14f, 0f, 0f)), civilian);
+		Engine.Run(95);
+		Assert.IsType<NPCState_Dead>(civilian.State);
+		Assert.Equal(ENPCDeathType.Struggle, civilian.DeathType);
+		Assert.True(civilian.Animator.GetBool(NPCAnimParameters.DEAD));
+		Assert.Equal(0, game.Rescues);
+		Engine.Run(300);
+		Assert.False(civilian.gameObject.activeSelf);
+
+		Controller_NPC next = (Controller_NPC)Resources.Load<ActorDesc>("Desc/Actors/CivilianActor").Instantiate();
+		Assert.Same(civilian, next);
+		Engine.Run(2);
+		Assert.False(next.IsDead);
+		Assert.Equal(3, next.HitPoints);
+		DamageInfo shot = new DamageInfo { Attacker = game.Player, AttackerType = DamageTarget.Player, Victim = next.gameObject, VictimType = DamageTarget.NPC,
+			DamageType = EEnemyDamageType.Headshot, DamageAmount = 3 };
+		next.TakeDamage(ref shot);
+		next.TakeDamage(ref shot);
+		Engine.Run(2);
+		Assert.Equal(1, game.NPCKills);
+		Assert.Equal(ENPCDeathType.Headshot, next.DeathType);
+		Assert.IsType<NPCState_Dead>(next.State);
+	}
+
+	[Fact]
+	public void ABrokenCrateGivesExactlyTheDropItRolledAndABlastOnABrokenPropIsNotCountedAgain()
+	{
+		Game game = Run();
+		Controller_Runner runner = game.Player;
+		List<ItemAmountEvent> earned = new List<ItemAmountEvent>();
+		GameEventManager.Instance.BroadcastGameEvent += e => { if (e.EventType == GameEventType.EarnedAmmo) earned.Add((ItemAmountEvent)e.Data); };
+		Random.InitState(7);
+		Destructible[] crates = Enumerable.Range(0, 60).Select(i => Place("Crate", 20f + i).GetComponent<Destructible>()).ToArray();
+		Engine.Step(Frame);
+		HashSet<string> kinds = new HashSet<string>();
+		foreach (Destructible crate in crates)
+		{
+			int cash = game.CashPickedUp;
+			earned.Clear();
+			crate.ActivateDestruction();
+			int paid = game.CashPickedUp - cash, ammo = earned.Where(e => e.Item == runner.CurrentWeapon).Sum(e => e.Amount);
+			int units = earned.Where(e => e.Item == runner.CurrentAccessory).Sum(e => e.Amount);
+			kinds.Add(paid > 0 ? "cash" : ammo > 0 ? "ammo" : units > 0 ? "accessory" : "none");
+			Assert.Equal(crate.DropActive ? 1 : 0, System.Math.Sign(paid) + System.Math.Sign(ammo) + units);
+			Assert.True(!crate.GuaranteedCash || paid > 0);
+			Assert.True(!crate.GuaranteedAmmo || ammo > 0);
+			Assert.True(!crate.GuaranteedAccessory || units == 1);
+			Assert.Contains(paid, new[] { 0, 3, 5, 10 });
+			Assert.Contains(ammo, new[] { 0, 2, 3, 4 });
+		}
+		Assert.Subset(kinds, new HashSet<string> { "ammo", "cash", "none" });
+		Assert.Equal(0, game.DestructableDestroyed);
+
+		GameObject can = Place("GasCan", 20f);
+		Engine.Step(Frame);
+		can.GetComponent<Destructible>().ActivateDestruction();
+		Touch(can.transform.Find("Blast"), crates[0]);
+		Engine.Run(2);
+		Assert.Equal(0, game.DestructableDestroyed);
+	}
+
+	[Fact]
+	public void AHealthPackIsKeptAtFullHealthAndItsHealingStopsAtTheMaximum()
+	{
+		Controller_Runner runner = Run("HealthPack").Player;
+		runner.CurrentAccessory.Quantity = 2;
+		PressAccessory();
+		Engine.Step(Frame);
+		Assert.Equal(2, runner.CurrentAccessory.Quantity);
+
+		runner.TakeDamageNoReaction(10);
+		PressAccessory();
+		Engine.Step(Frame);
+		Assert.Equal(100, runner.HitPoints);
+		Assert.Equal(1, runner.CurrentAccessory.Quantity);
+	}
+
+	[Theory]
+	[InlineData("Adrenaline", "StatusEffect_Adrenaline", GameEventType.UsedAdrenalineEND, 20f)]
+	[InlineData("InfectedBlood", "StatusEffect_InfectedBlood", GameEventType.InfectedBloodEND, 15f)]
+	[InlineData("SurvivorRage", "StatusEffect_SurvivorRage", GameEventType.SurvivorRageEND, 15f)]
+	[InlineData("SniperSupport", "StatusEffect_SniperSupport", GameEventType.SniperSupportEND, 20f)]
+	public void APowerUpIsNotSpentWhileItsEffectRunsAndTheEffectEndsOnceWithItsEvent(string item, string effect, GameEventType end, float seconds)
+	{
+		Controller_Runner runner = Run(item).Player;
+		runner.CurrentAccessory.Quantity = 2;
+		List<GameEventType> events = Events();
+		PressAccessory();
+		Engine.Step(Frame);
+		Assert.Equal(new[] { effect }, Effects(runner));
+		PressAccessory();
+		Engine.Step(Frame);
+		Assert.Equal(1, runner.CurrentAccessory.Quantity);
+
+		Engine.Run((int)(seconds * 30f) + 5);
+		Assert.Empty(Effects(runner));
+		Assert.Equal(1, events.Count(e => e == end));
+		Assert.False(GameData.Instance.Options.InfectedBlood_Struggle || GameData.Instance.Options.Rage_GodMode);
+
+		PressAccessory();
+		Engine.Step(Frame);
+		Assert.Equal(new[] { effect }, Effects(runner));
+		Assert.Equal(0, runner.CurrentAccessory.Quantity);
+	}
+
+	[Fact]
+	public void AnExtinguisherBlindsTheZombieInItsCloudUntilTheBlindnessEndsAndThenItCanBeBlindedAgain()
+	{
+		Game game = Run();
+		Controller_Enemy zombie = Zombie(new Vector3(6f, 0f, 0f));
+		Engine.Run(2);
+		Assert.True(zombie.AwarenessManager.Target.IsPlayer);
+		GameObject first = Place("Extinguisher", 5f);
+		Engine.Step(Frame);
+
+		Shoot(first);
+		Touch(first.transform.Find("Cloud"), zombie);
+		Engine.Step(Frame);
+		Assert.Equal(new[] { "StatusEffect_Blind" }, Effects(zombie));
+		Assert.False(zombie.AwarenessManager.enabled);
+		Assert.Null(zombie.AwarenessManager.Target);
+		Assert.Equal(1, game.DestructableDestroyed);
+
+		Engine.Run(180);
+		Assert.Empty(Effects(zombie));
+		Assert.True(zombie.AwarenessManager.enabled);
+
+		GameObject second = Place("Extinguisher", 7f);
+		Engine.Step(Frame);
+		second.GetComponent<Destructible>().ActivateDestruction();
+		Touch(second.transform.Find("Cloud"), zombie);
+		Engine.Step(Frame);
+		Assert.Equal(new[] { "StatusEffect_Blind" }, Effects(zombie));
+		Assert.False(zombie.AwarenessManager.enabled);
+	}
+
+	[Fact]
+	public void AMolotovSetsTheCivilianInItsFlamesOnFireWhichBurnsItDownWithoutAKillByThePlayer()
+	{
+		Game game = Run("Molotov");
+		Controller_NPC civilian = (Controller_NPC)Resources.Load<ActorDesc>("Desc/Actors/CivilianActor").Instantiate();
+		civilian.transform.position = new Vector3(3f, 0f, 0f);
+		Engine.Step(Frame);
+
+		Throw(civilian.transform.position);
+		Touch(Object.FindObjectOfType<DamageTrigger>(), civilian);
+		Engine.Step(Frame);
+		Assert.Equal(new[] { "StatusEffect_Fire" }, Effects(civilian));
+		Engine.Step(Frame);
+
+		Assert.True(civilian.IsDead);
+		Assert.IsType<NPCState_Dead>(civilian.State);
+		Assert.Equal(0, game.NPCKills);
+	}
+
+	[Fact]
+	public void AShockwaveBreaksThePropsAroundTheRunnerAndSniperSupportShootsTheZombieHoldingHim()
+	{
+		Game game = Run("Shockwave");
+		Controller_Runner runner = game.Player;
+		Overlaps();
+		Destructible near = Place("Crate", 5f).GetComponent<Destructible>(), far = Place("Crate", 12f).GetComponent<Destructible>();
+		Engine.Step(Frame);
+		PressAccessory();
+		Engine.Run(2);
+		Assert.False(near.GetComponent<Collider>().enabled);
+		Assert.True(far.GetComponent<Collider>().enabled);
+		Assert.Empty(Effects(runner));
+
+		runner.GetComponent<Inventory>().GiveItem(Resources.Load<ItemDesc>("Desc/Items/Accessories/SniperSupport"), true);
+		Controller_Enemy zombie = Zombie(new Vector3(3f, 0f, 0f));
+		Grab(zombie, runner);
+		PressAccessory();
+		Engine.Run(2);
+		Assert.True(zombie.IsDead);
+		Assert.Equal(1, game.ZombieKills);
+	}
+
+	[Fact]
+	public void AProximityMineLiesInWaitUntilAZombieComesNear()
+	{
+		Game game = Run("ProximityMine");
+		Controller_Enemy zombie = Zombie(new Vector3(8f, 0f, 0f));
+		Throw(game.Player.Position + Vector3.right);
+		ProximityTossedItemBehavior mine = Object.FindObjectsOfType<ProximityTossedItemBehavior>().Single(m => m.WaitingOnCollision);
+		Transform blast = mine.transform.Find("Explosion/Blast");
+		mine.SendMessage("OnTriggerStay", game.Player.GetComponent<Collider>());
+		Assert.False(blast.gameObject.activeSelf);
+
+		mine.SendMessage("OnTriggerStay", zombie.GetComponent<Collider>());
+		Assert.True(blast.gameObject.activeSelf);
+		Assert.False(mine.WaitingOnCollision);
+		Touch(blast, zombie);
+		Engine.Run(2);
+		Assert.True(zombie.IsDead);
+	}
+
+	[Fact]
+	public void AtLevelFiveACrateMayHoldAUnitOfTheAccessoryPickupWhoseButtonThenUsesIt()
+	{
+		GameHost.Start();
+		Engine.Run(30);
+		GameData.Instance.PlayerData.PlayerLevel = 5;
+		Game.Instance().Player.GetComponent<Inventory>().GiveItem(Resources.Load<ItemDesc>("Desc/Items/Accessories/HealthPack"));
+		Game.Instance().SpawnManager.DisableSpawns = true;
+		Controller_Runner runner = RunTests.BeginRun().Player;
+		Accessory pickup = runner.CurrentAccessoryPickup;
+		Assert.Equal("HealthPack", pickup.Desc.DescID);
+		Assert.Equal(0, pickup.Quantity);
+		Random.InitState(3);
+		Destructible[] crates = Enumerable.Range(0, 40).Select(i => Place("Crate", 20f + i).GetComponent<Destructible>()).ToArray();
+		Engine.Step(Frame);
+
+		crates.First(c => c.GuaranteedAccessoryPickup).ActivateDestruction();
+		Engine.Run(20);
+		Assert.Equal(1, pickup.Quantity);
+		runner.TakeDamageNoReaction(30);
+		PressAccessory("AccessoryPickupButton");
+		Engine.Step(Frame);
+
+		Assert.Equal(85, runner.HitPoints);
+		Assert.Equal(0, pickup.Quantity);
+		Assert.Equal(3, runner.CurrentAccessory.Quantity);
+	}
+}
