@@ -20,6 +20,23 @@ public static class GameHost
 
 	static void BuildSurvivalLevel()
 	{
+		Object.Instantiate(Resources.Load("Store/StoreData"));
+		new GameObject("LeaderboardSpawns").AddComponent<LeaderboardSpawns>();
+		Game game = BuildLevel("Desc/Levels/SurvivalLevel");
+		SpawnManager spawnManager = game.GetComponent<SpawnManager>();
+		spawnManager.EncounterList = Resources.Load<EncounterList>("Desc/Encounters/Survival");
+		spawnManager.EnemySet = Resources.Load<EnemySet>("Desc/Encounters/Zombies");
+		game.m_startGame = false;
+		game.m_deathExplosion = Resources.Load<Destructible_Explosion>("Destructibles/DeathExplosion");
+		game.Settings = Resources.Load<SettingsDesc>("Desc/Settings");
+		game.PurchasableInventory = Resources.Load<InventoryDesc>("Desc/Inventory/PurchasableInventory");
+		game.gameObject.SetActive(true);
+	}
+
+	// What every level scene holds: the camera, the spawn point, the scene's singletons, a Starter and the Game
+	// object with its managers, handed back inactive so that its fields are set before it wakes.
+	internal static Game BuildLevel(string levelDescPath)
+	{
 		GameObject cameraObject = new GameObject("Main Camera");
 		cameraObject.tag = "MainCamera";
 		cameraObject.AddComponent<Camera>();
@@ -32,8 +49,6 @@ public static class GameHost
 		new GameObject("ObjectPool").AddComponent<ObjectPool>();
 		new GameObject("DeferredInitializationManager").AddComponent<DeferredInitializationManager>();
 		SingletonMonoBehaviour<MissionTracker>.RequestInstance();
-		Object.Instantiate(Resources.Load("Store/StoreData"));
-		new GameObject("LeaderboardSpawns").AddComponent<LeaderboardSpawns>();
 		new GameObject("Starter").AddComponent<Starter>();
 
 		GameObject gameObject = new GameObject("Game");
@@ -41,16 +56,10 @@ public static class GameHost
 		Game game = gameObject.AddComponent<Game>();
 		gameObject.AddComponent<UIManager>();
 		gameObject.AddComponent<InputManager>();
-		SpawnManager spawnManager = gameObject.AddComponent<SpawnManager>();
-		spawnManager.EncounterList = Resources.Load<EncounterList>("Desc/Encounters/Survival");
-		spawnManager.EnemySet = Resources.Load<EnemySet>("Desc/Encounters/Zombies");
+		gameObject.AddComponent<SpawnManager>();
 		gameObject.AddComponent<EnvironmentManager>().EnvironmentDesc = Resources.Load<EnvironmentDesc>("Desc/Environment/Chapter1");
-		gameObject.AddComponent<LevelBehavior>().m_levelDesc = Resources.Load<LevelDesc>("Desc/Levels/SurvivalLevel");
-		game.m_startGame = false;
+		gameObject.AddComponent<LevelBehavior>().m_levelDesc = Resources.Load<LevelDesc>(levelDescPath);
 		game.m_camera = sideScrollingCamera;
-		game.m_deathExplosion = Resources.Load<Destructible_Explosion>("Destructibles/DeathExplosion");
-		game.Settings = Resources.Load<SettingsDesc>("Desc/Settings");
-		game.PurchasableInventory = Resources.Load<InventoryDesc>("Desc/Inventory/PurchasableInventory");
-		gameObject.SetActive(true);
+		return game;
 	}
 }

@@ -1,7 +1,6 @@
 // The story levels: one scene per episode of the season (its EpisodeDesc.levelName). Each builder creates in code
 // what the episode's scene holds: the scene's singletons, the camera, the spawn point, the Game object in story mode
 // (the episode, the story inventory, the level's LevelDesc), a checkpoint and the level's end trigger.
-using Rust.ObjectPooling;
 using UnityEngine;
 
 public static class StoryLevels
@@ -20,33 +19,12 @@ public static class StoryLevels
 
 	static void Build(string episodePath, string level, string nextLevel)
 	{
-		GameObject cameraObject = new GameObject("Main Camera");
-		cameraObject.tag = "MainCamera";
-		cameraObject.AddComponent<Camera>();
-		SideScrollingCamera sideScrollingCamera = cameraObject.AddComponent<SideScrollingCamera>();
-
-		new GameObject("PlayerSpawnPoint").AddComponent<PlayerSpawnPoint>();
-		new GameObject("GameEventManager").AddComponent<GameEventManager>();
-		new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
-		new GameObject("ObjectPool").AddComponent<ObjectPool>();
-		new GameObject("DeferredInitializationManager").AddComponent<DeferredInitializationManager>();
-		SingletonMonoBehaviour<MissionTracker>.RequestInstance();
-		new GameObject("Starter").AddComponent<Starter>();
-
-		GameObject gameObject = new GameObject("Game");
-		gameObject.SetActive(false);
-		Game game = gameObject.AddComponent<Game>();
-		gameObject.AddComponent<UIManager>();
-		gameObject.AddComponent<InputManager>();
-		gameObject.AddComponent<SpawnManager>();
-		gameObject.AddComponent<EnvironmentManager>().EnvironmentDesc = Resources.Load<EnvironmentDesc>("Desc/Environment/Chapter1");
-		gameObject.AddComponent<LevelBehavior>().m_levelDesc = Resources.Load<LevelDesc>("Desc/Levels/" + level);
+		Game game = GameHost.BuildLevel("Desc/Levels/" + level);
 		game.m_gameMode = EGameMode.Story;
 		game.m_mainMenu = false;
 		game.EpisodeDesc = Resources.Load<EpisodeDesc>(episodePath);
 		game.StoryInventory = Resources.Load<InventoryDesc>("Desc/Inventory/StartingInventory");
-		game.m_camera = sideScrollingCamera;
-		gameObject.SetActive(true);
+		game.gameObject.SetActive(true);
 
 		GameObject checkPoint = new GameObject("CheckPoint");
 		checkPoint.transform.position = new Vector3(40f, 0f, 0f);
