@@ -121,7 +121,7 @@ public class Bow : WeaponRangedBehaviour, IDeferrable
 	
 	public override void FireWeapon(Vector3 target)
 	{
-		PlayWeaponEffects();
+		base.FireWeapon(target);
 
         // The explosive flag stays set while rounds remain; the shot that uses up the last round
         // still counts as explosive, and only the next shot clears it.

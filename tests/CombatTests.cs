@@ -414,4 +414,64 @@ public class CombatTests : TestWorld
 		kill(0, EEnemyDamageType.Melee, game.Player.MeleeWeapon);
 		Assert.Equal(1, game.BeatDown);
 	}
+
+	// Each special weapon's behaviour, bought on the menu: a tap (or, for a gun that fires on the press, a finger held for
+	// the rounds of one burst) at the head of a zombie that has walked up kills it; a launcher's blast kills the one it touches.
+	[Theory]
+	[InlineData("Rifle", 1)]
+	[InlineData("Automatic", 2)]
+	[InlineData("DualAutomatic", 3)]
+	[InlineData("M16", 1)]
+	[InlineData("M60", 1)]
+	[InlineData("Minigun", 5)]
+	[InlineData("DualUzi", 3)]
+	[InlineData("DualAuto9", 3)]
+	[InlineData("Bow", 1)]
+	[InlineData("FlameThrower", 1)]
+	[InlineData("GrenadeLauncher", 1)]
+	[InlineData("GrenadeLauncherII", 1)]
+	public void EachSpecialWeaponFiresItsRoundsAtAZombieAndKillsIt(string id, int rounds)
+	{
+		GameHost.Start();
+		Engine.Run(30);
+		Game.Instance().Player.GetComponent<Inventory>().GiveItem(Resources.Load<ItemDesc>("Desc/Items/Weapons/" + id), true);
+		Game game = RunTests.BeginRun();
+		Solid();
+		WeaponRanged gun = game.Player.CurrentWeapon;
+		Assert.Equal(id, gun.Desc.DescID);
+		Controller_Enemy zombie = Zombies()[0], other = Zombies()[1];
+		zombie.transform.position = game.Player.Position + new Vector3(1.5f, 0f, 0f);
+		int ammo = gun.AmmoCount, loaded = gun.CurrentClip + gun.ReserveAmmo;
+		bool held = gun.GetInputMethod() == InputMessage.InputType.OnPress;
+		Vector3 screen = Camera.main.WorldToScreenPoint(zombie.transform.Find("Head").position);
+
+		System.Action<TouchPhase> touch = phase => { Input.SetTouch(phase, screen); Engine.Step(Frame); };
+
+		touch(TouchPhase.Began);
+		if (!held) touch(TouchPhase.Ended);
+		Tags("CanShootForward", "CanShootBackward");
+		for (int i = 0; i < rounds; i++)
+		{
+			Events.PlayMuzzleFlash(null);
+			Engine.Step(Frame);
+		}
+		if (held) touch(TouchPhase.Ended);
+		Events.OnAnimEvent_FireRangedWeaponComplete(null);
+		Engine.Step(Frame);
+		DamageTrigger blast = Object.FindObjectOfType<DamageTrigger>();
+		if (blast != null) blast.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
+		Engine.Run(2);
+
+		Assert.True(zombie.IsDead);
+		Assert.Equal(id.StartsWith("GrenadeLauncher"), other.IsDead);
+		Assert.Equal(other.IsDead ? 2 : 1, game.ZombieKills);
+		Assert.Equal(1, game.WeaponKills[id]);
+		Assert.Equal(rounds, game.WeaponShotsFire[id]);
+		Assert.Equal(ammo - rounds, gun.AmmoCount);
+		Assert.Equal(loaded - rounds, gun.CurrentClip + gun.ReserveAmmo);
+		Assert.Equal(gun.CurrentClip.ToString(), HudText("CurrentWeaponButton/ClipText"));
+		// The shot's sequence is over, and an emptied clip (the bow's one arrow) is being reloaded.
+		Assert.Equal(gun.ClipEmpty, game.Player.Reloading);
+		Assert.True(gun.ClipEmpty || game.Player.CurrentSequence == null);
+	}
 }
