@@ -11,7 +11,7 @@ public class CombatTests : TestWorld
 	// The engine's part of the collision world: a cast hits each collider of the Enemy layer as a 0.25 m sphere.
 	static void Solid()
 	{
-		Physics.CastHits = (ray, radius, length) => Object.FindObjectsOfType<Collider>()
+		Engine.CastHits = (ray, radius, length) => Object.FindObjectsOfType<Collider>()
 			.Where(c => c.gameObject.activeInHierarchy && c.gameObject.layer == LayerMask.NameToLayer("Enemy"))
 			.Select(c => new { c, t = Vector3.Dot(c.transform.position - ray.origin, ray.direction) })
 			.Where(h => h.t >= 0f && h.t <= length && Vector3.Distance(ray.origin + ray.direction * h.t, h.c.transform.position) <= radius + 0.25f)
@@ -29,9 +29,9 @@ public class CombatTests : TestWorld
 	static void Tap(Vector3 world)
 	{
 		Vector3 screen = Camera.main.WorldToScreenPoint(world);
-		Input.SetTouch(TouchPhase.Began, screen);
+		Engine.Touch(TouchPhase.Began, screen);
 		Engine.Step(Frame);
-		Input.SetTouch(TouchPhase.Ended, screen);
+		Engine.Touch(TouchPhase.Ended, screen);
 		Engine.Step(Frame);
 	}
 
@@ -445,7 +445,7 @@ public class CombatTests : TestWorld
 		bool held = gun.GetInputMethod() == InputMessage.InputType.OnPress;
 		Vector3 screen = Camera.main.WorldToScreenPoint(zombie.transform.Find("Head").position);
 
-		System.Action<TouchPhase> touch = phase => { Input.SetTouch(phase, screen); Engine.Step(Frame); };
+		System.Action<TouchPhase> touch = phase => { Engine.Touch(phase, screen); Engine.Step(Frame); };
 
 		touch(TouchPhase.Began);
 		if (!held) touch(TouchPhase.Ended);

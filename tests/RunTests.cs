@@ -35,7 +35,7 @@ public class RunTests : TestWorld
 		Animator animator = runner.GetComponent<Animator>();
 		for (int i = 0; i < frames; i++)
 		{
-			animator.SetRootMotion(new Vector3(step, 0f, 0f), Quaternion.identity);
+			Engine.SetRootMotion(animator, new Vector3(step, 0f, 0f), Quaternion.identity);
 			runner.SendMessage("OnAnimatorMove");
 			Engine.Step(1f / 30f);
 		}

@@ -60,7 +60,7 @@ public class WorldTests : TestWorld
 	// The engine's part of the collision world for overlaps: the active colliders within the radius.
 	static void Overlaps()
 	{
-		Physics.OverlapHits = (centre, radius) => Object.FindObjectsOfType<Collider>()
+		Engine.OverlapHits = (centre, radius) => Object.FindObjectsOfType<Collider>()
 			.Where(c => c.gameObject.activeInHierarchy && Vector3.Distance(c.transform.position, centre) <= radius).ToArray();
 	}
 
@@ -69,19 +69,19 @@ public class WorldTests : TestWorld
 	static void Shoot(GameObject target)
 	{
 		Collider collider = target.GetComponent<Collider>();
-		Physics.CastHits = (ray, radius, length) => collider.enabled ? new[] { new RaycastHit { collider = collider, point = target.transform.position,
+		Engine.CastHits = (ray, radius, length) => collider.enabled ? new[] { new RaycastHit { collider = collider, point = target.transform.position,
 			distance = Vector3.Distance(ray.origin, target.transform.position) } } : null;
 		Vector3 screen = Camera.main.WorldToScreenPoint(target.transform.position);
-		Input.SetTouch(TouchPhase.Began, screen);
+		Engine.Touch(TouchPhase.Began, screen);
 		Engine.Step(Frame);
-		Input.SetTouch(TouchPhase.Ended, screen);
+		Engine.Touch(TouchPhase.Ended, screen);
 		Engine.Step(Frame);
 		Game.Instance().Player.AnimatorTagManager.SetTags(new[] { "CanShootForward", "CanShootBackward" });
 		Engine.Run(2);
 		Game.Instance().AnimEventManager.PlayMuzzleFlash(null);
 		Game.Instance().AnimEventManager.OnAnimEvent_FireRangedWeaponComplete(null);
 		Engine.Run(2);
-		Physics.CastHits = null;
+		Engine.CastHits = null;
 	}
 
 	// The accessory button, a tap on the point to throw at, and the throwing animation's events.
@@ -89,9 +89,9 @@ public class WorldTests : TestWorld
 	{
 		PressAccessory();
 		Vector3 screen = Camera.main.WorldToScreenPoint(target);
-		Input.SetTouch(TouchPhase.Began, screen);
+		Engine.Touch(TouchPhase.Began, screen);
 		Engine.Step(Frame);
-		Input.SetTouch(TouchPhase.Ended, screen);
+		Engine.Touch(TouchPhase.Ended, screen);
 		Engine.Step(Frame);
 		Game.Instance().AnimEventManager.OnAnimEvent_TossGrenade(null);
 		Game.Instance().AnimEventManager.OnAnimEvent_TossGrenadeComplete(null);

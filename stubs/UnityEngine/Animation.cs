@@ -84,8 +84,7 @@ namespace UnityEngine
 		public Vector3 rootPosition { get { return transform.position + m_DeltaPosition; } }
 		public Quaternion rootRotation { get { return m_DeltaRotation * transform.rotation; } }
 
-		// Not Unity's: the host's hook (the engine's part) that gives this frame's root motion.
-		public void SetRootMotion(Vector3 delta, Quaternion deltaRotation)
+		internal void SetRootMotion(Vector3 delta, Quaternion deltaRotation)
 		{
 			m_DeltaPosition = delta;
 			m_DeltaRotation = deltaRotation;

@@ -80,8 +80,8 @@ namespace UnityEngine
 			PlayerPrefs.Reload();
 			Time.Reset();
 			Input.Reset();
-			Physics.CastHits = null;
-			Physics.OverlapHits = null;
+			CastHits = null;
+			OverlapHits = null;
 			SceneManager.s_active = default(Scene);
 			IsQuitting = false;
 			if (WorldReset != null) WorldReset();
@@ -89,6 +89,16 @@ namespace UnityEngine
 
 		// The SDK stand-ins drop what a finished world left in their statics (a new process starts without it).
 		public static event Action WorldReset;
+
+		// --- the engine's part that no stand-in does: the host or a test plays it ---
+		// One finger at a screen point for the next frame.
+		public static void Touch(TouchPhase phase, Vector3 position) { Input.SetTouch(phase, position); }
+		// The root motion that the animation would give an animator this frame.
+		public static void SetRootMotion(Animator animator, Vector3 delta, Quaternion deltaRotation) { animator.SetRootMotion(delta, deltaRotation); }
+		// The hits of a cast (its ray, its radius, 0 for a ray, and its length) and the colliders of an overlap (its centre
+		// and radius), as the collision world would give them.
+		public static Func<Ray, float, float, RaycastHit[]> CastHits;
+		public static Func<Vector3, float, Collider[]> OverlapHits;
 
 		// --- objects ---
 		internal static void Register(GameObject go) { s_objects.Add(go); }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Input, Touch, TouchPhase, KeyCode.
 // Plain: there is no input device, so no key is ever down; a touch is only the finger that the host or a test reports
-// (SetTouch), and the mouse follows it as Unity simulates the mouse from touches.
+// (Engine.Touch), and the mouse follows it as Unity simulates the mouse from touches.
 using System;
 
 namespace UnityEngine
@@ -23,8 +23,7 @@ namespace UnityEngine
 		public static bool anyKey { get { return false; } }
 		public static bool GetKeyDown(KeyCode key) { return false; }
 
-		// Not Unity's: the host's hook (the engine's part) that reports one finger at a screen point for the next frame.
-		public static void SetTouch(TouchPhase phase, Vector3 position)
+		internal static void SetTouch(TouchPhase phase, Vector3 position)
 		{
 			s_touch = new Touch { fingerId = 0, phase = phase };
 			s_position = position;

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): physics queries, colliders, rigidbodies and layers.
 // Plain: no simulation and no collision world; a cast or an overlap hits only what the host or a test reports through
-// CastHits or OverlapHits (else nothing), forces have no effect, and a RaycastHit is only what the caller puts in it.
+// Engine.CastHits or Engine.OverlapHits (else nothing), forces have no effect, and a RaycastHit is only what the caller puts in it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,13 +11,9 @@ namespace UnityEngine
 	{
 		public const int DefaultRaycastLayers = -5;
 
-		// Not Unity's: the host's hook (the engine's part). It answers a cast (its ray, its radius, 0 for a ray, and its
-		// length) with the hits that the collision world would give.
-		public static Func<Ray, float, float, RaycastHit[]> CastHits;
-
 		static RaycastHit[] Cast(Ray ray, float radius, float maxDistance)
 		{
-			return (CastHits != null ? CastHits(ray, radius, maxDistance) : null) ?? new RaycastHit[0];
+			return (Engine.CastHits != null ? Engine.CastHits(ray, radius, maxDistance) : null) ?? new RaycastHit[0];
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
@@ -31,10 +27,7 @@ namespace UnityEngine
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) { return Cast(new Ray(origin, direction), 0f, maxDistance); }
 		public static RaycastHit[] SphereCastAll(Ray ray, float radius) { return Cast(ray, radius, Mathf.Infinity); }
 		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance) { return Cast(new Ray(origin, direction), radius, maxDistance); }
-		// Not Unity's: the host's hook for an overlap query (its centre and radius): the colliders the collision world would give.
-		public static Func<Vector3, float, Collider[]> OverlapHits;
-
-		public static Collider[] OverlapSphere(Vector3 position, float radius) { return (OverlapHits != null ? OverlapHits(position, radius) : null) ?? new Collider[0]; }
+		public static Collider[] OverlapSphere(Vector3 position, float radius) { return (Engine.OverlapHits != null ? Engine.OverlapHits(position, radius) : null) ?? new Collider[0]; }
 		public static void IgnoreCollision(Collider collider1, Collider collider2) { }
 	}
 
