@@ -7,7 +7,7 @@ using Xunit;
 public class RunTests : TestWorld
 {
 	// Starts the game on its main menu, then a survival run (BeginRun).
-	public static Game StartRun()
+	internal static Game StartRun()
 	{
 		GameHost.Start();
 		Engine.Run(30);
@@ -16,7 +16,7 @@ public class RunTests : TestWorld
 
 	// From the menu, starts a survival run as the boost screen's Next does, and returns once the runner runs
 	// (GameRunning, input unlocked, the HUD open).
-	public static Game BeginRun()
+	internal static Game BeginRun()
 	{
 		Game.Instance().StartGame();
 		for (int i = 0; i < 10 && !Game.Instance().GameRunning; i++)
@@ -29,7 +29,7 @@ public class RunTests : TestWorld
 
 	// The engine's part of running frames: the runner's animator gives `step` metres of root motion along the
 	// track (+x) and the engine calls OnAnimatorMove, then the frame runs.
-	public static void Advance(int frames, float step = 0.25f)
+	internal static void Advance(int frames, float step = 0.25f)
 	{
 		Controller_Runner runner = Game.Instance().Player;
 		Animator animator = runner.GetComponent<Animator>();
