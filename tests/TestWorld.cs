@@ -15,6 +15,8 @@ public abstract class TestWorld : IDisposable
 		Directory.CreateDirectory(DataPath);
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
 		Engine.Reset();
+		// One seed for every test, so a test's rolls are the same on every run.
+		UnityEngine.Random.InitState(1);
 	}
 
 	public virtual void Dispose()
