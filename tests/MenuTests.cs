@@ -16,11 +16,6 @@ public class MenuTests : TestWorld
 	static void Boot() { GameHost.Start(); Engine.Run(30); }
 	static void Restart() { Engine.Run(70); Engine.Reset(); Boot(); }
 	static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
-	static void Tap(Component root, string path = "")
-	{
-		(path == "" ? root.transform : root.transform.Find(path)).GetComponent<Button>().onClick.Invoke();
-		Engine.Run(3);
-	}
 	static void Confirm() { Tap(Bar, "MessagePanel_OkCancel/ButtonOk"); }
 	static UIScreen_Survival OpenGear()
 	{

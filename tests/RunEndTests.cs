@@ -11,12 +11,6 @@ public class RunEndTests : TestWorld
 	static UIScreenList Paths { get { return UI.m_screenList; } }
 	static PlayerSaveData Save { get { return GameData.Instance.PlayerData; } }
 
-	static void Tap(Component root, string path = "")
-	{
-		(path == "" ? root.transform : root.transform.Find(path)).GetComponent<Button>().onClick.Invoke();
-		Engine.Run(3);
-	}
-
 	// A blow that takes the runner 30 below zero, as a zombie's bite does; the dead state starts next frame.
 	static void Kill()
 	{

@@ -18,11 +18,6 @@ public class ServicesTests : TestWorld
 
 	static void Boot() { GameHost.Start(); Engine.Run(30); }
 	static void Restart() { Engine.Run(70); Engine.Reset(); Boot(); }
-	static void Tap(Component root, string path = "")
-	{
-		(path == "" ? root.transform : root.transform.Find(path)).GetComponent<Button>().onClick.Invoke();
-		Engine.Run(3);
-	}
 	// The main menu's shop button; on a first visit the product data comes a second later.
 	static UIScreen_Store OpenStore()
 	{

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -17,6 +18,13 @@ public abstract class TestWorld : IDisposable
 		Engine.Reset();
 		// One seed for every test, so a test's rolls are the same on every run.
 		UnityEngine.Random.InitState(1);
+	}
+
+	// The player's tap on a button (the component's own object, or the child at path), and the frames after it.
+	protected static void Tap(Component root, string path = "")
+	{
+		(path == "" ? root.transform : root.transform.Find(path)).GetComponent<Button>().onClick.Invoke();
+		Engine.Run(3);
 	}
 
 	public virtual void Dispose()
