@@ -701,11 +701,11 @@ public class SideScrollingCamera : MonoBehaviour
 		// Are there more paths to follow? Paths are set up as a chain of splines, so we travel from one to the next
 		if(m_cameraPath.cameraPath.nextPath != null)
 		{
-			// The next path is wired up but Play is not called here.
 			m_cameraPath = m_cameraPath.cameraPath.nextPath.GetComponent<CameraPathAnimator>();
 			m_cameraPath.animationObject = m_transform;
 			m_cameraPath.rotationObject = transform;
 			m_cameraPath.AnimationFinishedEvent += new CameraPathAnimator.AnimationFinishedEventHandler(Path_AnimationFinishedEvent);
+			m_cameraPath.Play();
 		}
         // if not, then unlock the camera from following the spline.
         else
