@@ -1,8 +1,8 @@
 using System;
 
-// A node of a pawn's behaviour tree. Tick runs the node once and reports its status; the base
-// Tick re-arms every finished node below this one to Idle, so a Sequence or a TimeOut that is run
-// again starts over instead of resuming where it ended.
+// A node of a pawn's behaviour tree. Tick runs the node once and reports its status; once the node
+// has finished, the base Tick re-arms everything below it to Idle, so a Sequence or a TimeOut that is
+// run again starts over, also where a child was cut off while it was still running.
 [Serializable]
 public class BehaviorNode_Base : GraphNode
 {
@@ -20,19 +20,22 @@ public class BehaviorNode_Base : GraphNode
 
 	public virtual ETaskStatus Tick(BehaviorTree tree, Pawn pawn)
 	{
-		RearmFinishedChildren();
+		if (Status != ETaskStatus.Running)
+		{
+			RearmChildren();
+		}
 		return Status;
 	}
 
-	protected void RearmFinishedChildren()
+	private void RearmChildren()
 	{
 		foreach (GraphNode node in Children)
 		{
 			BehaviorNode_Base child = node as BehaviorNode_Base;
-			if (child != null && child.Status != ETaskStatus.Idle && child.Status != ETaskStatus.Running)
+			if (child != null && child.Status != ETaskStatus.Idle)
 			{
 				child.Status = ETaskStatus.Idle;
-				child.RearmFinishedChildren();
+				child.RearmChildren();
 			}
 		}
 	}

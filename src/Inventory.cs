@@ -358,7 +358,7 @@ public class Inventory : MonoBehaviour {
 
     #region priavte member functions
     private void LoadInventory() {
-        bool storyMode = !Game.Instance().SurvivalMode;
+        bool storyMode = !Game.Instance().SurvivalMode || !(m_owner is Controller_Runner);
         PlayerSaveData data = SingletonMonoBehaviour<GameData>.Instance.PlayerData;
 
         HardCurrency = ( HardCurrency != -1 ) ? HardCurrency : 0;//0 is default hard currency

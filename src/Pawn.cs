@@ -811,7 +811,7 @@ public class Pawn : MonoBehaviour, IActor, ICharacter
                             DamageInfo damage = new DamageInfo();
                             damage.AttackerType = DamageTarget.NPC;
                             damage.Attacker = this;
-                            damage.VictimType = DamageTarget.Zombie;
+                            damage.VictimType = DamageTarget.Player;
                             damage.Victim = m_awarenessManager.Target.GameObject;
                             damage.WeaponType = EWeaponType.Invalid;
                             damage.DamageType = EEnemyDamageType.Basic; //this whole pawn does not really use the fancy damage system yet...

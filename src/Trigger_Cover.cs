@@ -117,6 +117,12 @@ public class Trigger_Cover : MonoBehaviour
 	
 	private void ColliderExit(Collider other)
 	{
+		Controller_Runner runner = other.GetComponent<Controller_Runner>();
+		if (runner != null && runner.CoverTrigger == this)
+		{
+			runner.LeaveCover(runner.transform.forward, EPlayerMovement.Run);
+		}
+
 		Pawn enemy = other.GetComponent<Pawn>();
 		if (enemy != null)
 		{
