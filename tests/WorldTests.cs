@@ -9,18 +9,18 @@ public class WorldTests : TestWorld
 	const float Frame = 1f / 30f;
 
 	// A prefab of the level's props placed on the track, as a chunk places it.
-	static GameObject Place(string prefab, float x)
+	internal static GameObject Place(string prefab, float x)
 	{
 		return Object.Instantiate(Resources.Load<GameObject>("Environment/Props/" + prefab), new Vector3(x, 0f, 0f), Quaternion.identity);
 	}
 
 	// The engine's part: a collider enters a trigger.
-	static void Touch(Component trigger, Component other)
+	internal static void Touch(Component trigger, Component other)
 	{
 		trigger.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
 	}
 
-	static Controller_Enemy Zombie(Vector3 position)
+	internal static Controller_Enemy Zombie(Vector3 position)
 	{
 		Controller_Enemy zombie = (Controller_Enemy)Resources.Load<ActorDesc>("Desc/Actors/Zombie").Instantiate();
 		zombie.transform.position = position;
@@ -40,7 +40,7 @@ public class WorldTests : TestWorld
 
 	// A run; from the menu, the runner owns and equips the accessory (as the gear screen does), and the track's
 	// encounters stay off unless asked for, so only the zombies a test places are about.
-	static Game Run(string accessory = null, bool encounters = false)
+	internal static Game Run(string accessory = null, bool encounters = false)
 	{
 		GameHost.Start();
 		Engine.Run(30);
@@ -58,7 +58,7 @@ public class WorldTests : TestWorld
 	}
 
 	// The engine's part of the collision world for overlaps: the active colliders within the radius.
-	static void Overlaps()
+	internal static void Overlaps()
 	{
 		Engine.OverlapHits = (centre, radius) => Object.FindObjectsOfType<Collider>()
 			.Where(c => c.gameObject.activeInHierarchy && Vector3.Distance(c.transform.position, centre) <= radius).ToArray();
@@ -66,7 +66,7 @@ public class WorldTests : TestWorld
 
 	// A tap on the object and the shot that the weapon's animation fires; the collision world's part: a cast hits the
 	// object while its collider is on.
-	static void Shoot(GameObject target)
+	internal static void Shoot(GameObject target)
 	{
 		Collider collider = target.GetComponent<Collider>();
 		Engine.CastHits = (ray, radius, length) => collider.enabled ? new[] { new RaycastHit { collider = collider, point = target.transform.position,
