@@ -25,7 +25,7 @@ public class EventTrigger : MonoBehaviour
     {
         // A mask of -1 means all layers and skips this filter.
         if ( ( layerMask.value != -1 ) &&
-             ( ( layerMask.value & other.gameObject.layer ) != 0 ) )
+             ( ( layerMask.value & ( 1 << other.gameObject.layer ) ) == 0 ) )
         {
             return;
         }

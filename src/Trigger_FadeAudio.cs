@@ -47,9 +47,7 @@ public class Trigger_FadeAudio : Trigger_Base
 				m_source.Stop();
 			}
 			
-			// Stops only at full volume, so a max below 1 leaves the fade running and clamped at
-			// max.
-			if (FadeIn && current >= 1f)
+			if (FadeIn && current >= m_max)
 			{
 				m_active = false;
 			}

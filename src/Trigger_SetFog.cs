@@ -3,10 +3,7 @@ using UnityEngine;
 public class Trigger_SetFog : Trigger_Base 
 {
     public bool m_enableFog = true;
-	/// <summary>
-	/// The Color components range from 0 to 1, so 90 and 255 clamp to white.
-	/// </summary>
-	public Color m_fogColor = new Color(90, 90, 90, 255);
+	public Color m_fogColor = new Color32(90, 90, 90, 255);
 	public float m_fogDensity = 0.01f;
 	public float m_fogStartDistance = 3f;
     public float m_fogEndDistance = 240f;
