@@ -11,11 +11,17 @@ public static class GameHost
 
 	public static void Start()
 	{
+		Register();
+		SceneManager.LoadScene(MenuScene);
+	}
+
+	// The builders of the scenes that the game loads by name. (Unity itself opens the build's first scene.)
+	public static void Register()
+	{
 		Engine.RegisterScene(MenuScene, BuildSurvivalLevel);
 		StoryLevels.Register();
 		// StoreData loads the store's items scene additively; what it holds is the prefab of the same name.
 		Engine.RegisterScene("StoreItems", () => Object.Instantiate(Resources.Load("Store/StoreItems")));
-		SceneManager.LoadScene(MenuScene);
 	}
 
 	static void BuildSurvivalLevel()
@@ -30,6 +36,9 @@ public static class GameHost
 		game.m_deathExplosion = Resources.Load<Destructible_Explosion>("Destructibles/DeathExplosion");
 		game.Settings = Resources.Load<SettingsDesc>("Desc/Settings");
 		game.PurchasableInventory = Resources.Load<InventoryDesc>("Desc/Inventory/PurchasableInventory");
+		game.PreGameMusic.Add(Resources.Load<AudioClip>("Audio/Music/Menu"));
+		game.GameMusic.Add(Resources.Load<AudioClip>("Audio/Music/Survival"));
+		game.GameAmbient = Resources.Load<AudioClip>("Audio/Ambient/Wind");
 		game.gameObject.SetActive(true);
 	}
 
@@ -40,13 +49,16 @@ public static class GameHost
 		GameObject cameraObject = new GameObject("Main Camera");
 		cameraObject.tag = "MainCamera";
 		cameraObject.AddComponent<Camera>();
+		cameraObject.AddComponent<BlackFogCamera>();
+		cameraObject.AddComponent<UnityStandardAssets.ImageEffects.NoiseAndScratches>();
+		cameraObject.AddComponent<UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration>();
 		SideScrollingCamera sideScrollingCamera = cameraObject.AddComponent<SideScrollingCamera>();
 		sideScrollingCamera.m_followOffset = new Vector3(-1.5f, 1.5f, -8f);
 
 		new GameObject("PlayerSpawnPoint").AddComponent<PlayerSpawnPoint>();
 		new GameObject("GameEventManager").AddComponent<GameEventManager>();
 		new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
-		new GameObject("ObjectPool").AddComponent<ObjectPool>();
+		new GameObject("ObjectPool").AddComponent<ObjectPool>().m_objectsToLoad = Resources.Load<ResourceList>("Framework/PreloadList");
 		new GameObject("DeferredInitializationManager").AddComponent<DeferredInitializationManager>();
 		SingletonMonoBehaviour<MissionTracker>.RequestInstance();
 		new GameObject("Starter").AddComponent<Starter>();

@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A sound event that plays one of its clips at random through the AudioManager: at the given
-/// transform's position, or as a 2D sound when the transform is null.
+/// A sound event that plays one of its clips at random through the AudioManager while sound is on
+/// (the 3D play does not check the setting itself): at the given transform's position, or as a 2D
+/// sound when the transform is null.
 /// </summary>
 public class AudioEventRandom : MonoBehaviour
 {
@@ -14,7 +15,7 @@ public class AudioEventRandom : MonoBehaviour
 
 	public void Play(Transform at)
 	{
-		if (AudioManager.Instance == null || m_clips.Count == 0)
+		if (AudioManager.Instance == null || !AudioManager.Instance.SoundEnabled || m_clips.Count == 0)
 		{
 			return;
 		}

@@ -513,7 +513,7 @@ public class AudioManager : MonoBehaviour {
 		
 		// If it's the same clip, it should already be playing in the dominant audio source, so we don't
 		// have to do anything.
-		if ( curr.clip != clip ) {
+		if ( CurrentMusicSource.clip != clip ) {
 			
 			// Flip music sources so we are targeting the dominant audiosource
 			nextMusicSource = (nextMusicSource + 1) % 2;

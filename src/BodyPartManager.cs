@@ -137,7 +137,7 @@ public class BodyPartManager : MonoBehaviour
     private List<ParticleSystem> m_particleSystems = new List<ParticleSystem>();
 
     /// <summary>
-    /// Each part type breaks off at most once per body; nothing in this class clears the list.
+    /// Each part type breaks off at most once per body until ShowAll clears the list.
     /// </summary>
     private List<BodyPartType> m_bodyPartsLost = new List<BodyPartType>();
 
@@ -302,11 +302,12 @@ public class BodyPartManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Every bone gets its full scale back whatever the argument is; the body part lost list is
-    /// left as it is.
+    /// Every bone gets its full scale back whatever the argument is, and every part can break off
+    /// again.
     /// </summary>
     public void ShowAll(bool visible)
     {
+        m_bodyPartsLost.Clear();
         m_headBone.localScale = new Vector3(1f, 1f, 1f);
         m_armLeftBone.localScale = new Vector3(1f, 1f, 1f);
         m_armRightBone.localScale = new Vector3(1f, 1f, 1f);

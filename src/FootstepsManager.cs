@@ -39,7 +39,7 @@ public class FootstepsManager : MonoBehaviour
     {
         if (m_footstepClip != null)
         {
-            DestroyImmediate(m_footstepClip);
+            DestroyImmediate(m_footstepClip.gameObject);
             m_footstepClip = null;
         }
         if (newClip != null)
