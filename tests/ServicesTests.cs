@@ -36,18 +36,7 @@ public class ServicesTests : TestWorld
 	// The GameAnalytics stand-in's lines written while the action runs.
 	static string[] Analytics(Action action)
 	{
-		StringWriter log = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(log);
-		try
-		{
-			action();
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		return log.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("GameAnalytics: ")).ToArray();
+		return Log(action).Where(l => l.StartsWith("GameAnalytics: ")).ToArray();
 	}
 	static void CloseRewards() { Tap(Object.FindObjectOfType<UIRewardScreen>(), "ContinueButton"); }
 	// The run ends as a zombie's bite ends it: the runner dies and the game-over screen pays the run out.

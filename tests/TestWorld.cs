@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -16,6 +17,9 @@ public abstract class TestWorld : IDisposable
 		Directory.CreateDirectory(DataPath);
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
 		Engine.Reset();
+		// A new process starts with no level load under way; a test that ended during one (its loading screen
+		// still holding) would otherwise make the next run wait for it.
+		UILoadingScreen.Loading = false;
 		// One seed for every test, so a test's rolls are the same on every run.
 		UnityEngine.Random.InitState(1);
 	}
@@ -25,6 +29,23 @@ public abstract class TestWorld : IDisposable
 	{
 		(path == "" ? root.transform : root.transform.Find(path)).GetComponent<Button>().onClick.Invoke();
 		Engine.Run(3);
+	}
+
+	// The log lines written while the action runs.
+	protected static string[] Log(Action action)
+	{
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return log.ToString().Split('\n').Select(l => l.Trim()).ToArray();
 	}
 
 	public virtual void Dispose()

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Input, Touch, TouchPhase, KeyCode.
 // Plain: there is no input device, so no key is ever down; a touch is only the finger that the host or a test reports
-// (Engine.Touch), and the mouse follows it as Unity simulates the mouse from touches.
+// (Engine.Touch), and the mouse follows it as Unity simulates the mouse from touches (anyKey counts that mouse button).
 using System;
 
 namespace UnityEngine
@@ -20,7 +20,7 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button == 0 && Down; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && Down && s_touch.phase == TouchPhase.Began; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && Touching && !Down; }
-		public static bool anyKey { get { return false; } }
+		public static bool anyKey { get { return Down; } }
 		public static bool GetKeyDown(KeyCode key) { return false; }
 
 		internal static void SetTouch(TouchPhase phase, Vector3 position)

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Screen, Handheld, SystemInfo, the Android bridge, WWW, AssetBundle.
-// Plain: a fixed 1280x720 screen; no movie is played; the Android bridge does nothing and answers default
+// Plain: a fixed 1280x720 screen; no movie is played (the call returns at once, the movie done); the Android bridge does nothing and answers default
 // values; there is no network, so every WWW has failed at once. WWW.EscapeURL escapes for real.
 using System;
 using System.Text;
@@ -26,7 +26,7 @@ namespace UnityEngine
 
 	public static class Handheld
 	{
-		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) { return false; }
+		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) { return true; }
 		public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { }
 		public static void StartActivityIndicator() { }
 		public static void StopActivityIndicator() { }
