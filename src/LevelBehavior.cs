@@ -58,7 +58,7 @@ public class LevelBehavior : MonoBehaviour
                 player.StartRunning();
                 // Idle is set after StartRunning, so the player begins standing still.
                 player.MovementOverride(EPlayerMovement.Idle);
-                player.AimState = EPlayerAimStates.Idle;
+                player.AimState = AimingType.None;
             }
 
             if (m_levelDesc.m_startLockCamera)

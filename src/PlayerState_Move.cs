@@ -76,15 +76,15 @@ public class PlayerState_Move : PlayerState
                 bool longTermSprint = (diffLastInputTime >= m_machine.InactiveSprintDelay);
                 if (longTermSprint)
                 {
-                    if (m_machine.Movement != (int)E_PLAYER_MOVEMENT.RUN)
+                    if (m_machine.Movement != (int)EPlayerMovement.Run)
                     {
-                        m_machine.Movement = (int)E_PLAYER_MOVEMENT.RUN;
+                        m_machine.Movement = (int)EPlayerMovement.Run;
                         // Movement override is cleared only when the value actually changes.
                         m_machine.ClearMovementOverride();
                     }
-                    if (m_machine.AimState != (int)E_PLAYER_AIM.STRAIGHT)
+                    if (m_machine.AimState != (int)EAimState.None)
                     {
-                        m_machine.AimState = (int)E_PLAYER_AIM.STRAIGHT;
+                        m_machine.AimState = (int)EAimState.None;
                         m_machine.ClearMovementOverride();
                     }
                 }
@@ -152,11 +152,11 @@ public class PlayerState_Move : PlayerState
                         // position.
                         if (message.ScreenPos.x < screenPosPlayer.x)
                         {
-                            m_machine.AimState = (int)E_PLAYER_AIM.LEFT;
+                            m_machine.AimState = (int)EAimState.Backward;
                         }
                         else
                         {
-                            m_machine.AimState = (int)E_PLAYER_AIM.RIGHT;
+                            m_machine.AimState = (int)EAimState.Forward;
                         }
 
                         m_machine.CurrentWeapon.WeaponBehaviour.AimWeapon();

@@ -5,7 +5,7 @@ namespace CYRETIX
 	/// <summary>
 	/// The survival distance board: when GameData checks stats at the end of a survival run, it reports
 	/// the run's distance in hundredths of a unit (LeaderboardSpawns scales the scores back by 0.01).
-	/// With no LeaderboardOwner it takes its own object as owner in Start.
+	/// Its LeaderboardOwner hands it its owner.
 	/// </summary>
 	public class DistanceLeaderboard : Leaderboard
 	{
@@ -28,14 +28,6 @@ namespace CYRETIX
 				// Removing first keeps a second owner assignment from reporting twice.
 				SingletonMonoBehaviour<GameData>.Instance.OnCheckStats -= ReportDistance;
 				SingletonMonoBehaviour<GameData>.Instance.OnCheckStats += ReportDistance;
-			}
-		}
-
-		private void Start()
-		{
-			if (Owner == null)
-			{
-				Owner = gameObject;
 			}
 		}
 
