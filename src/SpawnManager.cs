@@ -173,11 +173,16 @@ public class SpawnManager : MonoBehaviour
 		// A tracked enemy turns from active into a corpse.
 		if (m_activeEnemies.Remove(enemy))
 		{
-			foreach (List<IActor> enemies in m_enemies.Values)
-			{
-				enemies.Remove(enemy);
-			}
+			RemoveFromPool(enemy);
 			m_deadEnemies.Add(enemy);
+		}
+	}
+
+	private void RemoveFromPool(IActor enemy)
+	{
+		foreach (List<IActor> enemies in m_enemies.Values)
+		{
+			enemies.Remove(enemy);
 		}
 	}
 	
@@ -337,42 +342,32 @@ public class SpawnManager : MonoBehaviour
 		// Enemies recycled elsewhere drop out of the lists; those left AUTO_DESPAWN_DISTANCE behind
 		// the player, and corpses CORPSE_DURATION after death, go back to the pool.
 		float playerX = Game.Instance().Player.Position.x;
-		for (int i = m_activeEnemies.Count - 1; i >= 0; i--)
-		{
-			IActor enemy = m_activeEnemies[i];
-			bool gone = enemy.GameObject == null || !enemy.GameObject.activeInHierarchy;
-			if (gone || playerX - enemy.Position.x > AUTO_DESPAWN_DISTANCE)
-			{
-				if (!gone)
-				{
-					enemy.SuspendActor();
-				}
-				m_activeEnemies.RemoveAt(i);
-				foreach (List<IActor> enemies in m_enemies.Values)
-				{
-					enemies.Remove(enemy);
-				}
-			}
-		}
-		for (int i = m_deadEnemies.Count - 1; i >= 0; i--)
-		{
-			IActor enemy = m_deadEnemies[i];
-			bool gone = enemy.GameObject == null || !enemy.GameObject.activeInHierarchy;
-			if (gone || Time.time - enemy.TimeOfDeath >= CORPSE_DURATION)
-			{
-				if (!gone)
-				{
-					enemy.SuspendActor();
-				}
-				m_deadEnemies.RemoveAt(i);
-			}
-		}
+		SuspendDue(m_activeEnemies, enemy => playerX - enemy.Position.x > AUTO_DESPAWN_DISTANCE);
+		SuspendDue(m_deadEnemies, enemy => Time.time - enemy.TimeOfDeath >= CORPSE_DURATION);
 		if (m_spawnRequired)
 		{
 			StartRandomEncounter();
 		}
 	}
 	
+	private void SuspendDue(List<IActor> list, System.Predicate<IActor> due)
+	{
+		for (int i = list.Count - 1; i >= 0; i--)
+		{
+			IActor enemy = list[i];
+			bool gone = enemy.GameObject == null || !enemy.GameObject.activeInHierarchy;
+			if (gone || due(enemy))
+			{
+				if (!gone)
+				{
+					enemy.SuspendActor();
+				}
+				list.RemoveAt(i);
+				RemoveFromPool(enemy);
+			}
+		}
+	}
+
 	protected bool SpawnEnemy(EEnemyType enemyType, EnemySpawnPoint spawnPoint)
 	{
 		// Refused while spawns are off, at SpawnCap, or for a type the enemy set lacks. A point
