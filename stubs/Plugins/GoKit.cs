@@ -28,6 +28,7 @@ public enum GoUpdateType
 public class Go : MonoBehaviour
 {
 	static readonly List<AbstractGoTween> _tweens = new List<AbstractGoTween>();
+	static readonly List<AbstractGoTween> _running = new List<AbstractGoTween>();
 	static Go _instance;
 
 	static Go()
@@ -95,7 +96,9 @@ public class Go : MonoBehaviour
 
 	void Update()
 	{
-		foreach (AbstractGoTween tween in _tweens.ToArray())
+		_running.Clear();
+		_running.AddRange(_tweens);
+		foreach (AbstractGoTween tween in _running)
 		{
 			if (!_tweens.Contains(tween))
 				continue;
@@ -404,26 +407,30 @@ public class GoTweenConfig
 public class GoSpline
 {
 	readonly Vector3[] _nodes;
+	readonly float[] _lengths;
+	readonly float _total;
 
 	public GoSpline(Vector3[] nodes, bool useStraightLines = false)
 	{
 		_nodes = nodes;
+		_lengths = new float[nodes.Length];
+		for (int i = 1; i < nodes.Length; i++)
+		{
+			_lengths[i] = Vector3.Distance(nodes[i - 1], nodes[i]);
+			_total += _lengths[i];
+		}
 	}
 
 	public Vector3 getPointOnPath(float t)
 	{
 		if (_nodes.Length == 1)
 			return _nodes[0];
-		float total = 0f;
-		for (int i = 1; i < _nodes.Length; i++)
-			total += Vector3.Distance(_nodes[i - 1], _nodes[i]);
-		float left = Mathf.Clamp01(t) * total;
+		float left = Mathf.Clamp01(t) * _total;
 		for (int i = 1; i < _nodes.Length; i++)
 		{
-			float length = Vector3.Distance(_nodes[i - 1], _nodes[i]);
-			if (left <= length && length > 0f)
-				return Vector3.Lerp(_nodes[i - 1], _nodes[i], left / length);
-			left -= length;
+			if (left <= _lengths[i] && _lengths[i] > 0f)
+				return Vector3.Lerp(_nodes[i - 1], _nodes[i], left / _lengths[i]);
+			left -= _lengths[i];
 		}
 		return _nodes[_nodes.Length - 1];
 	}
