@@ -37,7 +37,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static IEnumerable<Object> LoadedAssets() { return s_cache.Values.Where(a => a != null); }
 		internal static void Clear() { s_cache.Clear(); s_files = null; }
 
 		static Object LoadAsset(string path)
@@ -73,7 +72,6 @@ namespace UnityEngine
 		}
 		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
 		public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.Complete(); return op; }
-		public static void UnloadAsset(Object assetToUnload) { }
 	}
 
 	public static class JsonUtility
@@ -85,7 +83,6 @@ namespace UnityEngine
 			Serializer.Populate(obj, JsonMapper.ToObject(json), null);
 			return obj;
 		}
-		public static void FromJsonOverwrite(string json, object objectToOverwrite) { Serializer.Populate(objectToOverwrite, JsonMapper.ToObject(json), null); }
 	}
 
 	internal static class Serializer
@@ -124,7 +121,7 @@ namespace UnityEngine
 
 		static bool IsSerializable(Type t)
 		{
-			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || typeof(UnityEventBase).IsAssignableFrom(t)) return true;
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || typeof(UnityEvent).IsAssignableFrom(t)) return true;
 			if (t.IsArray) return t.GetArrayRank() == 1 && !t.GetElementType().IsArray && IsSerializable(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializable(t.GetGenericArguments()[0]);
 			if (t.IsAbstract || t.IsInterface || t.IsGenericType || t.Namespace == "System" || typeof(Delegate).IsAssignableFrom(t)) return false;
@@ -183,14 +180,7 @@ namespace UnityEngine
 				foreach (JsonData c in data["components"])
 				{
 					Type type = FindType((string)c["type"]);
-					Component comp;
-					if (typeof(Transform).IsAssignableFrom(type))
-					{
-						if (type == typeof(RectTransform) && !(go.transform is RectTransform)) go.ReplaceTransform(new RectTransform());
-						comp = go.transform;
-					}
-					else comp = go.AttachComponent((Component)Create(type));
-					pending.Add((comp, c));
+					pending.Add((typeof(Transform).IsAssignableFrom(type) ? go.UseTransform(type) : go.AttachComponent((Component)Create(type)), c));
 				}
 			if (data.ContainsKey("children"))
 				foreach (JsonData child in data["children"]) BuildGameObject(child, go.transform, pending);
@@ -228,11 +218,11 @@ namespace UnityEngine
 				if (j.ContainsKey("component")) return go.GetComponent(FindType((string)j["component"]));
 				return t == typeof(GameObject) || t == typeof(Object) ? (object)go : go.GetComponent(t);
 			}
-			if (typeof(UnityEventBase).IsAssignableFrom(t))
+			if (typeof(UnityEvent).IsAssignableFrom(t))
 			{
-				UnityEventBase ev = (UnityEventBase)(existing ?? Create(t));
+				UnityEvent ev = (UnityEvent)(existing ?? Create(t));
 				foreach (JsonData call in j)
-					ev.m_calls.Add(new UnityEventBase.PersistentCall
+					ev.m_calls.Add(new UnityEvent.PersistentCall
 					{
 						target = (Object)Convert(call["target"], typeof(Object), root, null),
 						method = (string)call["method"],
@@ -252,7 +242,6 @@ namespace UnityEngine
 				foreach (JsonData item in j) list.Add(Convert(item, t.GetGenericArguments()[0], root, null));
 				return list;
 			}
-			if (t.IsEnum) return j.IsString ? Enum.Parse(t, (string)j) : Enum.ToObject(t, (int)j);
 			if (j.IsObject)
 			{
 				object obj = existing ?? Create(t);
@@ -294,7 +283,7 @@ namespace UnityEngine
 				{
 					if (t == typeof(string)) f.SetValue(target, "");
 					else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
-					else if (!typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && (t.IsGenericType || typeof(UnityEventBase).IsAssignableFrom(t) || t.GetConstructor(Type.EmptyTypes) != null))
+					else if (!typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && (t.IsGenericType || typeof(UnityEvent).IsAssignableFrom(t) || t.GetConstructor(Type.EmptyTypes) != null))
 					{
 						v = Activator.CreateInstance(t);
 						f.SetValue(target, v);
@@ -310,7 +299,7 @@ namespace UnityEngine
 						FillDefaults(list[i], depth + 1);
 					}
 				}
-				else if (v != null && !t.IsValueType && !(v is Object) && !(v is string) && !(v is UnityEventBase)) FillDefaults(v, depth + 1);
+				else if (v != null && !t.IsValueType && !(v is Object) && !(v is string) && !(v is UnityEvent)) FillDefaults(v, depth + 1);
 			}
 		}
 
@@ -332,11 +321,11 @@ namespace UnityEngine
 				foreach (object item in list) copy.Add(Clone(item, map, depth + 1));
 				return copy;
 			}
-			if (value is UnityEventBase ev)
+			if (value is UnityEvent ev)
 			{
-				UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(t);
-				foreach (UnityEventBase.PersistentCall c in ev.m_calls)
-					copy.m_calls.Add(new UnityEventBase.PersistentCall { target = (Object)Clone(c.target, map, depth), method = c.method, argument = c.argument });
+				UnityEvent copy = (UnityEvent)Activator.CreateInstance(t);
+				foreach (UnityEvent.PersistentCall c in ev.m_calls)
+					copy.m_calls.Add(new UnityEvent.PersistentCall { target = (Object)Clone(c.target, map, depth), method = c.method, argument = c.argument });
 				return copy;
 			}
 			if (t.IsValueType || depth > 7) return value;
@@ -353,7 +342,7 @@ namespace UnityEngine
 
 	internal static class Cloner
 	{
-		public static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+		public static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -379,7 +368,6 @@ namespace UnityEngine
 					Serializer.FillDefaults(pair.Value, 0);
 				}
 			root.name = source.name + "(Clone)";
-			if (parent != null) root.transform.SetParent(parent, worldSpace && position == null);
 			if (position != null) { root.transform.position = position.Value; root.transform.rotation = rotation.Value; }
 			foreach (GameObject go in created) { go.m_inScene = true; Engine.Register(go); }
 			Engine.HierarchyActivationChanged(root, false);
@@ -394,13 +382,7 @@ namespace UnityEngine
 			go.m_activeSelf = src.m_activeSelf;
 			go.tag = src.tag;
 			go.layer = src.layer;
-			if (src.transform is RectTransform srcRect)
-			{
-				RectTransform r = new RectTransform();
-				go.ReplaceTransform(r);
-				r.sizeDelta = srcRect.sizeDelta; r.anchorMin = srcRect.anchorMin; r.anchorMax = srcRect.anchorMax; r.pivot = srcRect.pivot;
-				r.offsetMin = srcRect.offsetMin; r.offsetMax = srcRect.offsetMax;
-			}
+			if (src.transform is RectTransform srcRect) ((RectTransform)go.UseTransform(typeof(RectTransform))).sizeDelta = srcRect.sizeDelta;
 			if (parent != null) go.transform.SetParent(parent, false);
 			go.transform.localPosition = src.transform.localPosition;
 			go.transform.localRotation = src.transform.localRotation;

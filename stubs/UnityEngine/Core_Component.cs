@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Component, Behaviour, MonoBehaviour and ScriptableObject.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -18,38 +17,20 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
-		public bool TryGetComponent<T>(out T component) { return m_gameObject.TryGetComponent(out component); }
-		public Component[] GetComponents(Type type) { return m_gameObject.GetComponents(type); }
 		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
-		public void GetComponents<T>(List<T> results) { m_gameObject.GetComponents(results); }
-		public Component GetComponentInChildren(Type t) { return m_gameObject.GetComponentInChildren(t); }
-		public Component GetComponentInChildren(Type t, bool includeInactive) { return m_gameObject.GetComponentInChildren(t, includeInactive); }
 		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type t) { return m_gameObject.GetComponentsInChildren(t); }
 		public Component[] GetComponentsInChildren(Type t, bool includeInactive) { return m_gameObject.GetComponentsInChildren(t, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void GetComponentsInChildren<T>(List<T> results) { m_gameObject.GetComponentsInChildren(results); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { m_gameObject.GetComponentsInChildren(includeInactive, results); }
 		public Component GetComponentInParent(Type t) { return m_gameObject.GetComponentInParent(t); }
-		public Component GetComponentInParent(Type t, bool includeInactive) { return m_gameObject.GetComponentInParent(t, includeInactive); }
 		public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
-		public T GetComponentInParent<T>(bool includeInactive) { return m_gameObject.GetComponentInParent<T>(includeInactive); }
-		public Component[] GetComponentsInParent(Type t, bool includeInactive = false) { return m_gameObject.GetComponentsInParent(t, includeInactive); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInParent<T>(includeInactive); }
 
 		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { m_gameObject.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.SendMessageUpwards(methodName, value, options); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { m_gameObject.SendMessageUpwards(methodName, options); }
-		public void BroadcastMessage(string methodName) { m_gameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { m_gameObject.BroadcastMessage(methodName, parameter); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, parameter, options); }
 	}
 
 	public class Behaviour : Component
@@ -70,17 +51,14 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; } = true;
 		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
-			object r = Engine.CallMethod(this, methodName, value, true);
+			object r = Engine.CallMethod(this, methodName, null, true);
 			return r is IEnumerator e ? Engine.StartCoroutine(this, e, methodName) : null;
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.m_root == routine); }
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.m_methodName == methodName); }
@@ -103,8 +81,6 @@ namespace UnityEngine
 			Engine.AwakenAsset(so);
 			return so;
 		}
-		public static ScriptableObject CreateInstance(string className) { return CreateInstance(Serializer.FindType(className)); }
 		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-		public void SetDirty() { }
 	}
 }

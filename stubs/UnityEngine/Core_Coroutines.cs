@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): coroutine handles and the yield instructions that the frame loop resumes on.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -26,7 +25,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
@@ -38,34 +36,16 @@ namespace UnityEngine
 
 	public class WaitForSecondsRealtime : CustomYieldInstruction
 	{
-		float m_until;
-		public float waitTime { get; set; }
-		public WaitForSecondsRealtime(float time) { waitTime = time; m_until = Time.realtimeSinceStartup + time; }
+		readonly float m_until;
+		public WaitForSecondsRealtime(float time) { m_until = Time.realtimeSinceStartup + time; }
 		public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_until; } }
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_predicate;
-		public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-		public override bool keepWaiting { get { return !m_predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_predicate;
-		public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-		public override bool keepWaiting { get { return m_predicate(); } }
 	}
 
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; private set; }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
-		public event Action<AsyncOperation> completed;
-		internal void Complete() { isDone = true; completed?.Invoke(this); }
+		internal void Complete() { isDone = true; }
 	}
 
 	public class ResourceRequest : AsyncOperation

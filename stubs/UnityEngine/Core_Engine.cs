@@ -34,7 +34,6 @@ namespace UnityEngine
 		}
 		internal static bool HasScene(string sceneName) { return s_sceneBuilders.ContainsKey(sceneName); }
 		internal static int SceneIndex(string sceneName) { return s_sceneOrder.IndexOf(sceneName); }
-		internal static string SceneName(int index) { return index >= 0 && index < s_sceneOrder.Count ? s_sceneOrder[index] : null; }
 
 		public static void Run(int frames, float deltaTime = 1f / 30f)
 		{
@@ -47,11 +46,13 @@ namespace UnityEngine
 			Time.Advance(deltaTime);
 			ProcessSceneLoads();
 			RunPendingStarts();
-			ForEachBehaviour("FixedUpdate");
-			ForEachBehaviour("Update");
+			// Only scripts started by now run this frame (none starts later in it), so one list serves the three passes.
+			MonoBehaviour[] scripts = SceneBehaviours().ToArray();
+			ForEachBehaviour(scripts, "FixedUpdate");
+			ForEachBehaviour(scripts, "Update");
 			RunInvokes();
 			RunCoroutines(false);
-			ForEachBehaviour("LateUpdate");
+			ForEachBehaviour(scripts, "LateUpdate");
 			RunCoroutines(true);
 			RunDestroys(false);
 		}
@@ -80,6 +81,7 @@ namespace UnityEngine
 			PlayerPrefs.Reload();
 			Time.Reset();
 			Input.Reset();
+			RenderSettings.Reset();
 			CastHits = null;
 			OverlapHits = null;
 			SceneManager.s_active = default(Scene);
@@ -102,7 +104,10 @@ namespace UnityEngine
 
 		// --- objects ---
 		internal static void Register(GameObject go) { s_objects.Add(go); }
-		internal static GameObject[] SceneObjects() { return s_objects.Where(g => !g.m_destroyed).ToArray(); }
+		// A destroyed object has already left the list.
+		internal static GameObject[] SceneObjects() { return s_objects.ToArray(); }
+		// Each object's scripts are listed when it is reached, as the passes meet them.
+		static IEnumerable<MonoBehaviour> SceneBehaviours() { return SceneObjects().SelectMany(g => g.Live().OfType<MonoBehaviour>().ToArray()); }
 
 		static IEnumerable<GameObject> ActiveSubtree(GameObject go)
 		{
@@ -123,7 +128,7 @@ namespace UnityEngine
 					if (now) Awaken(mb);
 					else
 					{
-						if (mb.m_enableCalled) { mb.m_enableCalled = false; Call(mb, "OnDisable"); }
+						Disable(mb);
 						StopCoroutines(mb, c => true);
 					}
 				}
@@ -151,7 +156,12 @@ namespace UnityEngine
 		{
 			if (!(b is MonoBehaviour mb) || b.gameObject == null || !b.gameObject.m_inScene || !b.gameObject.activeInHierarchy) return;
 			if (mb.enabled) Awaken(mb);
-			else if (mb.m_enableCalled) { mb.m_enableCalled = false; Call(mb, "OnDisable"); }
+			else Disable(mb);
+		}
+
+		static void Disable(MonoBehaviour mb)
+		{
+			if (mb.m_enableCalled) { mb.m_enableCalled = false; Call(mb, "OnDisable"); }
 		}
 
 		static void RunPendingStarts()
@@ -170,18 +180,16 @@ namespace UnityEngine
 			}
 		}
 
-		static void ForEachBehaviour(string message)
+		static void ForEachBehaviour(MonoBehaviour[] scripts, string message)
 		{
-			foreach (GameObject go in SceneObjects())
-				foreach (MonoBehaviour mb in go.Live().OfType<MonoBehaviour>().ToArray())
-					if (mb.m_started && !mb.m_destroyed && mb.isActiveAndEnabled) Call(mb, message);
+			foreach (MonoBehaviour mb in scripts)
+				if (mb.m_started && !mb.m_destroyed && mb.isActiveAndEnabled) Call(mb, message);
 		}
 
 		static void Broadcast(string message, object arg)
 		{
-			foreach (GameObject go in SceneObjects())
-				foreach (MonoBehaviour mb in go.Live().OfType<MonoBehaviour>().ToArray())
-					if (!mb.m_destroyed && mb.isActiveAndEnabled) Invoke(mb, FindMethod(mb.GetType(), message, arg, true), arg);
+			foreach (MonoBehaviour mb in SceneBehaviours())
+				if (!mb.m_destroyed && mb.isActiveAndEnabled) Invoke(mb, FindMethod(mb.GetType(), message, arg, true), arg);
 		}
 
 		// --- messages ---
@@ -199,7 +207,7 @@ namespace UnityEngine
 				}
 				if (none != null || one != null) break;
 			}
-			return withArg && one != null ? one : none ?? (withArg ? one : null);
+			return withArg && one != null ? one : none;
 		}
 
 		internal static object Call(Object target, string message)
@@ -207,17 +215,20 @@ namespace UnityEngine
 			MethodInfo m;
 			if (!s_messages.TryGetValue((target.GetType(), message), out m))
 				s_messages[(target.GetType(), message)] = m = FindMethod(target.GetType(), message, null, false);
-			return Invoke(target, m, null);
+			// Found without an argument, the method takes no parameter.
+			return m == null ? null : Run(target, m, null);
 		}
 
 		static object Invoke(Object target, MethodInfo m, object arg)
 		{
 			if (m == null) return null;
-			try
-			{
-				ParameterInfo[] ps = m.GetParameters();
-				return m.Invoke(target, ps.Length == 0 ? null : new[] { arg ?? (ps[0].HasDefaultValue ? ps[0].DefaultValue : null) });
-			}
+			ParameterInfo[] ps = m.GetParameters();
+			return Run(target, m, ps.Length == 0 ? null : new[] { arg ?? (ps[0].HasDefaultValue ? ps[0].DefaultValue : null) });
+		}
+
+		static object Run(Object target, MethodInfo m, object[] args)
+		{
+			try { return m.Invoke(target, args); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException, target); }
 			return null;
 		}
@@ -358,8 +369,7 @@ namespace UnityEngine
 				GameObject[] all = go.Descendants(true).ToArray();
 				Component[] components = all.SelectMany(g => g.Live()).ToArray();
 				// Every script is disabled, then destroyed, before any of them is gone, so OnDestroy still reaches its siblings.
-				foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>())
-					if (mb.m_enableCalled) { mb.m_enableCalled = false; Call(mb, "OnDisable"); }
+				foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>()) Disable(mb);
 				foreach (Component c in components) DestroyComponent(c, false);
 				foreach (Component c in components) c.m_destroyed = true;
 				foreach (GameObject g in all) { g.m_destroyed = true; s_objects.Remove(g); }
@@ -374,7 +384,7 @@ namespace UnityEngine
 		{
 			if (c is MonoBehaviour mb)
 			{
-				if (mb.m_enableCalled) { mb.m_enableCalled = false; Call(mb, "OnDisable"); }
+				Disable(mb);
 				if (mb.m_awoken) Call(mb, "OnDestroy");
 				StopCoroutines(mb, x => true);
 				CancelInvokes(mb, null);
@@ -401,7 +411,6 @@ namespace UnityEngine
 					RunDestroys(true);
 					foreach (GameObject go in SceneObjects().Where(g => g.transform.parent == null && !g.m_dontDestroyOnLoad)) DestroyNow(go);
 					SceneManager.s_active = new Scene(load.name, SceneIndex(load.name));
-					Time.LevelLoaded();
 				}
 				Action builder;
 				if (s_sceneBuilders.TryGetValue(load.name, out builder)) builder();

@@ -16,7 +16,7 @@ namespace UnityEngine
 		Transform m_transform;
 
 		public GameObject() : this("New Game Object") { }
-		public GameObject(string name) : this(name, Engine.LoadingAsset ? null : Type.EmptyTypes) { }
+		public GameObject(string name) : this(name, Type.EmptyTypes) { }
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -30,10 +30,8 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
 		public bool activeSelf { get { return m_activeSelf; } }
 		public bool activeInHierarchy { get { return m_activeSelf && (m_transform.parent == null || m_transform.parent.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public void SetActive(bool value)
@@ -44,15 +42,20 @@ namespace UnityEngine
 			Engine.HierarchyActivationChanged(this, was);
 		}
 
-		internal void ReplaceTransform(Transform t)
+		// The transform that a Transform or RectTransform component stands for: a RectTransform takes a plain
+		// Transform's place (its values, parent and children).
+		internal Transform UseTransform(Type type)
 		{
-			Transform old = m_transform;
-			m_components.Remove(old);
-			old.m_destroyed = true;
-			m_transform = t;
-			t.m_gameObject = this;
-			m_components.Insert(0, t);
-			t.TakeOver(old);
+			if (type == typeof(RectTransform) && !(m_transform is RectTransform))
+			{
+				Transform old = m_transform;
+				m_components.Remove(old);
+				old.m_destroyed = true;
+				m_transform = new RectTransform { m_gameObject = this };
+				m_components.Insert(0, m_transform);
+				m_transform.TakeOver(old);
+			}
+			return m_transform;
 		}
 
 		internal Component AttachComponent(Component c)
@@ -66,13 +69,9 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+				foreach (Type t in new[] { req.m_Type0, req.m_Type1 })
 					if (t != null && !t.IsAbstract && !t.IsInterface && GetComponent(t) == null) AddComponent(t);
-			if (componentType == typeof(Transform) || componentType == typeof(RectTransform))
-			{
-				if (componentType == typeof(RectTransform) && !(m_transform is RectTransform)) ReplaceTransform(new RectTransform());
-				return m_transform;
-			}
+			if (componentType == typeof(Transform) || componentType == typeof(RectTransform)) return UseTransform(componentType);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			Serializer.FillDefaults(c, 0);
 			AttachComponent(c);
@@ -84,11 +83,7 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return Live().FirstOrDefault(type.IsInstanceOfType); }
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type) { return Live().FirstOrDefault(c => c.GetType().Name == type); }
-		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-		public Component[] GetComponents(Type type) { return Typed(Live().Where(type.IsInstanceOfType), type); }
 		public T[] GetComponents<T>() { return Live().OfType<T>().ToArray(); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(Live().OfType<T>()); }
 
 		internal IEnumerable<GameObject> Descendants(bool includeInactive)
 		{
@@ -102,33 +97,20 @@ namespace UnityEngine
 			for (Transform t = m_transform; t != null; t = t.parent) yield return t.gameObject;
 		}
 
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-		public Component GetComponentInChildren(Type type, bool includeInactive) { return Descendants(includeInactive).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return Typed(Descendants(includeInactive).SelectMany(g => g.GetComponents(type)), type); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)Descendants(includeInactive).Select(g => g.GetComponent(typeof(T))).FirstOrDefault(c => c != null); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return Typed(Descendants(includeInactive).SelectMany(g => g.Live().Where(type.IsInstanceOfType)), type); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Descendants(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray(); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-		public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
 		public Component GetComponentInParent(Type type) { return Ancestors().Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null); }
-		public Component GetComponentInParent(Type type, bool includeInactive) { return GetComponentInParent(type); }
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-		public T GetComponentInParent<T>(bool includeInactive) { return GetComponentInParent<T>(); }
-		public Component[] GetComponentsInParent(Type type, bool includeInactive = false) { return Typed(Ancestors().SelectMany(g => g.GetComponents(type)), type); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return Ancestors().SelectMany(g => g.GetComponents<T>()).ToArray(); }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(new[] { this }, methodName, value, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { Engine.SendMessage(Ancestors().ToArray(), methodName, value, options); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Engine.SendMessage(Descendants(false).ToArray(), methodName, parameter, options); }
+		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(Descendants(false).ToArray(), methodName, null, options); }
 
 		public static GameObject Find(string name)
 		{
@@ -142,11 +124,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
-		public static GameObject CreatePrimitive(PrimitiveType type) { return new GameObject(type.ToString()); }
+		public static GameObject FindGameObjectWithTag(string tag) { return Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag); }
 	}
-
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 }

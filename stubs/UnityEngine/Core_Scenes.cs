@@ -12,8 +12,6 @@ namespace UnityEngine.SceneManagement
 		internal Scene(string name, int buildIndex) { m_name = name; m_buildIndex = buildIndex; }
 		public string name { get { return m_name ?? ""; } }
 		public int buildIndex { get { return m_name == null ? -1 : m_buildIndex; } }
-		public bool isLoaded { get { return m_name != null; } }
-		public bool IsValid() { return m_name != null; }
 	}
 
 	public static class SceneManager
@@ -22,9 +20,7 @@ namespace UnityEngine.SceneManagement
 		public static Scene GetActiveScene() { return s_active; }
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.QueueSceneLoad(sceneName, mode); }
-		public static void LoadScene(int sceneBuildIndex) { LoadScene(Engine.SceneName(sceneBuildIndex) ?? "", LoadSceneMode.Single); }
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Engine.QueueSceneLoad(sceneName, mode); }
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(Engine.SceneName(sceneBuildIndex) ?? ""); }
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): renderers, materials, shaders, textures, LOD and fog settings.
-// Plain: nothing is drawn; renderers have no size, and material and shader values are only stored so they read back.
+// Plain: nothing is drawn; renderers have no size, material values are only stored so they read back, and shader
+// globals are dropped.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -45,13 +46,8 @@ namespace UnityEngine
 
 	public class Shader : Object
 	{
-		static readonly Dictionary<string, float> s_Floats = new Dictionary<string, float>();
-		static readonly Dictionary<string, Color> s_Colors = new Dictionary<string, Color>();
-
-		public static void SetGlobalFloat(string name, float value) { s_Floats[name] = value; }
-		public static void SetGlobalColor(string name, Color value) { s_Colors[name] = value; }
-		public static float GetGlobalFloat(string name) { float v; return s_Floats.TryGetValue(name, out v) ? v : 0f; }
-		public static Color GetGlobalColor(string name) { Color v; return s_Colors.TryGetValue(name, out v) ? v : new Color(0f, 0f, 0f, 0f); }
+		public static void SetGlobalFloat(string name, float value) { }
+		public static void SetGlobalColor(string name, Color value) { }
 	}
 
 	public class Texture : Object { }
@@ -93,9 +89,21 @@ namespace UnityEngine
 	public static class RenderSettings
 	{
 		public static bool fog { get; set; }
-		public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f, 1f);
-		public static float fogDensity { get; set; } = 0.01f;
+		public static Color fogColor { get; set; }
+		public static float fogDensity { get; set; }
 		public static float fogStartDistance { get; set; }
-		public static float fogEndDistance { get; set; } = 300f;
+		public static float fogEndDistance { get; set; }
+
+		// The fog as a new process has it.
+		static RenderSettings() { Reset(); }
+
+		internal static void Reset()
+		{
+			fog = false;
+			fogColor = new Color(0.5f, 0.5f, 0.5f, 1f);
+			fogDensity = 0.01f;
+			fogStartDistance = 0f;
+			fogEndDistance = 300f;
+		}
 	}
 }

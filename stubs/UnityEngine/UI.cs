@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.UI and CanvasGroup): the uGUI widgets the scripts use.
 // Plain: nothing is drawn or laid out and no pointer reaches them; they hold their values, Slider clamps
-// and reports a change as Unity does, and Button.onClick.Invoke() calls its listeners.
+// its value to Unity's default range (0 to 1), and Button.onClick.Invoke() calls its listeners.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -65,26 +65,9 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
-		[Serializable]
-		public class SliderEvent : UnityEvent<float> { }
-
-		[SerializeField] private float m_MinValue = 0f;
-		[SerializeField] private float m_MaxValue = 1f;
 		[SerializeField] protected float m_Value;
-		[SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
-		public virtual float value
-		{
-			get { return m_Value; }
-			set
-			{
-				float v = Math.Clamp(value, Math.Min(m_MinValue, m_MaxValue), Math.Max(m_MinValue, m_MaxValue));
-				if (m_Value == v) return;
-				m_Value = v;
-				m_OnValueChanged.Invoke(v);
-			}
-		}
-		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+		public virtual float value { get { return m_Value; } set { m_Value = Math.Clamp(value, 0f, 1f); } }
 	}
 
 	public class GridLayoutGroup : UIBehaviour
