@@ -17,9 +17,9 @@ public class AudioTests : TestWorld
 	// The sound sources that were last given the clip.
 	static AudioSource[] Played(string path) { return Sources.Take(16).Where(s => s.clip == Clip(path)).ToArray(); }
 
-	static GameObject Place(string prefab, float x = 5f)
+	static GameObject Place(string prefab)
 	{
-		return Object.Instantiate(Resources.Load<GameObject>("Environment/Audio/" + prefab), new Vector3(x, 0f, 0f), Quaternion.identity);
+		return WorldTests.Place("Audio/" + prefab, new Vector3(5f, 0f, 0f));
 	}
 
 	// The animator's footstep event, then the frame.
@@ -40,8 +40,7 @@ public class AudioTests : TestWorld
 	[Fact]
 	public void TheMenuMusicCrossFadesIntoTheRunsMusicAndTheRunsAmbientFadesIn()
 	{
-		GameHost.Start();
-		Engine.Run(60);
+		Boot(60);
 		AudioSource menu = Audio.CurrentMusicSource;
 		Assert.Equal(Clip("Audio/Music/Menu"), menu.clip);
 		Assert.True(menu.isPlaying);
@@ -73,7 +72,7 @@ public class AudioTests : TestWorld
 
 		Footstep();
 		Assert.Single(Played("Audio/Footsteps/Dirt"));
-		Place("ChangeFootsteps_Wood").SendMessage("OnTriggerEnter", game.Player.GetComponent<Collider>());
+		WorldTests.Touch(Place("ChangeFootsteps_Wood").transform, game.Player);
 		Footstep();
 		Footstep();
 		Assert.Equal(2, Played("Audio/Footsteps/Wood").Length);
@@ -111,8 +110,7 @@ public class AudioTests : TestWorld
 	[Fact]
 	public void APlayMusicSetPieceCutsBackToTheMenuMusicAfterItsDelay()
 	{
-		GameHost.Start();
-		Engine.Run(60);
+		Boot(60);
 		AudioSource menu = Audio.CurrentMusicSource;
 		RunTests.BeginRun();
 		Engine.Run(40);
@@ -150,8 +148,7 @@ public class AudioTests : TestWorld
 	[Fact]
 	public void WithSoundAndMusicOffInTheOptionsTheNextRunIsSilentUntilMusicIsTurnedBackOn()
 	{
-		GameHost.Start();
-		Engine.Run(30);
+		Boot();
 		Transform bar = Object.FindObjectOfType<UIPlayerBar>().transform;
 		Tap(bar, "Panel/SettingsButton");
 		UIScreen options = Object.FindObjectOfType<UIScreen>();

@@ -74,32 +74,17 @@ public class BootTests : TestWorld
 	[Fact]
 	public void TheLevelEndMovieReportsDoneAndTheLevelCompletesAndReturnsToTheMenus()
 	{
-		GameHost.Start();
-		Engine.Run(60);
-		Tap(GameObject.Find("UIMainMenu(Clone)").transform, "SeasonPanel/PlayButton");
-		Transform levelSelect = GameObject.Find("UILevelSelect(Clone)").transform;
-		Tap(levelSelect, "SelectSeason/Season1Button");
-		Tap(levelSelect, "EpisodePlaceHolder/Episode1Button");
-		Tap(levelSelect, "EpisodePlaceHolder/PlayButton");
-		for (int i = 0; i < 900 && !(Scene == "Episode1" && Game.Instance().GameRunning); i++)
-		{
-			Engine.Step(1f / 30f);
-		}
+		Boot(60);
+		ProgressTests.PlayEpisode1();
 		LevelCompleteTrigger levelEnd = Object.FindObjectOfType<LevelCompleteTrigger>();
 		GameObject movie = Object.Instantiate(Resources.Load<GameObject>("Movies/EpisodeEnd"));
 		levelEnd.MovieWhenDone = movie.GetComponent<FullscreenMovie>();
 
-		levelEnd.SendMessage("OnTriggerEnter", Game.Instance().Player.GetComponent<Collider>());
-		for (int i = 0; i < 120 && movie != null; i++)
-		{
-			Engine.Step(1f / 30f);
-		}
+		WorldTests.Touch(levelEnd, Game.Instance().Player);
+		Until(() => movie == null, 120);
 		Assert.True(movie == null);
 		Assert.Equal(1, PlayerPrefs.GetInt("Episode2IsUnlocked"));
-		for (int i = 0; i < 900 && (Game.Instance() == null || UI.CurrentPath != UI.m_screenList.m_levelSelectScreenPath); i++)
-		{
-			Engine.Step(1f / 30f);
-		}
+		Until(() => Game.Instance() != null && UI.CurrentPath == UI.m_screenList.m_levelSelectScreenPath, 900);
 		Assert.Equal(UI.m_screenList.m_levelSelectScreenPath, UI.CurrentPath);
 	}
 
@@ -130,8 +115,7 @@ public class BootTests : TestWorld
 	[Fact]
 	public void OffAndroidThePluginHidesThePromptGetsNoDeviceInfoAndTakesADenialAsNeverAskAgain()
 	{
-		GameHost.Start();
-		Engine.Run(2);
+		Boot(2);
 		AndoridBuddyInit init = Object.Instantiate(Resources.Load<GameObject>("Boot/AndroidBuddyInit")).GetComponent<AndoridBuddyInit>();
 		Assert.False(init.SetPermission.activeSelf);
 		new GameObject("SampleRunner").AddComponent<SampleRunner>();

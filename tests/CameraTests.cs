@@ -13,13 +13,13 @@ public class CameraTests : TestWorld
 	// The camera triggers of a level's script, placed at the runner.
 	static Transform Triggers()
 	{
-		return Object.Instantiate(Resources.Load<GameObject>("Environment/Triggers/CameraScripts"), Runner.position, Quaternion.identity).transform;
+		return WorldTests.Place("Triggers/CameraScripts", Runner.position).transform;
 	}
 
 	// The engine's part: the runner's collider enters the trigger.
 	static void Enter(Transform triggers, string name)
 	{
-		triggers.Find(name).SendMessage("OnTriggerEnter", Runner.GetComponent<Collider>());
+		WorldTests.Touch(triggers.Find(name), Runner);
 	}
 
 	static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f)
@@ -170,18 +170,7 @@ public class CameraTests : TestWorld
 		Engine.Run(35);
 		Near(camera.m_struggleZoom, camera.ZoomOffset);
 
-		RunnerAnimEventManger events = runner.GetComponent<RunnerAnimEventManger>();
-		for (int i = 0; i < 10 && !zombie.IsDead; i++)
-		{
-			Vector3 screen = UnityEngine.Camera.main.WorldToScreenPoint(runner.Position);
-			Engine.Touch(TouchPhase.Began, screen);
-			Engine.Step(Frame);
-			Engine.Touch(TouchPhase.Ended, screen);
-			Engine.Step(Frame);
-			events.OnAnimEvent_StruggleAttack();
-			Engine.Run(2);
-		}
-		for (int i = 0; i < 150 && !(runner.State is PlayerState_Move); i++) Engine.Step(Frame);
+		CombatTests.WinStruggle(zombie);
 		Assert.IsType<PlayerState_Move>(runner.State);
 		Engine.Run(35);
 		Near(new Vector3(1f, 0.5f, -2f), camera.Offset);
@@ -191,12 +180,11 @@ public class CameraTests : TestWorld
 	[Fact]
 	public void TheImageEffectsAreOffFromTheStartAndAGraphicsChangeSwitchesThemOffAgain()
 	{
-		GameHost.Start();
-		Engine.Run(30);
+		Boot();
 		SideScrollingCamera first = Camera;
 		Assert.False(first.NoiseAndScratchesEffect.enabled || first.VignetteEffect.enabled);
 		Game.Instance().ReturnToMainMenu();
-		for (int i = 0; i < 600 && (UILoadingScreen.Loading || Game.Instance() == null || Camera == first); i++) Engine.Step(Frame);
+		Until(() => !UILoadingScreen.Loading && Game.Instance() != null && Camera != first, 600);
 		SideScrollingCamera camera = Camera;
 		Assert.False(camera.NoiseAndScratchesEffect.enabled || camera.VignetteEffect.enabled);
 

@@ -18,21 +18,11 @@ public class CombatTests : TestWorld
 			.Select(h => new RaycastHit { collider = h.c, point = h.c.transform.position, distance = h.t }).ToArray();
 	}
 
-	static RunnerAnimEventManger Events { get { return Game.Instance().Player.GetComponent<RunnerAnimEventManger>(); } }
+	static RunnerAnimEventManger Anim { get { return Game.Instance().AnimEventManager; } }
 
 	static Controller_Enemy[] Zombies()
 	{
 		return Object.FindObjectsOfType<Controller_Enemy>().OrderBy(z => z.transform.position.x).ToArray();
-	}
-
-	// A finger pressed and lifted on the screen point of a world position.
-	static void Tap(Vector3 world)
-	{
-		Vector3 screen = Camera.main.WorldToScreenPoint(world);
-		Engine.Touch(TouchPhase.Began, screen);
-		Engine.Step(Frame);
-		Engine.Touch(TouchPhase.Ended, screen);
-		Engine.Step(Frame);
 	}
 
 	// The animator's part: its current state carries these tags (AnimatorTags.OnStateUpdate) for the next frame.
@@ -42,15 +32,13 @@ public class CombatTests : TestWorld
 		Engine.Step(Frame);
 	}
 
-	// A tap on a body part, then the shooting animation: the state that allows the shot, its muzzle flash and its end.
+	// The HUD's count of the rounds in the clip.
+	static string ClipText { get { return RunTests.Hud<Text>("AmmoPanel/CurrentWeaponButton/ClipText").text; } }
+
+	// A tap on a body part and the shooting animation.
 	static void Shoot(Controller_Enemy zombie, string part)
 	{
-		Tap(zombie.transform.Find(part).position);
-		Tags("CanShootForward", "CanShootBackward");
-		Engine.Step(Frame);
-		Events.PlayMuzzleFlash(null);
-		Events.OnAnimEvent_FireRangedWeaponComplete(null);
-		Engine.Run(2);
+		WorldTests.Fire(zombie.transform.Find(part).position);
 	}
 
 	// The reload animation: its tagged state, one ReloadComplete event per load, then the state is left.
@@ -59,49 +47,42 @@ public class CombatTests : TestWorld
 		Tags("Reloading");
 		for (int i = 0; i < loads; i++)
 		{
-			Events.OnAnimEvent_ReloadComplete(null);
+			Anim.OnAnimEvent_ReloadComplete(null);
 			Tags("Reloading");
 		}
 		Engine.Run(2);
 	}
 
 	// The HUD's other-weapon button, then the animation that holsters one gun and draws the other.
-	static void SwitchWeapon()
+	internal static void SwitchWeapon()
 	{
-		Object.FindObjectOfType<UIPanel_Ammunition>().transform.Find("AltWeaponButton").GetComponent<Button>().onClick.Invoke();
+		Tap(Object.FindObjectOfType<UIPanel_Ammunition>(), "AltWeaponButton", 0);
 		SwitchAnimation();
 	}
 
-	static void SwitchAnimation()
+	internal static void SwitchAnimation()
 	{
 		Engine.Step(Frame);
-		Events.OnAnimEvent_SheathWeapon(null);
-		Events.OnAnimEvent_SheathWeaponComplete(null);
+		Anim.OnAnimEvent_SheathWeapon(null);
+		Anim.OnAnimEvent_SheathWeaponComplete(null);
 		Engine.Step(Frame);
-		Events.OnAnimEvent_DrawWeapon(null);
-		Events.OnAnimEvent_DrawWeaponComplete(null);
+		Anim.OnAnimEvent_DrawWeapon(null);
+		Anim.OnAnimEvent_DrawWeaponComplete(null);
 		Engine.Run(2);
 	}
 
-	// The struggle ends a moment after its last biter dies (longer while a critical blow slows time down).
-	static void RunOnFrom(Controller_Runner runner)
+	// Taps and the struggle animation's blows until the zombie holding the runner dies; the struggle ends a moment
+	// after its last biter dies (longer while a critical blow slows time down).
+	internal static void WinStruggle(Controller_Enemy zombie)
 	{
-		for (int i = 0; i < 150 && !(runner.State is PlayerState_Move); i++) Engine.Step(Frame);
-	}
-
-	static List<DamageInfo> DamageEvents()
-	{
-		List<DamageInfo> events = new List<DamageInfo>();
-		SingletonMonoBehaviour<GameEventManager>.Instance.BroadcastGameEvent += e =>
+		Controller_Runner runner = Game.Instance().Player;
+		for (int i = 0; i < 10 && !zombie.IsDead; i++)
 		{
-			if (e.EventType == GameEventType.DamageEvent) events.Add((DamageInfo)e.Data);
-		};
-		return events;
-	}
-
-	static string HudText(string path)
-	{
-		return Object.FindObjectOfType<UIPanel_Ammunition>().transform.Find(path).GetComponent<Text>().text;
+			WorldTests.TapAt(runner.Position);
+			Anim.OnAnimEvent_StruggleAttack();
+			Engine.Run(2);
+		}
+		Until(() => runner.State is PlayerState_Move, 150);
 	}
 
 	[Fact]
@@ -109,7 +90,7 @@ public class CombatTests : TestWorld
 	{
 		Game game = RunTests.StartRun();
 		Solid();
-		List<DamageInfo> damage = DamageEvents();
+		List<DamageInfo> damage = Events<DamageInfo>(GameEventType.DamageEvent);
 		Controller_Enemy zombie = Zombies()[0];
 		WeaponRanged shotgun = game.Player.CurrentWeapon;
 		int ammo = shotgun.AmmoCount;
@@ -127,7 +108,7 @@ public class CombatTests : TestWorld
 		Assert.Equal(1, game.ShotHits);
 		Assert.Equal(1, shotgun.CurrentClip);
 		Assert.Equal(ammo - 1, shotgun.AmmoCount);
-		Assert.Equal("1", HudText("CurrentWeaponButton/ClipText"));
+		Assert.Equal("1", ClipText);
 
 		zombie.GetComponent<EnemyAnimEventManager>().OnAnimEvent_DeathComplete();
 		Engine.Step(Frame);
@@ -152,7 +133,7 @@ public class CombatTests : TestWorld
 		Assert.Equal(16, shotgun.ReserveAmmo);
 		Assert.Equal(1, game.Reloads);
 		Assert.Null(runner.CurrentSequence);
-		Assert.Equal("2", HudText("CurrentWeaponButton/ClipText"));
+		Assert.Equal("2", ClipText);
 
 		SwitchWeapon();
 
@@ -181,13 +162,7 @@ public class CombatTests : TestWorld
 		Assert.IsType<PlayerState_Struggle>(runner.State);
 		Assert.Equal(runner.MaxHitPoints - zombie.BiteDamage, runner.HitPoints);
 
-		for (int i = 0; i < 10 && !zombie.IsDead; i++)
-		{
-			Tap(runner.Position);
-			Events.OnAnimEvent_StruggleAttack();
-			Engine.Run(2);
-		}
-		RunOnFrom(runner);
+		WinStruggle(zombie);
 
 		Assert.True(zombie.IsDead);
 		Assert.IsType<PlayerState_Move>(runner.State);
@@ -206,7 +181,7 @@ public class CombatTests : TestWorld
 		trigger.MinDistanceOverride = 25;
 		trigger.MaxDistanceOverride = 75;
 
-		trigger.SendMessage("OnTriggerEnter", game.Player.GetComponent<Collider>());
+		WorldTests.Touch(trigger, game.Player);
 		Engine.Run(2);
 
 		Controller_Enemy[] pack = Zombies().Skip(2).ToArray();
@@ -271,8 +246,7 @@ public class CombatTests : TestWorld
 	[Fact]
 	public void AnEmptyGunWithOnlyBonusRoundsLeftReloadsThemAndWithNothingLeftSwitchesToTheOtherGun()
 	{
-		GameHost.Start();
-		Engine.Run(30);
+		Boot();
 		Game.Instance().Player.GetComponent<Inventory>().GetItem(Resources.Load<ItemDesc>("Desc/Items/Ammo/ShotgunAmmo")).Quantity = 2;
 		Game game = RunTests.BeginRun();
 		Controller_Runner runner = game.Player;
@@ -320,8 +294,7 @@ public class CombatTests : TestWorld
 	[Fact]
 	public void RandomEncountersComeFromTheCurrentIntensityDownAndWaitTheirCooldownWhileZombiesLeftBehindGoBackToThePool()
 	{
-		GameHost.Start();
-		Engine.Run(30);
+		Boot();
 		SpawnManager spawner = Game.Instance().SpawnManager;
 		spawner.IntensityCooldownTime = new[] { 60, 60 };
 		RunTests.BeginRun();
@@ -363,8 +336,7 @@ public class CombatTests : TestWorld
 		WeaponRanged shotgun = runner.CurrentWeapon;
 		Controller_Enemy zombie = Zombies()[0];
 		Engine.Run(300);
-		Object.FindObjectOfType<UIPanel_Ammunition>().transform.Find("AltWeaponButton").GetComponent<Button>().onClick.Invoke();
-		Engine.Step(Frame);
+		Tap(Object.FindObjectOfType<UIPanel_Ammunition>(), "AltWeaponButton", 1);
 		Assert.NotNull(runner.CurrentSequence);
 
 		zombie.transform.position = runner.Position + new Vector3(0.8f, 0f, 0f);
@@ -372,13 +344,7 @@ public class CombatTests : TestWorld
 
 		Assert.IsType<PlayerState_Struggle>(runner.State);
 		Assert.Null(runner.CurrentSequence);
-		for (int i = 0; i < 10 && !zombie.IsDead; i++)
-		{
-			Tap(runner.Position);
-			Events.OnAnimEvent_StruggleAttack();
-			Engine.Run(2);
-		}
-		RunOnFrom(runner);
+		WinStruggle(zombie);
 		Assert.IsType<PlayerState_Move>(runner.State);
 		Assert.Same(shotgun, runner.CurrentWeapon);
 		Assert.True(shotgun.DrawnWeapon.activeSelf);
@@ -432,8 +398,7 @@ public class CombatTests : TestWorld
 	[InlineData("GrenadeLauncherII", 1)]
 	public void EachSpecialWeaponFiresItsRoundsAtAZombieAndKillsIt(string id, int rounds)
 	{
-		GameHost.Start();
-		Engine.Run(30);
+		Boot();
 		Game.Instance().Player.GetComponent<Inventory>().GiveItem(Resources.Load<ItemDesc>("Desc/Items/Weapons/" + id), true);
 		Game game = RunTests.BeginRun();
 		Solid();
@@ -452,14 +417,14 @@ public class CombatTests : TestWorld
 		Tags("CanShootForward", "CanShootBackward");
 		for (int i = 0; i < rounds; i++)
 		{
-			Events.PlayMuzzleFlash(null);
+			Anim.PlayMuzzleFlash(null);
 			Engine.Step(Frame);
 		}
 		if (held) touch(TouchPhase.Ended);
-		Events.OnAnimEvent_FireRangedWeaponComplete(null);
+		Anim.OnAnimEvent_FireRangedWeaponComplete(null);
 		Engine.Step(Frame);
 		DamageTrigger blast = Object.FindObjectOfType<DamageTrigger>();
-		if (blast != null) blast.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
+		if (blast != null) WorldTests.Touch(blast, other);
 		Engine.Run(2);
 
 		Assert.True(zombie.IsDead);
@@ -469,7 +434,7 @@ public class CombatTests : TestWorld
 		Assert.Equal(rounds, game.WeaponShotsFire[id]);
 		Assert.Equal(ammo - rounds, gun.AmmoCount);
 		Assert.Equal(loaded - rounds, gun.CurrentClip + gun.ReserveAmmo);
-		Assert.Equal(gun.CurrentClip.ToString(), HudText("CurrentWeaponButton/ClipText"));
+		Assert.Equal(gun.CurrentClip.ToString(), ClipText);
 		// The shot's sequence is over, and an emptied clip (the bow's one arrow) is being reloaded.
 		Assert.Equal(gun.ClipEmpty, game.Player.Reloading);
 		Assert.True(gun.ClipEmpty || game.Player.CurrentSequence == null);

@@ -5,55 +5,40 @@ using Xunit;
 
 public class GunmanTests : TestWorld
 {
-	const float Frame = 1f / 30f;
-
 	// The frames until the gunman's tree has it shoot (its shoot action runs), then the shot animation's event
 	// (PlayMuzzleFlash) and the frames until the action ends. While the runner stands in a cover, the physics
 	// engine reports him in its trigger every step.
 	static void Volley(Pawn gunman, Component cover = null)
 	{
-		Collider runner = Game.Instance().Player.GetComponent<Collider>();
-		for (int i = 0; i < 120 && gunman.State != PawnFSM.StateAction; i++)
-		{
-			if (cover != null) cover.SendMessage("OnTriggerStay", runner);
-			Engine.Step(Frame);
-		}
+		System.Action stay = cover == null ? null : () => WorldTests.Touch(cover, Game.Instance().Player, "OnTriggerStay");
+		Until(() => gunman.State == PawnFSM.StateAction, 120, stay);
 		Assert.Equal(PawnFSM.StateAction, gunman.State);
 		gunman.SendMessage("PlayMuzzleFlash");
-		for (int i = 0; i < 30 && gunman.State == PawnFSM.StateAction; i++)
-		{
-			if (cover != null) cover.SendMessage("OnTriggerStay", runner);
-			Engine.Step(Frame);
-		}
+		Until(() => gunman.State != PawnFSM.StateAction, 30, stay);
 	}
 
 	[Fact]
 	public void AGunmansTreeShootsTheRunnerWhoIsSafeOnlyWhileInCover()
 	{
-		GameHost.Start();
-		Engine.Run(30);
-		Game.Instance().SpawnManager.DisableSpawns = true;
-		Controller_Runner runner = RunTests.BeginRun().Player;
-		Collider body = runner.GetComponent<Collider>();
+		Controller_Runner runner = WorldTests.Run().Player;
 		GameObject prefab = Resources.Load<GameObject>("Characters/Enemies/Gunman");
-		Pawn gunman = Object.Instantiate(prefab, runner.Position + new Vector3(5f, 0f, 0f), Quaternion.identity).GetComponent<Pawn>();
-		Trigger_Cover cover = Object.Instantiate(Resources.Load<GameObject>("Environment/Props/Cover"), runner.Position, Quaternion.identity).GetComponent<Trigger_Cover>();
 		// A gunman ahead of the runner and a cover where the runner stands, as a track piece places them.
+		Pawn gunman = Object.Instantiate(prefab, runner.Position + new Vector3(5f, 0f, 0f), Quaternion.identity).GetComponent<Pawn>();
+		Trigger_Cover cover = WorldTests.Place("Props/Cover", runner.Position).GetComponent<Trigger_Cover>();
 		int hitPoints = runner.HitPoints;
-		List<DamageInfo> hits = new List<DamageInfo>();
-		GameEventManager.Instance.BroadcastGameEvent += e => { if (e.EventType == GameEventType.DamageEvent) hits.Add((DamageInfo)e.Data); };
+		List<DamageInfo> hits = Events<DamageInfo>(GameEventType.DamageEvent);
 
 		Volley(gunman);
 		Assert.Equal("GunmanRevolver", gunman.CurrentWeapon.Desc.name);
 		Assert.Equal(hitPoints - 1, runner.HitPoints);
 
-		cover.SendMessage("OnTriggerEnter", body);
+		WorldTests.Touch(cover, runner);
 		Volley(gunman, cover);
 		Assert.True(runner.IsInCover);
 		Assert.Equal(hitPoints - 1, runner.HitPoints);
 		Assert.True(cover.transform.Find("Ricochet").gameObject.activeSelf);
 
-		cover.SendMessage("OnTriggerExit", body);
+		WorldTests.Touch(cover, runner, "OnTriggerExit");
 		Volley(gunman);
 		Assert.False(runner.IsInCover);
 		Assert.Equal(hitPoints - 2, runner.HitPoints);

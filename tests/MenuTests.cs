@@ -13,8 +13,6 @@ public class MenuTests : TestWorld
 	static Inventory Inv { get { return Game.Instance().Player.GetComponent<Inventory>(); } }
 	static int Cash { get { return GameData.Instance.SoftCurrency; } }
 
-	static void Boot() { GameHost.Start(); Engine.Run(30); }
-	static void Restart() { Engine.Run(70); Engine.Reset(); Boot(); }
 	static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
 	static void Confirm() { Tap(Bar, "MessagePanel_OkCancel/ButtonOk"); }
 	static UIScreen_Survival OpenGear()
@@ -26,12 +24,6 @@ public class MenuTests : TestWorld
 	static void TapTray(UIScreen_Survival gear, EEquipmentSlot slot)
 	{
 		Tap(gear.Tray.GridTray.GetComponentsInChildren<UISurvivalItemPanel>().First(p => p.Item.EquipmentSlot == slot));
-	}
-	static List<GameEventType> Events()
-	{
-		List<GameEventType> events = new List<GameEventType>();
-		GameEventManager.Instance.BroadcastGameEvent += e => events.Add(e.EventType);
-		return events;
 	}
 
 	[Fact]

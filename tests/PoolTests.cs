@@ -24,8 +24,7 @@ public class PoolTests : TestWorld
 	// A zombie that lies on the ground (as a spawn point leaves it), a few metres ahead of the runner.
 	static Controller_Enemy GroundedZombie()
 	{
-		Controller_Enemy zombie = (Controller_Enemy)Resources.Load<ActorDesc>("Desc/Actors/Zombie").Instantiate();
-		zombie.transform.position = Game.Instance().Player.transform.position + new Vector3(6f, 0f, 0f);
+		Controller_Enemy zombie = WorldTests.Zombie(Game.Instance().Player.transform.position + new Vector3(6f, 0f, 0f));
 		zombie.IdleType = EIdleType.StuckOnGround;
 		Engine.Step(1f / 30f);
 		return zombie;
@@ -35,19 +34,8 @@ public class PoolTests : TestWorld
 	// events), which breaks a grounded zombie's head.
 	static void Run()
 	{
-		GameHost.Start();
-		Engine.Run(30);
-		Game.Instance().SpawnManager.DisableSpawns = true;
-		RunTests.BeginRun();
-		Object.FindObjectOfType<UIPanel_Ammunition>().transform.Find("AltWeaponButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-		RunnerAnimEventManger events = Game.Instance().Player.GetComponent<RunnerAnimEventManger>();
-		Engine.Step(1f / 30f);
-		events.OnAnimEvent_SheathWeapon(null);
-		events.OnAnimEvent_SheathWeaponComplete(null);
-		Engine.Step(1f / 30f);
-		events.OnAnimEvent_DrawWeapon(null);
-		events.OnAnimEvent_DrawWeaponComplete(null);
-		Engine.Run(2);
+		WorldTests.Run();
+		CombatTests.SwitchWeapon();
 		Assert.IsType<Handgun>(Game.Instance().Player.CurrentWeapon.WeaponBehaviour);
 	}
 

@@ -33,28 +33,24 @@ public class ProgressTests : TestWorld
 	}
 
 	// From the menus into the first episode's level, until its run has started.
-	static void PlayEpisode1()
+	internal static void PlayEpisode1()
 	{
 		OpenSeason1();
 		Click("UILevelSelect(Clone)/EpisodePlaceHolder/Episode1Button");
 		Click("UILevelSelect(Clone)/EpisodePlaceHolder/PlayButton");
-		for (int i = 0; i < 900 && !(SceneManager.GetActiveScene().name == "Episode1" && Game.Instance().GameRunning); i++)
-		{
-			Engine.Step(1f / 30f);
-		}
+		Until(() => SceneManager.GetActiveScene().name == "Episode1" && Game.Instance().GameRunning, 900);
 		Assert.True(Game.Instance().GameRunning);
 	}
 
 	static void Enter(string trigger)
 	{
-		GameObject.Find(trigger).SendMessage("OnTriggerEnter", Game.Instance().Player.GetComponent<Collider>());
+		WorldTests.Touch(GameObject.Find(trigger).transform, Game.Instance().Player);
 	}
 
 	[Fact]
 	public void GameEventsAdvanceTheQuestsAndTheMissionsScreenPaysAndReplacesTheDoneMission()
 	{
-		GameHost.Start();
-		Engine.Run(60);
+		Boot(60);
 		Click("UIMainMenu(Clone)/SurvivalPanel/PlayButton");
 		Engine.Run(45);
 		Click("UICharacterSelect(Clone)/NextButton");
@@ -94,8 +90,7 @@ public class ProgressTests : TestWorld
 	[Fact]
 	public void QuestsCountOnlyThePlayersDeedsAndRunQuestsRestartWithEachRun()
 	{
-		GameHost.Start();
-		Engine.Run(60);
+		Boot(60);
 		Game.Instance().ReturnToMenus(UI.m_screenList.m_missionScreenPath);
 		Engine.Run(300);
 		Assert.Equal(UI.m_screenList.m_missionScreenPath, UI.CurrentPath);
@@ -125,8 +120,7 @@ public class ProgressTests : TestWorld
 	[Fact]
 	public void TheLoginDateGrantsTheDailyRewardOnceADay()
 	{
-		GameHost.Start();
-		Engine.Run(30);
+		Boot();
 		GameData data = GameData.Instance;
 		data.CurrentLoginDate = new DateTime(2030, 5, 1, 9, 30, 0);
 		data.CurrentLoginDateState = 2;
@@ -150,8 +144,7 @@ public class ProgressTests : TestWorld
 	[Fact]
 	public void TheLoginStreakGrowsDayByDayRestartsAfterAMissedDayAndCyclesTheTable()
 	{
-		GameHost.Start();
-		Engine.Run(5);
+		Boot(5);
 		GameData data = GameData.Instance;
 		DateTime day = new DateTime(2030, 5, 1);
 
@@ -175,8 +168,7 @@ public class ProgressTests : TestWorld
 	[Fact]
 	public void AQueuedRewardOpensTheRewardScreenFromThePlayerBarAndReturns()
 	{
-		GameHost.Start();
-		Engine.Run(60);
+		Boot(60);
 		GameData.Instance.RewardDesc = Resources.Load<EpisodeDesc>("Desc/Episodes/Episode1");
 
 		OpenSeason1();
@@ -194,24 +186,9 @@ public class ProgressTests : TestWorld
 	}
 
 	[Fact]
-	public void ASeasonListsItsEpisodesAndTheUnlockedOneLoadsItsLevel()
-	{
-		GameHost.Start();
-		Engine.Run(60);
-		PlayEpisode1();
-
-		Game game = Game.Instance();
-		Assert.False(game.SurvivalMode);
-		Assert.Equal("Episode1", GameData.Instance.CurrentEpisode.DescID);
-		Assert.NotNull(game.Player);
-		Assert.True(game.MainCamera.Locked);
-	}
-
-	[Fact]
 	public void ALockedEpisodeLeadsToTheStoreUntilTheEpisodeBeforeItIsCompleted()
 	{
-		GameHost.Start();
-		Engine.Run(60);
+		Boot(60);
 		OpenSeason1();
 		Text play = GameObject.Find("UILevelSelect(Clone)/EpisodePlaceHolder/PlayButton/Text").GetComponent<Text>();
 		Assert.Equal("PLAY", play.text);
@@ -241,20 +218,21 @@ public class ProgressTests : TestWorld
 	}
 
 	[Fact]
-	public void AStoryLevelCrossesACheckpointAndItsCompletionUnlocksAndSavesTheNextEpisode()
+	public void TheUnlockedEpisodeLoadsItsStoryLevelWhichCrossesACheckpointAndItsCompletionUnlocksAndSavesTheNextEpisode()
 	{
-		GameHost.Start();
-		Engine.Run(60);
+		Boot(60);
 		PlayEpisode1();
+		Game game = Game.Instance();
+		Assert.False(game.SurvivalMode);
+		Assert.Equal("Episode1", GameData.Instance.CurrentEpisode.DescID);
+		Assert.NotNull(game.Player);
+		Assert.True(game.MainCamera.Locked);
 
 		Enter("CheckPoint");
 		Assert.Equal(40f, CheckPointManager.Instance.CheckPointData.PlayerPosition.x);
 
 		Enter("LevelComplete");
-		for (int i = 0; i < 900 && (Game.Instance() == null || UI.CurrentPath != UI.m_screenList.m_levelSelectScreenPath); i++)
-		{
-			Engine.Step(1f / 30f);
-		}
+		Until(() => Game.Instance() != null && UI.CurrentPath == UI.m_screenList.m_levelSelectScreenPath, 900);
 		Assert.Equal(UI.m_screenList.m_levelSelectScreenPath, UI.CurrentPath);
 		Assert.Null(CheckPointManager.Instance.CheckPointData);
 		float unlocked;
@@ -265,8 +243,7 @@ public class ProgressTests : TestWorld
 	[Fact]
 	public void ARetryAfterDeathRestartsTheLevelAtTheLastCheckpoint()
 	{
-		GameHost.Start();
-		Engine.Run(60);
+		Boot(60);
 		PlayEpisode1();
 
 		Vector3 cameraAtCheckPoint = new Vector3(40f, 2f, -10f);
@@ -275,10 +252,7 @@ public class ProgressTests : TestWorld
 		Game.Instance().GameOver();
 		Game.Instance().Reset();
 		Engine.Run(5);
-		for (int i = 0; i < 900 && !(SceneManager.GetActiveScene().name == "Episode1" && Game.Instance() != null && Game.Instance().GameRunning); i++)
-		{
-			Engine.Step(1f / 30f);
-		}
+		Until(() => SceneManager.GetActiveScene().name == "Episode1" && Game.Instance() != null && Game.Instance().GameRunning, 900);
 
 		Game game = Game.Instance();
 		Assert.Equal(40f, game.Player.transform.position.x);

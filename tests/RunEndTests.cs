@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -12,21 +11,18 @@ public class RunEndTests : TestWorld
 	static PlayerSaveData Save { get { return GameData.Instance.PlayerData; } }
 
 	// A blow that takes the runner 30 below zero, as a zombie's bite does; the dead state starts next frame.
-	static void Kill()
+	internal static void Kill(int frames = 2)
 	{
 		Controller_Runner runner = Game.Instance().Player;
 		DamageInfo info = new DamageInfo { AttackerType = DamageTarget.Zombie, VictimType = DamageTarget.Player, DamageAmount = runner.HitPoints + 30 };
 		runner.TakeDamage(ref info);
-		Engine.Run(2);
+		Engine.Run(frames);
 	}
 
 	// Runs frames until the level load has brought up the next scene's Game and the loading screen is gone.
 	static void RunLoad()
 	{
-		for (int i = 0; i < 400 && (UILoadingScreen.Loading || Object.FindObjectOfType<UILoadingScreen>() != null); i++)
-		{
-			Engine.Step(1f / 30f);
-		}
+		Until(() => !UILoadingScreen.Loading && Object.FindObjectOfType<UILoadingScreen>() == null, 400);
 		Engine.Run(2);
 	}
 
@@ -96,10 +92,7 @@ public class RunEndTests : TestWorld
 		Tap(screen, "NextButton");
 		RunLoad();
 		Assert.Equal(Paths.m_gameModeScreenPath, UI.CurrentPath);
-		Engine.Run(70);
-		Engine.Reset();
-		GameHost.Start();
-		Engine.Run(30);
+		Restart();
 
 		Assert.Equal(1, Save.Plays);
 		Assert.Equal(1, Save.CharacterPlays[runner]);
@@ -194,10 +187,7 @@ public class RunEndTests : TestWorld
 		Tap(refill, "ReloadButton");
 		Assert.Equal(cash - 50, GameData.Instance.SoftCurrency);
 		RunLoad();
-		for (int i = 0; i < 60 && !Game.Instance().GameRunning; i++)
-		{
-			Engine.Step(1f / 30f);
-		}
+		Until(() => Game.Instance().GameRunning, 60);
 
 		runner = Game.Instance().Player;
 		Assert.True(Game.Instance().GameRunning);
@@ -231,11 +221,9 @@ public class RunEndTests : TestWorld
 	[Fact]
 	public void OnlyARunningGamePausesAFocusLossPausesWithoutResumingAndPausedTimeStaysStopped()
 	{
-		GameHost.Start();
-		Engine.Run(30);
+		Boot();
 		Game game = Game.Instance();
-		List<GameEventType> events = new List<GameEventType>();
-		GameEventManager.Instance.BroadcastGameEvent += e => events.Add(e.EventType);
+		List<GameEventType> events = Events();
 		game.PauseGame();
 		Engine.Pause(true);
 		Assert.False(game.IsPaused);

@@ -9,8 +9,7 @@ public class RunTests : TestWorld
 	// Starts the game on its main menu, then a survival run (BeginRun).
 	internal static Game StartRun()
 	{
-		GameHost.Start();
-		Engine.Run(30);
+		Boot();
 		return BeginRun();
 	}
 
@@ -19,10 +18,7 @@ public class RunTests : TestWorld
 	internal static Game BeginRun()
 	{
 		Game.Instance().StartGame();
-		for (int i = 0; i < 10 && !Game.Instance().GameRunning; i++)
-		{
-			Engine.Step(1f / 30f);
-		}
+		Until(() => Game.Instance().GameRunning, 10);
 		Engine.Run(2);
 		return Game.Instance();
 	}
@@ -41,9 +37,10 @@ public class RunTests : TestWorld
 		}
 	}
 
-	static Transform Hud(string path)
+	// A part of the HUD.
+	internal static T Hud<T>(string path) where T : Component
 	{
-		return Object.FindObjectOfType<UIDistance>().transform.parent.Find(path);
+		return Object.FindObjectOfType<UIDistance>().transform.parent.Find(path).GetComponent<T>();
 	}
 
 	static float[] ActiveChunkXs()
@@ -54,8 +51,7 @@ public class RunTests : TestWorld
 	[Fact]
 	public void ARunStreamsTheTrackCountsTheDistanceAndTheHudReadsIt()
 	{
-		GameHost.Start();
-		Engine.Run(30);
+		Boot();
 		GameData.Instance.PlayerData.SetSurvivalBestDistance(250f, 250f);
 		GameData.Instance.SaveInternal();
 		Game game = BeginRun();
@@ -70,18 +66,17 @@ public class RunTests : TestWorld
 		Assert.Equal(150f, game.DistanceTraveled, 1);
 		Assert.Equal(new float[] { 80f, 120f, 160f }, ActiveChunkXs());
 		Assert.True(first == null);
-		Assert.Equal("150.0 m", Hud("Distance").GetComponent<Text>().text);
-		Assert.Equal("BEST: 250.0 m", Hud("DistanceBest").GetComponent<Text>().text);
-		Assert.Equal("$0", Hud("Cash/TotalCash").GetComponent<Text>().text);
-		Assert.Equal(1f, Hud("Health").GetComponent<Slider>().value);
-		Assert.Equal(game.Player.CurrentWeapon.CurrentClip.ToString(), Hud("AmmoPanel/CurrentWeaponButton/ClipText").GetComponent<Text>().text);
+		Assert.Equal("150.0 m", Hud<Text>("Distance").text);
+		Assert.Equal("BEST: 250.0 m", Hud<Text>("DistanceBest").text);
+		Assert.Equal("$0", Hud<Text>("Cash/TotalCash").text);
+		Assert.Equal(1f, Hud<Slider>("Health").value);
+		Assert.Equal(game.Player.CurrentWeapon.CurrentClip.ToString(), Hud<Text>("AmmoPanel/CurrentWeaponButton/ClipText").text);
 	}
 
 	[Fact]
 	public void AReloadPassingStartGameGoesThroughTheLoadingScreenIntoARun()
 	{
-		GameHost.Start();
-		Engine.Run(30);
+		Boot();
 		Game.Instance().LoadLevel(GameHost.MenuScene, "StartGame");
 		Assert.NotNull(Object.FindObjectOfType<UILoadingScreen>());
 		Engine.Run(120);
@@ -123,8 +118,7 @@ public class RunTests : TestWorld
 	[InlineData(true, true)]
 	public void ALandmarkFollowsEveryThreePiecesOnceItsEpisodeIsUnlockedAndNotRemoved(bool unlocked, bool removed)
 	{
-		GameHost.Start();
-		Engine.Run(30);
+		Boot();
 		EpisodeDesc episode = GameData.Instance.ChapterDesc.m_landmarkPrefabs[0].EpisodeDesc;
 		if (unlocked)
 		{

@@ -16,8 +16,6 @@ public class ServicesTests : TestWorld
 	static GameData Data { get { return GameData.Instance; } }
 	static UIScreen_Store Store { get { return Object.FindObjectOfType<UIScreen_Store>(); } }
 
-	static void Boot() { GameHost.Start(); Engine.Run(30); }
-	static void Restart() { Engine.Run(70); Engine.Reset(); Boot(); }
 	// The main menu's shop button; on a first visit the product data comes a second later.
 	static UIScreen_Store OpenStore()
 	{
@@ -39,14 +37,6 @@ public class ServicesTests : TestWorld
 		return Log(action).Where(l => l.StartsWith("GameAnalytics: ")).ToArray();
 	}
 	static void CloseRewards() { Tap(Object.FindObjectOfType<UIRewardScreen>(), "ContinueButton"); }
-	// The run ends as a zombie's bite ends it: the runner dies and the game-over screen pays the run out.
-	static void EndRun()
-	{
-		Controller_Runner runner = Game.Instance().Player;
-		DamageInfo bite = new DamageInfo { AttackerType = DamageTarget.Zombie, VictimType = DamageTarget.Player, DamageAmount = runner.HitPoints + 30 };
-		runner.TakeDamage(ref bite);
-		Engine.Run(3);
-	}
 
 	[Fact]
 	public void APurchaseIsRefusedAndTheStoreShowsTheFailure()
@@ -263,7 +253,7 @@ public class ServicesTests : TestWorld
 		Assert.True(AchievementsServiceManager.CurrentOnlineService is PlayerPrefService);
 		Assert.True(AchievementsServiceManager.CurrentOnlineService.IsAuthenticated);
 		RunTests.Advance(500);
-		EndRun();
+		RunEndTests.Kill(3);
 		Assert.Contains("Run100", PlayerPrefs.GetString("Achievements"));
 		Assert.Contains("\"12500\"", PlayerPrefs.GetString("Leaderboard"));
 
@@ -306,7 +296,7 @@ public class ServicesTests : TestWorld
 		{
 			RunTests.StartRun();
 			RunTests.Advance(800);
-			EndRun();
+			RunEndTests.Kill(3);
 		});
 		int cash = Game.Instance().ChaosCash + Game.Instance().ZombieCash + Game.Instance().DistanceCash;
 		Assert.Equal(1, lines.Count(l => l == "GameAnalytics: design survival:start 1"));

@@ -7,8 +7,7 @@ public class StartTests : TestWorld
 	[Fact]
 	public void StartOpensTheMainMenuAndASecondStartReadsTheSave()
 	{
-		GameHost.Start();
-		Engine.Run(90);
+		Boot(90);
 
 		UIManager ui = Game.Instance().InterfaceManager;
 		Assert.Equal(ui.m_screenList.m_mainMenuScreenPath, ui.CurrentPath);
@@ -21,8 +20,7 @@ public class StartTests : TestWorld
 		GameData.Instance.SaveInternal();
 		Engine.Reset();
 
-		GameHost.Start();
-		Engine.Run(10);
+		Boot(10);
 		Assert.Equal(4321, GameData.Instance.SoftCurrency);
 		Assert.Equal(10, GameData.Instance.PlayerData.InventoryItems.Count);
 	}

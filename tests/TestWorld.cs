@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -17,18 +18,60 @@ public abstract class TestWorld : IDisposable
 		Directory.CreateDirectory(DataPath);
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
 		Engine.Reset();
-		// A new process starts with no level load under way; a test that ended during one (its loading screen
-		// still holding) would otherwise make the next run wait for it.
+		// A new process starts with no level load under way (a test that ended during one, its loading screen
+		// still holding, would otherwise make the next run wait for it) and the actors' awareness off.
 		UILoadingScreen.Loading = false;
+		AwarenessManager.AwarenessEnabled = false;
 		// One seed for every test, so a test's rolls are the same on every run.
 		UnityEngine.Random.InitState(1);
 	}
 
+	// The game started on its main menu (after 30 frames unless told).
+	protected static void Boot(int frames = 30)
+	{
+		GameHost.Start();
+		Engine.Run(frames);
+	}
+
+	// A few more frames, then the process ends and a new one starts the game again on what it saved.
+	protected static void Restart()
+	{
+		Engine.Run(70);
+		Engine.Reset();
+		Boot();
+	}
+
+	// Runs frames until done holds, at most the given number; a step runs first each frame when given.
+	protected static void Until(Func<bool> done, int frames, Action step = null)
+	{
+		for (int i = 0; i < frames && !done(); i++)
+		{
+			step?.Invoke();
+			Engine.Step(1f / 30f);
+		}
+	}
+
 	// The player's tap on a button (the component's own object, or the child at path), and the frames after it.
-	protected static void Tap(Component root, string path = "")
+	protected static void Tap(Component root, string path = "", int frames = 3)
 	{
 		(path == "" ? root.transform : root.transform.Find(path)).GetComponent<Button>().onClick.Invoke();
-		Engine.Run(3);
+		Engine.Run(frames);
+	}
+
+	// The game events sent from now on.
+	protected static List<GameEventType> Events()
+	{
+		List<GameEventType> events = new List<GameEventType>();
+		GameEventManager.Instance.BroadcastGameEvent += e => events.Add(e.EventType);
+		return events;
+	}
+
+	// The data of the events of one type sent from now on.
+	protected static List<T> Events<T>(GameEventType type)
+	{
+		List<T> events = new List<T>();
+		GameEventManager.Instance.BroadcastGameEvent += e => { if (e.EventType == type) events.Add((T)e.Data); };
+		return events;
 	}
 
 	// The log lines written while the action runs.

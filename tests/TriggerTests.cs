@@ -3,36 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static WorldTests;
 using Object = UnityEngine.Object;
 
 public class TriggerTests : TestWorld
 {
-	// A run with the track's encounters off, so only what a trigger brings is about.
-	static Game Run()
-	{
-		GameHost.Start();
-		Engine.Run(30);
-		Game.Instance().SpawnManager.DisableSpawns = true;
-		return RunTests.BeginRun();
-	}
-
 	// The level's scripted triggers, one of each kind, placed on the track as a chunk holds them.
-	static Transform Place(float x = 5f)
+	static Transform Scripts()
 	{
-		return Object.Instantiate(Resources.Load<GameObject>("Environment/Triggers/LevelScripts"), new Vector3(x, 0f, 0f), Quaternion.identity).transform;
-	}
-
-	// The engine's part: a collider enters or leaves a trigger.
-	static void Enter(Component trigger, Component other, string message = "OnTriggerEnter")
-	{
-		trigger.SendMessage(message, other.GetComponent<Collider>());
-	}
-
-	static Controller_Enemy Zombie(float x)
-	{
-		Controller_Enemy zombie = (Controller_Enemy)Resources.Load<ActorDesc>("Desc/Actors/Zombie").Instantiate();
-		zombie.transform.position = new Vector3(x, 0f, 0f);
-		return zombie;
+		return Place("Triggers/LevelScripts", new Vector3(5f, 0f, 0f)).transform;
 	}
 
 	static bool HudOpen()
@@ -40,30 +19,17 @@ public class TriggerTests : TestWorld
 		return Object.FindObjectOfType<UIDistance>() != null;
 	}
 
-	// The engine's and the game's statics that the triggers set go back as a new process has them.
-	readonly Color m_fogColor = RenderSettings.fogColor;
-	readonly float m_fogEnd = RenderSettings.fogEndDistance;
-
-	public override void Dispose()
-	{
-		RenderSettings.fog = false;
-		RenderSettings.fogColor = m_fogColor;
-		RenderSettings.fogEndDistance = m_fogEnd;
-		AwarenessManager.AwarenessEnabled = false;
-		base.Dispose();
-	}
-
 	[Fact]
 	public void AStandOffOnTheTrackHoldsTheRunnerWithoutInputOrHudThenLetsHimRunOn()
 	{
 		Game game = Run();
 		Controller_Runner runner = game.Player;
-		Transform piece = Place();
+		Transform piece = Scripts();
 		RunTests.Advance(24);
 
 		foreach (string kind in new[] { "StopPlayer", "LockInput", "HideGameHud", "SaveScriptData" })
 		{
-			Enter(piece.Find(kind), runner);
+			Touch(piece.Find(kind), runner);
 		}
 		Engine.Run(2);
 		Assert.True(runner.MovementLocked);
@@ -113,10 +79,9 @@ public class TriggerTests : TestWorld
 	{
 		Game game = Run();
 		Controller_Runner runner = game.Player;
-		Transform piece = Place(), trigger = piece.Find(kind);
+		Transform piece = Scripts(), trigger = piece.Find(kind);
 		Component other = runner;
-		List<GameEventType> events = new List<GameEventType>();
-		GameEventManager.Instance.BroadcastGameEvent += e => events.Add(e.EventType);
+		List<GameEventType> events = Events();
 		float value;
 		Func<bool> done;
 		switch (kind)
@@ -140,7 +105,7 @@ public class TriggerTests : TestWorld
 			case "SetAnimationSpeed": done = () => runner.GetComponent<Animator>().speed == 0.5f; break;
 			case "KillPlayer": done = () => runner.IsDead; break;
 			case "KillEnemy":
-				Controller_Enemy zombie = Zombie(8f);
+				Controller_Enemy zombie = Zombie(new Vector3(8f, 0f, 0f));
 				other = zombie;
 				done = () => zombie.IsDead;
 				break;
@@ -157,7 +122,7 @@ public class TriggerTests : TestWorld
 		Engine.Run(2);
 		Assert.False(done());
 
-		Enter(trigger, other);
+		Touch(trigger, other);
 		Engine.Run(2);
 		Assert.Equal(atOnce, done());
 
@@ -169,24 +134,23 @@ public class TriggerTests : TestWorld
 	public void ATriggerActsOnceForTheRunnerWhileItsTagMaskPicksTheCollidersItsOtherRulesCount()
 	{
 		Game game = Run();
-		Transform piece = Place(), gameEvent = piece.Find("GameEvent"), effects = piece.Find("Effects");
-		Controller_Enemy zombie = Zombie(8f);
-		int sent = 0;
-		GameEventManager.Instance.BroadcastGameEvent += e => sent += e.EventType == GameEventType.PlayerShotWindow ? 1 : 0;
+		Transform piece = Scripts(), gameEvent = piece.Find("GameEvent"), effects = piece.Find("Effects");
+		Controller_Enemy zombie = Zombie(new Vector3(8f, 0f, 0f));
+		List<GameEventType> events = Events();
 		Engine.Run(2);
 
-		Enter(gameEvent, zombie);
-		Enter(effects, zombie);
+		Touch(gameEvent, zombie);
+		Touch(effects, zombie);
 		Engine.Run(1);
-		Assert.Equal(0, sent);
+		Assert.Equal(0, events.Count(e => e == GameEventType.PlayerShotWindow));
 		Assert.Null(GameObject.Find("Sparks(Clone)"));
 
-		Enter(gameEvent, game.Player);
-		Enter(gameEvent, game.Player, "OnTriggerExit");
-		Enter(gameEvent, game.Player);
-		Enter(effects, game.Player);
+		Touch(gameEvent, game.Player);
+		Touch(gameEvent, game.Player, "OnTriggerExit");
+		Touch(gameEvent, game.Player);
+		Touch(effects, game.Player);
 		Engine.Run(1);
-		Assert.Equal(1, sent);
+		Assert.Equal(1, events.Count(e => e == GameEventType.PlayerShotWindow));
 		Assert.NotNull(GameObject.Find("Sparks(Clone)"));
 	}
 
@@ -219,23 +183,23 @@ public class TriggerTests : TestWorld
 	{
 		Game game = Run();
 		Controller_Runner runner = game.Player;
-		Controller_Enemy first = Zombie(8f), second = Zombie(9f);
+		Controller_Enemy first = Zombie(new Vector3(8f, 0f, 0f)), second = Zombie(new Vector3(9f, 0f, 0f));
 		Receiver target = new GameObject("Target").AddComponent<Receiver>();
 		EventTrigger enemies = EventTrigger(target, 1 << LayerMask.NameToLayer("Enemy"), "");
 		Engine.Run(2);
 
-		Enter(enemies, runner);
-		Enter(enemies, first);
-		Enter(enemies, second);
-		Enter(enemies, runner, "OnTriggerExit");
-		Enter(enemies, first, "OnTriggerExit");
-		Enter(enemies, second, "OnTriggerExit");
+		Touch(enemies, runner);
+		Touch(enemies, first);
+		Touch(enemies, second);
+		Touch(enemies, runner, "OnTriggerExit");
+		Touch(enemies, first, "OnTriggerExit");
+		Touch(enemies, second, "OnTriggerExit");
 		Assert.Equal(new[] { "Enter", "FirstIn", "Enter", "Exit", "Exit", "LastOut" }, target.Got);
 
 		target.Got.Clear();
 		EventTrigger player = EventTrigger(target, -1, "Player", true);
-		Enter(player, first);
-		Enter(player, runner);
+		Touch(player, first);
+		Touch(player, runner);
 		Engine.Run(1);
 		Assert.Equal(new[] { "Enter", "FirstIn" }, target.Got);
 		Assert.True(player == null);
@@ -244,8 +208,8 @@ public class TriggerTests : TestWorld
 		UnityEventTrigger unityEvent = new GameObject("UnityEventTrigger").AddComponent<UnityEventTrigger>();
 		unityEvent.PlayerEntered = new UnityEngine.Events.UnityEvent();
 		unityEvent.PlayerEntered.AddListener(() => target.SendMessage("Entered"));
-		unityEvent.SendMessage("OnTriggerEnter", first.GetComponent<Collider>());
-		Enter(unityEvent, runner);
+		Touch(unityEvent, first);
+		Touch(unityEvent, runner);
 		Assert.Equal(new[] { "Entered" }, target.Got);
 	}
 
@@ -254,15 +218,15 @@ public class TriggerTests : TestWorld
 	{
 		Game game = Run();
 		Controller_Runner runner = game.Player;
-		Transform piece = Place();
+		Transform piece = Scripts();
 		AudioSource source = piece.Find("Sound").GetComponent<AudioSource>();
-		Controller_Enemy zombie = Zombie(8f);
+		Controller_Enemy zombie = Zombie(new Vector3(8f, 0f, 0f));
 		Engine.Run(2);
 
-		Enter(piece.Find("Sound"), zombie);
+		Touch(piece.Find("Sound"), zombie);
 		Engine.Run(40);
 		Assert.False(source.isPlaying);
-		Enter(piece.Find("Sound"), runner);
+		Touch(piece.Find("Sound"), runner);
 		Engine.Run(20);
 		Assert.False(source.isPlaying);
 		Engine.Run(20);
@@ -271,14 +235,14 @@ public class TriggerTests : TestWorld
 		Assert.False(source.isPlaying);
 
 		AudioManager.SetPrefSoundEnabled(false);
-		Transform quiet = Place();
-		Enter(quiet.Find("Sound"), runner);
+		Transform quiet = Scripts();
+		Touch(quiet.Find("Sound"), runner);
 		Engine.Run(40);
 		Assert.False(quiet.Find("Sound").GetComponent<AudioSource>().isPlaying);
 
 		foreach (string fade in new[] { "FadeIn", "FadeOut" })
 		{
-			Enter(piece.Find(fade), runner);
+			Touch(piece.Find(fade), runner);
 			Engine.Run(40);
 			Assert.Equal(fade == "FadeIn" ? 0.5f : 0f, source.volume);
 		}

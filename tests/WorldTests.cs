@@ -1,23 +1,28 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class WorldTests : TestWorld
 {
 	const float Frame = 1f / 30f;
 
-	// A prefab of the level's props placed on the track, as a chunk places it.
-	internal static GameObject Place(string prefab, float x)
+	// A prefab of the level (its path under Environment/) placed in the world, as a chunk places it.
+	internal static GameObject Place(string path, Vector3 at)
 	{
-		return Object.Instantiate(Resources.Load<GameObject>("Environment/Props/" + prefab), new Vector3(x, 0f, 0f), Quaternion.identity);
+		return Object.Instantiate(Resources.Load<GameObject>("Environment/" + path), at, Quaternion.identity);
 	}
 
-	// The engine's part: a collider enters a trigger.
-	internal static void Touch(Component trigger, Component other)
+	// One of the level's props, on the track at x.
+	internal static GameObject Place(string prop, float x)
 	{
-		trigger.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
+		return Place("Props/" + prop, new Vector3(x, 0f, 0f));
+	}
+
+	// The engine's part: a collider enters a trigger (or, with the message, stays in or leaves it).
+	internal static void Touch(Component trigger, Component other, string message = "OnTriggerEnter")
+	{
+		trigger.SendMessage(message, other.GetComponent<Collider>());
 	}
 
 	internal static Controller_Enemy Zombie(Vector3 position)
@@ -30,11 +35,7 @@ public class WorldTests : TestWorld
 	// The zombie wakes, chases and grabs its target; its root motion is played by moving it to the target.
 	static void Grab(Controller_Enemy zombie, IActor target)
 	{
-		for (int i = 0; i < 600 && !(zombie.State is EnemyState_Struggle); i++)
-		{
-			zombie.transform.position = Vector3.Lerp(zombie.transform.position, target.Position, 0.1f);
-			Engine.Step(Frame);
-		}
+		Until(() => zombie.State is EnemyState_Struggle, 600, () => zombie.transform.position = Vector3.Lerp(zombie.transform.position, target.Position, 0.1f));
 		Assert.IsType<EnemyState_Struggle>(zombie.State);
 	}
 
@@ -42,8 +43,7 @@ public class WorldTests : TestWorld
 	// encounters stay off unless asked for, so only the zombies a test places are about.
 	internal static Game Run(string accessory = null, bool encounters = false)
 	{
-		GameHost.Start();
-		Engine.Run(30);
+		Boot();
 		Game.Instance().SpawnManager.DisableSpawns = !encounters;
 		if (accessory != null)
 		{
@@ -54,7 +54,7 @@ public class WorldTests : TestWorld
 
 	static void PressAccessory(string button = "AccessoryButton")
 	{
-		Object.FindObjectOfType<UIPanel_Ammunition>().transform.Find(button).GetComponent<Button>().onClick.Invoke();
+		Tap(Object.FindObjectOfType<UIPanel_Ammunition>(), button, 0);
 	}
 
 	// The engine's part of the collision world for overlaps: the active colliders within the radius.
@@ -64,23 +64,35 @@ public class WorldTests : TestWorld
 			.Where(c => c.gameObject.activeInHierarchy && Vector3.Distance(c.transform.position, centre) <= radius).ToArray();
 	}
 
-	// A tap on the object and the shot that the weapon's animation fires; the collision world's part: a cast hits the
-	// object while its collider is on.
-	internal static void Shoot(GameObject target)
+	// A finger pressed and lifted on the screen point of a world position.
+	internal static void TapAt(Vector3 world)
 	{
-		Collider collider = target.GetComponent<Collider>();
-		Engine.CastHits = (ray, radius, length) => collider.enabled ? new[] { new RaycastHit { collider = collider, point = target.transform.position,
-			distance = Vector3.Distance(ray.origin, target.transform.position) } } : null;
-		Vector3 screen = Camera.main.WorldToScreenPoint(target.transform.position);
+		Vector3 screen = Camera.main.WorldToScreenPoint(world);
 		Engine.Touch(TouchPhase.Began, screen);
 		Engine.Step(Frame);
 		Engine.Touch(TouchPhase.Ended, screen);
 		Engine.Step(Frame);
+	}
+
+	// A tap on the point, then the shooting animation: the state that allows the shot (AnimatorTags.OnStateUpdate),
+	// its muzzle flash and its end.
+	internal static void Fire(Vector3 at)
+	{
+		TapAt(at);
 		Game.Instance().Player.AnimatorTagManager.SetTags(new[] { "CanShootForward", "CanShootBackward" });
 		Engine.Run(2);
 		Game.Instance().AnimEventManager.PlayMuzzleFlash(null);
 		Game.Instance().AnimEventManager.OnAnimEvent_FireRangedWeaponComplete(null);
 		Engine.Run(2);
+	}
+
+	// A shot at the object; the collision world's part: a cast hits the object while its collider is on.
+	internal static void Shoot(GameObject target)
+	{
+		Collider collider = target.GetComponent<Collider>();
+		Engine.CastHits = (ray, radius, length) => collider.enabled ? new[] { new RaycastHit { collider = collider, point = target.transform.position,
+			distance = Vector3.Distance(ray.origin, target.transform.position) } } : null;
+		Fire(target.transform.position);
 		Engine.CastHits = null;
 	}
 
@@ -88,21 +100,10 @@ public class WorldTests : TestWorld
 	static void Throw(Vector3 target)
 	{
 		PressAccessory();
-		Vector3 screen = Camera.main.WorldToScreenPoint(target);
-		Engine.Touch(TouchPhase.Began, screen);
-		Engine.Step(Frame);
-		Engine.Touch(TouchPhase.Ended, screen);
-		Engine.Step(Frame);
+		TapAt(target);
 		Game.Instance().AnimEventManager.OnAnimEvent_TossGrenade(null);
 		Game.Instance().AnimEventManager.OnAnimEvent_TossGrenadeComplete(null);
 		Engine.Run(2);
-	}
-
-	static List<GameEventType> Events()
-	{
-		List<GameEventType> events = new List<GameEventType>();
-		GameEventManager.Instance.BroadcastGameEvent += e => events.Add(e.EventType);
-		return events;
 	}
 
 	static string[] Effects(Component actor)
@@ -209,30 +210,6 @@ public class WorldTests : TestWorld
 		Assert.Equal(0, runner.CurrentAccessory.Quantity);
 		Assert.Contains(sent, events);
 		Assert.Null(runner.CurrentSequence);
-	}
-
-	[Fact]
-	public void AdrenalineSlowsTimeAndSpeedsTheRunnerUntilItEndsWithItsEvent()
-	{
-		Controller_Runner runner = Run("Adrenaline").Player;
-		List<GameEventType> events = Events();
-		int accuracy = runner.PrimaryWeapon.Accuracy;
-
-		PressAccessory();
-		Engine.Step(Frame);
-		Assert.Equal(new[] { "StatusEffect_Adrenaline" }, Effects(runner));
-		Assert.Equal(0.5f, Time.timeScale);
-		Assert.Equal(1.75f, runner.Animator.speed);
-		Assert.Equal(accuracy + 10, runner.PrimaryWeapon.Accuracy);
-		Assert.Equal(2, runner.StruggleManager.MaxEnemies);
-
-		Engine.Run(605);
-
-		Assert.Empty(Effects(runner));
-		Assert.Equal(1f, Time.timeScale);
-		Assert.Equal(1f, runner.Animator.speed);
-		Assert.Equal(accuracy, runner.PrimaryWeapon.Accuracy);
-		Assert.Equal(1, events.Count(e => e == GameEventType.UsedAdrenalineEND));
 	}
 
 	[Fact]
@@ -357,8 +334,7 @@ public class WorldTests : TestWorld
 	{
 		Game game = Run();
 		Controller_Runner runner = game.Player;
-		List<ItemAmountEvent> earned = new List<ItemAmountEvent>();
-		GameEventManager.Instance.BroadcastGameEvent += e => { if (e.EventType == GameEventType.EarnedAmmo) earned.Add((ItemAmountEvent)e.Data); };
+		List<ItemAmountEvent> earned = Events<ItemAmountEvent>(GameEventType.EarnedAmmo);
 		Random.InitState(7);
 		Destructible[] crates = Enumerable.Range(0, 60).Select(i => Place("Crate", 20f + i).GetComponent<Destructible>()).ToArray();
 		Engine.Step(Frame);
@@ -415,15 +391,27 @@ public class WorldTests : TestWorld
 		Controller_Runner runner = Run(item).Player;
 		runner.CurrentAccessory.Quantity = 2;
 		List<GameEventType> events = Events();
+		int accuracy = runner.PrimaryWeapon.Accuracy;
 		PressAccessory();
 		Engine.Step(Frame);
 		Assert.Equal(new[] { effect }, Effects(runner));
+		if (item == "Adrenaline")
+		{
+			// Adrenaline slows time and speeds the runner up.
+			Assert.Equal(0.5f, Time.timeScale);
+			Assert.Equal(1.75f, runner.Animator.speed);
+			Assert.Equal(accuracy + 10, runner.PrimaryWeapon.Accuracy);
+			Assert.Equal(2, runner.StruggleManager.MaxEnemies);
+		}
 		PressAccessory();
 		Engine.Step(Frame);
 		Assert.Equal(1, runner.CurrentAccessory.Quantity);
 
 		Engine.Run((int)(seconds * 30f) + 5);
 		Assert.Empty(Effects(runner));
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(1f, runner.Animator.speed);
+		Assert.Equal(accuracy, runner.PrimaryWeapon.Accuracy);
 		Assert.Equal(1, events.Count(e => e == end));
 		Assert.False(GameData.Instance.Options.InfectedBlood_Struggle || GameData.Instance.Options.Rage_GodMode);
 
@@ -514,10 +502,10 @@ public class WorldTests : TestWorld
 		Throw(game.Player.Position + Vector3.right);
 		ProximityTossedItemBehavior mine = Object.FindObjectsOfType<ProximityTossedItemBehavior>().Single(m => m.WaitingOnCollision);
 		Transform blast = mine.transform.Find("Explosion/Blast");
-		mine.SendMessage("OnTriggerStay", game.Player.GetComponent<Collider>());
+		Touch(mine, game.Player, "OnTriggerStay");
 		Assert.False(blast.gameObject.activeSelf);
 
-		mine.SendMessage("OnTriggerStay", zombie.GetComponent<Collider>());
+		Touch(mine, zombie, "OnTriggerStay");
 		Assert.True(blast.gameObject.activeSelf);
 		Assert.False(mine.WaitingOnCollision);
 		Touch(blast, zombie);
@@ -528,8 +516,7 @@ public class WorldTests : TestWorld
 	[Fact]
 	public void AtLevelFiveACrateMayHoldAUnitOfTheAccessoryPickupWhoseButtonThenUsesIt()
 	{
-		GameHost.Start();
-		Engine.Run(30);
+		Boot();
 		GameData.Instance.PlayerData.PlayerLevel = 5;
 		Game.Instance().Player.GetComponent<Inventory>().GiveItem(Resources.Load<ItemDesc>("Desc/Items/Accessories/HealthPack"));
 		Game.Instance().SpawnManager.DisableSpawns = true;
