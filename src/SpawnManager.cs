@@ -154,8 +154,6 @@ public class SpawnManager : MonoBehaviour
 	
 	public void GenerateSpawnDiagnosticString ( ref string output )
 	{
-		output += "Intensity: " + m_intensityLevel + "\nEnemies: " + m_activeEnemies.Count + " active, " + m_deadEnemies.Count + " dead\nSpawn points: "
-			+ m_validPoints.Count + " of " + m_spawnPoints.Count + " in range\nEncounters cooling down: " + m_activeEncounters.Count + "\n";
 	}
 	
 	public void HandleEvent_ChunkLoaded(GameObject chunk)
@@ -256,7 +254,6 @@ public class SpawnManager : MonoBehaviour
 				return;
 			}
 		}
-		Debug.LogWarning("SpawnManager has no encounter named '" + encounterId + "'.");
 	}
 	
 	protected void StartRandomEncounter()
