@@ -26,7 +26,7 @@ public class UIPlayerBar : MonoBehaviour
 
 	public static class BarState
 	{
-		public const uint CurrencyOnly = (uint)(EFlags.NoShop | EFlags.NoBack);
+		public const uint CurrencyOnly = (uint)EFlags.NoShop;
 	}
 
 	[Header("Grab Bag")]

@@ -32,7 +32,7 @@ public class UIScreen_Survival : Rust.UI.UIScreen
 		UIPlayerBar.RequestInstance();
 		if (UIPlayerBar.Instance != null)
 		{
-			UIPlayerBar.Instance.Show(0);
+			UIPlayerBar.Instance.Show((uint)UIPlayerBar.EFlags.ShowSettings);
 			UIPlayerBar.Instance.SurvivalMode(true);
 			UIManager uimgr = Game.Instance().InterfaceManager;
 			if (uimgr != null)

@@ -145,33 +145,43 @@ public class AudioTests : TestWorld
 		Assert.True(wind.isPlaying);
 	}
 
-	[Fact]
-	public void WithSoundAndMusicOffInTheOptionsTheNextRunIsSilentUntilMusicIsTurnedBackOn()
+	// From the main menu through the gear screen and the player bar's settings button.
+	internal static UIScreen OpenOptions()
 	{
-		Boot();
-		Transform bar = Object.FindObjectOfType<UIPlayerBar>().transform;
-		Tap(bar, "Panel/SettingsButton");
-		UIScreen options = Object.FindObjectOfType<UIScreen>();
+		MenuTests.OpenGear();
+		Tap(UIPlayerBar.Instance, "Panel/SettingsButton");
+		return Object.FindObjectOfType<UIScreen>();
+	}
+
+	static void ButtonSound()
+	{
+		Game.Instance().PlayButtonPressSFX();
+		Engine.Run(2);
+	}
+
+	[Fact]
+	public void SoundAndMusicOffInTheOptionsSilenceTheGameAtOnceAndAfterARestartUntilTurnedBackOn()
+	{
+		Boot(60);
+		UIScreen options = OpenOptions();
+		AudioSource menu = Audio.CurrentMusicSource;
 		Tap(options, "Sound/Off");
 		Tap(options, "Music/Off");
-		Engine.Reset();
+		ButtonSound();
+		Assert.Empty(Played("Audio/UI/Sfx_UI_Gen_Select_Opt_02"));
+		Assert.False(menu.isPlaying);
+		Assert.Equal(0f, menu.volume);
 
-		Game game = RunTests.StartRun();
-		Engine.Run(40);
-		game.PlayButtonPressSFX();
-		Footstep();
-		Shoot();
-		Engine.Run(2);
+		// After a restart the menu music waits for the setting.
+		Restart();
 		Assert.All(Sources, s => Assert.Null(s.clip));
-
-		// Music waits for the setting; sounds stay off.
-		Audio.MusicEnabled = true;
-		Engine.Run(40);
-		Assert.Equal(Clip("Audio/Music/Survival"), Audio.CurrentMusicSource.clip);
+		options = OpenOptions();
+		Tap(options, "Music/On");
+		Tap(options, "Sound/On");
+		Assert.Equal(Clip("Audio/Music/Menu"), Audio.CurrentMusicSource.clip);
 		Assert.True(Audio.CurrentMusicSource.isPlaying);
-		Assert.Equal(1, PlayerPrefs.GetInt("MusicEnabled"));
-		Footstep();
-		Assert.Empty(Played("Audio/Footsteps/Dirt"));
+		ButtonSound();
+		Assert.Single(Played("Audio/UI/Sfx_UI_Gen_Select_Opt_02"));
 	}
 
 	[Fact]

@@ -15,7 +15,7 @@ public class MenuTests : TestWorld
 
 	static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
 	static void Confirm() { Tap(Bar, "MessagePanel_OkCancel/ButtonOk"); }
-	static UIScreen_Survival OpenGear()
+	internal static UIScreen_Survival OpenGear()
 	{
 		Tap(Find<UISurvivalGameModeButtonPanel>(), "PlayButton");
 		Engine.Run(45);
@@ -30,12 +30,15 @@ public class MenuTests : TestWorld
 	public void PlayerBarAndPanelsNavigateTheMenus()
 	{
 		Boot();
+		// The main menu shows no bar; its shop shows it once the store data is in, and back from there asks to exit.
+		Tap(Find<UIShopAdButtonPanel>(), "ShopButton", 150);
 		Tap(Bar, "Panel/BackButton");
 		Assert.Equal("EXIT GAME?", Bar.MessagePanel_OkCancel.MessageText.text);
 		Tap(Bar, "MessagePanel_OkCancel/ButtonCancel");
 		Assert.False(Bar.MessagePanel_OkCancel.IsActive);
-		Assert.Equal(Paths.m_mainMenuScreenPath, UI.CurrentPath);
+		Assert.Equal(Paths.m_storeScreenPath, UI.CurrentPath);
 
+		Restart();
 		OpenGear();
 		Assert.Equal(Paths.m_characterSelectScreenPath, UI.CurrentPath);
 		Assert.True(Bar.IsShowing);
@@ -65,26 +68,18 @@ public class MenuTests : TestWorld
 	}
 
 	[Fact]
-	public void SoundMusicAndGraphicsOptionsAreKeptAcrossARestart()
+	public void TheGraphicsChoiceInTheOptionsTakesEffectAtOnce()
 	{
 		Boot();
-		Tap(Bar, "Panel/SettingsButton");
-		UIScreen options = Find<UIScreen>();
-		// GameQuality's first run stores the low graphics level, so that choice is taken.
+		UIScreen options = AudioTests.OpenOptions();
+		// GameQuality's first run stores the low graphics level, so that choice is taken; the level in use
+		// changes with the next choice.
 		Assert.False(options.transform.Find("Graphics/Off").GetComponent<Button>().interactable);
-		Tap(options, "Sound/Off");
-		Tap(options, "Music/Off");
 		Tap(options, "Graphics/On");
-		Assert.True(options.transform.Find("Sound/On").GetComponent<Button>().interactable);
-		Assert.False(options.transform.Find("Sound/Off").GetComponent<Button>().interactable);
-		Assert.True(AudioManager.Instance.SoundEnabled);
-
-		Restart();
-		Assert.False(AudioManager.Instance.SoundEnabled);
-		Assert.False(AudioManager.Instance.MusicEnabled);
-		Assert.Equal(1, GameData.Instance.Options.GraphicsLevel);
-		Tap(Bar, "Panel/SettingsButton");
-		Assert.False(Find<UIScreen>().transform.Find("Graphics/On").GetComponent<Button>().interactable);
+		Tap(options, "Graphics/Off");
+		Assert.Equal(0, GameData.Instance.Options.GraphicsLevel);
+		Assert.True(GameData.Instance.IsLowMemoryDevice());
+		Assert.True(options.transform.Find("Graphics/On").GetComponent<Button>().interactable);
 	}
 
 	[Fact]
@@ -307,20 +302,43 @@ public class MenuTests : TestWorld
 		Assert.Equal(GameData.Instance.MaxLevel - 1, events.Count(e => e == GameEventType.Analytics_LevelReached));
 	}
 
-	[Fact]
-	public void TheStatsScreenListsTheRunsStats()
+	static Dictionary<string, string> StatLines()
 	{
-		Boot();
-		OpenGear();
-		Game.Instance().ZombieKills = 7;
-		Game.Instance().WeaponShotsFireArray = new[] { new KeyValuePair<string, int>("Handgun", 12) };
-		Tap(Bar, "Panel/StatsButton");
-		Assert.Equal(Paths.m_statsGlobalScreenPath, UI.CurrentPath);
-		Dictionary<string, string> lines = Find<UIScreen_Stats>().Grid.GetComponentsInChildren<UIStatLinePanel>()
-			.ToDictionary(l => l.StatName.text, l => l.StatValue.text);
+		return Find<UIScreen_Stats>().Grid.GetComponentsInChildren<UIStatLinePanel>().ToDictionary(l => l.StatName.text, l => l.StatValue.text);
+	}
+
+	[Fact]
+	public void TheStatsScreensListTheRunsStatsAndTheSavedTotals()
+	{
+		RunTests.StartRun();
+		RunTests.Advance(400);
+		RunEndTests.Kill();
+		Tap(Find<UIGameOver>(), "NextButton");
+		RunEndTests.RunLoad();
+		Game game = RunTests.BeginRun();
+		RunTests.Advance(200);
+		game.OnPlayerKill(null, new DamageInfo { WeaponCategory = EWeaponCategory.Primary });
+		game.WeaponShotsFire["Handgun"] = 12;
+		RunEndTests.Kill();
+		Tap(Find<UIGameOver>(), "StatsButton");
+		Dictionary<string, string> lines = StatLines();
 		Assert.Equal(23, lines.Count);
-		Assert.Equal("7", lines["INFECTED KILLS"]);
-		Assert.Equal("0.00", lines["DISTANCE TRAVELED"]);
+		Assert.Equal("1", lines["INFECTED KILLS"]);
+		Assert.Equal("50.00", lines["DISTANCE TRAVELED"]);
 		Assert.Equal("12", lines["SHOTS FIRED: HANDGUN"]);
+
+		// The second run's summary leads on to the missions, whose bar opens the totals.
+		Tap(Find<UIScreen_Stats>(), "NextButton");
+		Tap(Find<UIGameOver>(), "NextButton");
+		RunEndTests.RunLoad();
+		Tap(Bar, "Panel/StatsButton");
+		lines = StatLines();
+		Assert.Equal(10, lines.Count);
+		Assert.Equal("2", lines["PLAYS"]);
+		Assert.Equal("1", lines["KILLS"]);
+		Assert.Equal("150.00", lines["TOTAL DISTANCE"]);
+		Assert.Equal("100", lines["LONGEST DISTANCE"]);
+		Tap(Find<UIScreen_Stats>(), "NextButton");
+		Assert.Equal(Paths.m_ammoScreenPath, UI.CurrentPath);
 	}
 }

@@ -20,7 +20,7 @@ public class RunEndTests : TestWorld
 	}
 
 	// Runs frames until the level load has brought up the next scene's Game and the loading screen is gone.
-	static void RunLoad()
+	internal static void RunLoad()
 	{
 		Until(() => !UILoadingScreen.Loading && Object.FindObjectOfType<UILoadingScreen>() == null, 400);
 		Engine.Run(2);
