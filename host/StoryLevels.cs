@@ -1,6 +1,7 @@
 // The story levels: one scene per episode of the season (its EpisodeDesc.levelName). Each builder creates in code
 // what the episode's scene holds: the scene's singletons, the camera, the spawn point, the Game object in story mode
-// (the episode, the story inventory, the level's LevelDesc), a checkpoint and the level's end trigger.
+// (the episode, the level's LevelDesc), the camera's unlock, a gunman with his cover, a checkpoint and the level's
+// end trigger.
 using UnityEngine;
 
 public static class StoryLevels
@@ -23,8 +24,17 @@ public static class StoryLevels
 		game.m_gameMode = EGameMode.Story;
 		game.m_mainMenu = false;
 		game.EpisodeDesc = Resources.Load<EpisodeDesc>(episodePath);
-		game.StoryInventory = Resources.Load<InventoryDesc>("Desc/Inventory/StartingInventory");
 		game.gameObject.SetActive(true);
+
+		// The level locks the camera at its start (LevelDesc); the runner's entry here hands it back to him.
+		GameObject unlock = new GameObject("CameraUnlock");
+		unlock.transform.position = new Vector3(10f, 0f, 0f);
+		unlock.AddComponent<BoxCollider>();
+		unlock.AddComponent<Trigger_LockCamera>();
+
+		// With no StoryInventory set, the gunman loads his own inventory and the runner his, the starting one.
+		Object.Instantiate(Resources.Load("Environment/Props/Cover"), new Vector3(70f, 0f, 0f), Quaternion.identity);
+		Object.Instantiate(Resources.Load("Characters/Enemies/Gunman"), new Vector3(74f, 0f, 0f), Quaternion.identity);
 
 		GameObject checkPoint = new GameObject("CheckPoint");
 		checkPoint.transform.position = new Vector3(40f, 0f, 0f);

@@ -358,7 +358,7 @@ public class Inventory : MonoBehaviour {
 
     #region priavte member functions
     private void LoadInventory() {
-        bool storyMode = !Game.Instance().SurvivalMode || !(m_owner is Controller_Runner);
+        bool storyMode = !Game.Instance().SurvivalMode;
         PlayerSaveData data = SingletonMonoBehaviour<GameData>.Instance.PlayerData;
 
         HardCurrency = ( HardCurrency != -1 ) ? HardCurrency : 0;//0 is default hard currency

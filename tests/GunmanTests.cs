@@ -18,20 +18,23 @@ public class GunmanTests : TestWorld
 	}
 
 	[Fact]
-	public void AGunmansTreeShootsTheRunnerWhoIsSafeOnlyWhileInCover()
+	public void Episode1sGunmanShootsTheRunnerWhoIsSafeOnlyWhileInHisCover()
 	{
-		Controller_Runner runner = WorldTests.Run().Player;
-		GameObject prefab = Resources.Load<GameObject>("Characters/Enemies/Gunman");
-		// A gunman ahead of the runner and a cover where the runner stands, as a track piece places them.
-		Pawn gunman = Object.Instantiate(prefab, runner.Position + new Vector3(5f, 0f, 0f), Quaternion.identity).GetComponent<Pawn>();
-		Trigger_Cover cover = WorldTests.Place("Props/Cover", runner.Position).GetComponent<Trigger_Cover>();
+		Boot(60);
+		ProgressTests.PlayEpisode1();
+		Controller_Runner runner = Game.Instance().Player;
+		Pawn gunman = GameObject.Find("Gunman(Clone)").GetComponent<Pawn>();
+		Trigger_Cover cover = GameObject.Find("Cover(Clone)").GetComponent<Trigger_Cover>();
 		int hitPoints = runner.HitPoints;
 		List<DamageInfo> hits = Events<DamageInfo>(GameEventType.DamageEvent);
 
+		// The runner comes within the gunman's sight, short of the cover.
+		RunTests.Advance(272);
 		Volley(gunman);
 		Assert.Equal("GunmanRevolver", gunman.CurrentWeapon.Desc.name);
 		Assert.Equal(hitPoints - 1, runner.HitPoints);
 
+		RunTests.Advance(8);
 		WorldTests.Touch(cover, runner);
 		Volley(gunman, cover);
 		Assert.True(runner.IsInCover);
@@ -43,7 +46,7 @@ public class GunmanTests : TestWorld
 		Assert.False(runner.IsInCover);
 		Assert.Equal(hitPoints - 2, runner.HitPoints);
 		Assert.Equal(new[] { DamageTarget.Player, DamageTarget.Player }, hits.Select(h => h.VictimType));
-		BehaviorTreeData template = prefab.GetComponent<Pawn>().m_behaviorTreeTemplate.BehaviorTreeData;
+		BehaviorTreeData template = gunman.m_behaviorTreeTemplate.BehaviorTreeData;
 		Assert.All(template.Nodes, n => Assert.Equal(BehaviorNode_Base.ETaskStatus.Idle, ((BehaviorNode_Base)n).Status));
 	}
 

@@ -6,7 +6,7 @@ using Xunit;
 
 public class ProgressTests : TestWorld
 {
-	static void Click(string path) { GameObject.Find(path).GetComponent<Button>().onClick.Invoke(); }
+	static void Click(string path) { Tap(GameObject.Find(path).transform, "", 0); }
 
 	static UIManager UI { get { return Game.Instance().InterfaceManager; } }
 
@@ -226,7 +226,14 @@ public class ProgressTests : TestWorld
 		Assert.False(game.SurvivalMode);
 		Assert.Equal("Episode1", GameData.Instance.CurrentEpisode.DescID);
 		Assert.NotNull(game.Player);
-		Assert.True(game.MainCamera.Locked);
+		Transform camera = game.MainCamera.transform;
+		float lockedX = camera.position.x;
+		RunTests.Advance(40);
+		Assert.Equal(lockedX, camera.position.x);
+		Enter("CameraUnlock");
+		RunTests.Advance(60);
+		Engine.Run(30);
+		Assert.Equal(game.Player.transform.position.x + game.MainCamera.m_followOffset.x, camera.position.x, 2);
 
 		Enter("CheckPoint");
 		Assert.Equal(40f, CheckPointManager.Instance.CheckPointData.PlayerPosition.x);
