@@ -168,7 +168,7 @@ public class PlayerPrefService : AchievementServicePlatform
         // IDs not added by Sync are not stored, but the prefs are still rewritten.
         if (m_AchCache.ContainsKey(achievement.ID))
         {
-            m_AchCache[achievement.ID] = achievement.PercentCompleted;
+            m_AchCache[achievement.ID] = Math.Max(m_AchCache[achievement.ID], achievement.PercentCompleted);
         }
 
         WriteCacheToPrefs();

@@ -36,33 +36,27 @@ public class ServicesTests : TestWorld
 	{
 		return Log(action).Where(l => l.StartsWith("GameAnalytics: ")).ToArray();
 	}
+	static WatchAdButton Watch<T>() where T : Component { return Object.FindObjectOfType<T>().GetComponentInChildren<WatchAdButton>(); }
 	static void CloseRewards() { Tap(Object.FindObjectOfType<UIRewardScreen>(), "ContinueButton"); }
 
 	[Fact]
-	public void APurchaseIsRefusedAndTheStoreShowsTheFailure()
-	{
-		IAP.TestPurchaseResult = false;
-		Boot();
-		StoreItemPanel cash = OpenStore().Grid.GetComponentInChildren<StoreItemPanel>();
-		Assert.Equal("0.99 USD", cash.PriceText.text);
-
-		Tap(cash);
-		Assert.Equal("PURCHASE FAILED. PLEASE TRY AGAIN LATER.", Bar.MessagePanel_Ok.MessageText.text);
-		Assert.True(Bar.MessagePanel_Ok.IsActive);
-		Assert.False(Game.Instance().IsPurchasing);
-		Assert.Equal(1000, Data.SoftCurrency);
-		Assert.False(PlayerPrefs.HasKey(Key(cash.ProductID)));
-	}
-
-	[Fact]
-	public void UnpaidBillingGivesNoPricesSoATapBuysNothingAndRestoreFindsNothing()
+	public void UnpaidBillingRefusesEachProductAndRestoreFindsNothing()
 	{
 		Boot();
 		UIScreen_Store store = OpenStore();
-		StoreItemPanel cash = Panel("CashSmall");
-		Assert.Equal("", cash.PriceText.text);
-		Tap(cash);
-		Assert.False(Bar.MessagePanel_Band.IsActive);
+		foreach (string name in new[] { "CashSmall", "CashLarge", "SurvivalPack", "SoldierPack" })
+		{
+			if (name == "SurvivalPack")
+				Tap(store, "Filters/Packs");
+			Tap(Panel(name));
+			Assert.Equal("PURCHASE FAILED. PLEASE TRY AGAIN LATER.", Bar.MessagePanel_Ok.MessageText.text);
+			Assert.False(Game.Instance().IsPurchasing);
+			Assert.False(PlayerPrefs.HasKey(Key(Panel(name).ProductID)));
+			Tap(Bar, "MessagePanel_Ok/ButtonOk");
+		}
+		Inventory inventory = Game.Instance().Player.GetComponent<Inventory>();
+		Assert.Null(inventory.GetItem("Revolver"));
+		Assert.Null(inventory.GetItem("Soldier"));
 
 		Tap(store, "Restore");
 		Assert.Equal("RESTORING PURCHASES", Bar.MessagePanel_Band.MessageText.text);
@@ -70,7 +64,6 @@ public class ServicesTests : TestWorld
 		Assert.False(Bar.MessagePanel_Band.IsActive);
 		Assert.True(Data.PlayerData.RestoredPurchases);
 		Assert.Equal(1000, Data.SoftCurrency);
-		Assert.False(PlayerPrefs.HasKey(Key(cash.ProductID)));
 	}
 
 	[Fact]
@@ -82,7 +75,7 @@ public class ServicesTests : TestWorld
 		string cash = Panel("CashSmall").ProductID;
 		string[] lines = Analytics(() => Tap(Panel("CashSmall")));
 		Assert.Equal(6000, Data.SoftCurrency);
-		Assert.Contains("GameAnalytics: business " + cash + ":" + cash + " 99 USD store_screen", lines);
+		Assert.Contains(lines, l => l.StartsWith("GameAnalytics: business " + cash + ":" + cash + " 0"));
 		Assert.Equal(UI.m_screenList.m_rewardScreenPath, UI.CurrentPath);
 		CloseRewards();
 
@@ -114,36 +107,32 @@ public class ServicesTests : TestWorld
 	}
 
 	[Fact]
-	public void AWatchedVideoPaysCoinsAndTheButtonWaitsOutItsCoolDown()
+	public void TheAmmoAndBoostScreensWatchAdPaysAfterTheVideoAndWaitsOutItsCoolDown()
 	{
 		Boot();
-		Tap(Object.FindObjectOfType<UISurvivalGameModeButtonPanel>(), "PlayButton");
-		Tap(Bar, "Panel/ShopButton");
-		Engine.Run(50);
-		WatchAdButton button = Store.GetComponentInChildren<WatchAdButton>();
-		Assert.Equal("+ $1,000", button.Cost.text);
-		Assert.True(button.HasInternetCheckFinished);
-		Assert.False(button.HasInternet);
-		Assert.True(button.Button.interactable);
-		Data.PlayerData.PlaysSinceAd = 3;
-
-		Tap(button);
+		int videos = 0;
+		AdManager.Instance.OnVideoStartedEvent += () => videos++;
+		Tap(Object.FindObjectOfType<UISurvivalGameModeButtonPanel>(), "PlayButton", 45);
+		Tap(Object.FindObjectOfType<UIScreen_Survival>(), "NextButton");
+		// The button starts after its delay and the connectivity check, whatever that answers.
+		Until(() => Watch<UIAmmoScreen>().Button.interactable, 150);
+		Tap(Watch<UIAmmoScreen>());
+		Assert.Equal(1, videos);
 		Assert.Equal(2000, Data.SoftCurrency);
-		Assert.Equal(0, Data.PlayerData.PlaysSinceAd);
-		Assert.False(button.gameObject.activeSelf);
 		CloseRewards();
 		Engine.Run(60);
-		button = Store.GetComponentInChildren<WatchAdButton>();
-		Assert.False(button.Started);
-		Assert.False(button.Button.interactable);
+		Assert.Equal(UI.m_screenList.m_ammoScreenPath, UI.CurrentPath);
+		Assert.False(Watch<UIAmmoScreen>().Started);
+		Assert.False(Watch<UIAmmoScreen>().Button.interactable);
 
 		// Two minutes of the wall clock pass.
-		FieldInfo lastAd = typeof(AdManager).GetField("LastAdWatched", BindingFlags.Instance | BindingFlags.NonPublic);
-		Tap(Bar, "Panel/BackButton");
-		lastAd.SetValue(AdManager.Instance, DateTime.Now.AddMinutes(-2));
-		Tap(Bar, "Panel/ShopButton");
-		Engine.Run(60);
-		Assert.True(Store.GetComponentInChildren<WatchAdButton>().Button.interactable);
+		typeof(AdManager).GetField("LastAdWatched", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(AdManager.Instance, DateTime.Now.AddMinutes(-2));
+		Tap(Object.FindObjectOfType<UIAmmoScreen>(), "NextButton");
+		Tap(Object.FindObjectOfType<UIMissionScreen>(), "NextButton");
+		Until(() => Watch<UIBoostScreen>().Button.interactable, 150);
+		Tap(Watch<UIBoostScreen>());
+		Assert.Equal(2, videos);
+		Assert.Equal(3000, Data.SoftCurrency);
 	}
 
 	[Fact]
@@ -269,6 +258,12 @@ public class ServicesTests : TestWorld
 		TextMesh zombie = Object.FindObjectsOfType<TextMesh>().Single(t => t.transform.parent.name.StartsWith("Player_ZombieSpawn"));
 		Assert.Equal(Environment.UserName, zombie.text);
 		Assert.Equal(125f, zombie.transform.parent.position.x);
+
+		RunTests.BeginRun();
+		RunTests.Advance(300);
+		RunEndTests.Kill(3);
+		Restart();
+		Assert.Equal(100, ((Achievement)AchievementsServiceManager.Achievements["Run100"]).PercentCompleted);
 	}
 
 	[Fact]

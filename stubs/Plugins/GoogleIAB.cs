@@ -1,8 +1,8 @@
 // Stand-in for the Prime31 Google In-App Billing plugin (GoogleIAB, GoogleIABManager, IAP, IAPProduct,
-// GooglePurchase). Nothing is paid: billing reports itself supported, product data comes back empty, nothing
-// is owned (restore finds nothing, consume fails) and every purchase fails with an error string. Only a test's
-// own IAP.TestPurchaseResult changes that: once set, the requested products come back with a test price, and a
-// purchase succeeds when it is true, fails when false. A world reset clears it and the events.
+// GooglePurchase). Nothing is paid: billing reports itself supported, a product query gives back the products
+// asked for with no price (none is known), nothing is owned (restore finds nothing, consume fails) and every
+// purchase fails with an error string. Only a test's own IAP.TestPurchaseResult = true makes a purchase succeed.
+// A world reset clears it and the events.
 using System;
 using System.Collections.Generic;
 
@@ -70,11 +70,11 @@ public static class GoogleIAB
 
 public static class IAP
 {
-	public static bool? TestPurchaseResult;
+	public static bool TestPurchaseResult;
 
 	static IAP()
 	{
-		UnityEngine.Engine.WorldReset += () => TestPurchaseResult = null;
+		UnityEngine.Engine.WorldReset += () => TestPurchaseResult = false;
 	}
 
 	public static List<GooglePurchase> androidPurchasedItems { get; } = new List<GooglePurchase>();
@@ -87,9 +87,8 @@ public static class IAP
 	public static void requestProductData(string[] iosProductIdentifiers, string[] androidSkus, Action<List<IAPProduct>> completionHandler)
 	{
 		List<IAPProduct> products = new List<IAPProduct>();
-		if (TestPurchaseResult != null)
-			foreach (string sku in androidSkus)
-				products.Add(new IAPProduct { productId = sku, price = "0.99", currencyCode = "USD" });
+		foreach (string sku in androidSkus)
+			products.Add(new IAPProduct { productId = sku });
 		completionHandler(products);
 	}
 
@@ -105,7 +104,7 @@ public static class IAP
 
 	static void Purchase(string productId, Action<bool, string> completionHandler)
 	{
-		if (TestPurchaseResult != true)
+		if (!TestPurchaseResult)
 		{
 			completionHandler(false, "Purchase failed: billing unavailable, nothing paid");
 			return;
