@@ -198,22 +198,57 @@ public class RunEndTests : TestWorld
 		Assert.Equal(cash - 50, GameData.Instance.SoftCurrency);
 	}
 
+	// A run started by taps: the HUD's pause button and a focus loss show the pause menu, whose Resume goes on and
+	// whose Quit leaves through the loading screen for the menus; under a tap panel (the tutorial) the menu stays hidden.
 	[Fact]
-	public void QuitFromAPausedRunRestoresTimeAndGoesThroughTheLoadingScreenToTheGameModeMenu()
+	public void ThePauseMenuShowsOnAPauseResumesAndQuitsToTheMenusButNotUnderATapPanel()
 	{
-		Game game = RunTests.StartRun();
+		Boot();
+		Tap(Object.FindObjectOfType<UISurvivalGameModeButtonPanel>(), "PlayButton", 45);
+		foreach (string screen in new[] { "UICharacterSelect", "UIAmmo", "UIMission", "UIBoost" })
+		{
+			Tap(GameObject.Find(screen + "(Clone)").transform, "NextButton", 5);
+		}
+		Until(() => Game.Instance().GameRunning, 60);
+		Game game = Game.Instance();
 		RunTests.Advance(40);
+		Transform pause = RunTests.Hud<Transform>("Pause"), menu = pause.Find("Menu");
+		float distance = game.DistanceTraveled, time = Time.time;
+
+		Tap(pause, "PauseButton", 30);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal(time, Time.time);
+		Assert.Equal(distance, game.DistanceTraveled);
+		Tap(pause, "Menu/ResumeButton");
+		Assert.False(menu.gameObject.activeSelf);
+		RunTests.Advance(10);
+		Assert.True(game.DistanceTraveled > distance);
+		Engine.Pause(true);
+		Engine.Pause(false);
+		Tap(pause, "Menu/ResumeButton");
+		Assert.False(game.IsPaused);
+		Assert.Equal(1f, Time.timeScale);
+
+		WorldTests.Touch(WorldTests.Place("Triggers/LevelScripts", new Vector3(5f, 0f, 0f)).transform.Find("ShowScreen"), game.Player);
+		Engine.Run(2);
+		Tap(pause, "PauseButton");
+		Engine.Pause(true);
+		Engine.Pause(false);
+		Assert.True(game.IsPaused);
+		Assert.False(menu.gameObject.activeSelf);
+		Tap(GameObject.Find("UITutorial(Clone)").transform);
+		Assert.False(game.IsPaused);
+
 		game.Player.PrimaryWeapon.Ammo.Quantity = 10;
-		game.PauseGame();
-
-		game.QuitGame();
-
+		Tap(pause, "PauseButton");
+		Tap(pause, "Menu/QuitButton", 0);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(game.IsPaused);
 		Assert.Equal(Paths.m_loadingScreenPath, UI.CurrentPath);
 		RunLoad();
 		Assert.NotSame(game, Game.Instance());
 		Assert.False(Game.Instance().GameRunning);
+		Assert.Equal(0f, Game.Instance().DistanceTraveled);
 		Assert.Equal(Paths.m_gameModeScreenPath, UI.CurrentPath);
 		Assert.Equal(10, Game.Instance().Player.PrimaryWeapon.Ammo.Quantity);
 	}
