@@ -15,6 +15,14 @@ public static class GameHost
 		SceneManager.LoadScene(MenuScene);
 	}
 
+	// Where the game reads the login date and checks its connection: the daytime server stand-in on loopback.
+	public static void UseTimeServer(DaytimeServer server)
+	{
+		GameData.TimeServer = server.Host;
+		GameData.TimeServerPort = server.DaytimePort;
+		NetworkHelp.ConnectionCheckUrl = server.Url;
+	}
+
 	// The builders of the scenes that the game loads by name. (Unity itself opens the build's first scene.)
 	public static void Register()
 	{

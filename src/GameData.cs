@@ -26,6 +26,12 @@ public class GameData : SingletonMonoBehaviour<GameData>
     /// </summary>
     public const int MIN_SYS_MEMORY = 768;
 
+    /// <summary>
+    /// The daytime server (host and port) that the login date is read from.
+    /// </summary>
+    public static string TimeServer = "time.nist.gov";
+    public static int TimeServerPort = 13;
+
     public event Action OnCheckStats;
 
 	public SurvivalDesc SurvivalDesc;
@@ -232,7 +238,7 @@ public class GameData : SingletonMonoBehaviour<GameData>
     {
         // Blocks the calling thread while it connects and reads the reply; a failed connection
         // throws instead of reaching the fallback.
-        TcpClient client = new TcpClient("time.nist.gov", 13);
+        TcpClient client = new TcpClient(TimeServer, TimeServerPort);
         NetworkStream stream = client.GetStream();
         if (stream != null)
         {
@@ -574,7 +580,7 @@ public class GameData : SingletonMonoBehaviour<GameData>
                 TcpClient client = new TcpClient();
                 // The callback runs off the main thread and sets CurrentLoginDate and the state
                 // from there.
-                IAsyncResult connectCallback = client.BeginConnect("time.nist.gov", 13, (ar) =>
+                IAsyncResult connectCallback = client.BeginConnect(TimeServer, TimeServerPort, (ar) =>
                 {
                     if (client.Connected)
                     {

@@ -6,6 +6,9 @@ using UnityEngine;
 
 public static class NetworkHelp
 {
+	// The page that the coroutine check fetches.
+	public static string ConnectionCheckUrl = "http://google.com";
+
 	public static bool CheckInternetConnection()
 	{
 		WebClient webClient = null;
@@ -38,7 +41,7 @@ public static class NetworkHelp
 	public static IEnumerator CheckInternetConnection(Action<bool> action)
 	{
 		// Coroutine version; the callback gets false on any request error, else true.
-		WWW www = new WWW("http://google.com");
+		WWW www = new WWW(ConnectionCheckUrl);
 		yield return www;
 		if (www.error != null)
 		{

@@ -167,7 +167,7 @@ public class BootTests : TestWorld
 			GameObject go = Object.Instantiate(Resources.Load<GameObject>("Movies/EpisodeEnd"));
 			FullscreenMovie movie = go.GetComponent<FullscreenMovie>();
 			movie.HoldFadeTime = 1f;
-			movie.Clips = new[] { new FullscreenMovie.MovieClip() };
+			movie.Clips = new[] { new FullscreenMovie.MovieClip { url = "http://127.0.0.1:1/clip.mp4" } };
 			go.SetActive(true);
 			Engine.Run(2);
 			Assert.Equal(1, started);

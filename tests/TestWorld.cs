@@ -22,6 +22,10 @@ public abstract class TestWorld : IDisposable
 		// still holding, would otherwise make the next run wait for it) and the actors' awareness off.
 		UILoadingScreen.Loading = false;
 		AwarenessManager.AwarenessEnabled = false;
+		// The time server and the connection check refuse at once (a closed loopback port), as when offline.
+		GameData.TimeServer = "127.0.0.1";
+		GameData.TimeServerPort = 1;
+		NetworkHelp.ConnectionCheckUrl = "http://127.0.0.1:1/";
 		// One seed for every test, so a test's rolls are the same on every run.
 		UnityEngine.Random.InitState(1);
 	}
@@ -51,10 +55,13 @@ public abstract class TestWorld : IDisposable
 		}
 	}
 
-	// The player's tap on a button (the component's own object, or the child at path), and the frames after it.
+	// The player's tap on a button (the component's own object, or the child at path), and the frames after it:
+	// a player reaches only a button that is shown and interactable.
 	protected static void Tap(Component root, string path = "", int frames = 3)
 	{
-		(path == "" ? root.transform : root.transform.Find(path)).GetComponent<Button>().onClick.Invoke();
+		Button button = (path == "" ? root.transform : root.transform.Find(path)).GetComponent<Button>();
+		Assert.True(button.gameObject.activeInHierarchy && button.interactable, "button not shown or not interactable: " + button.name);
+		button.onClick.Invoke();
 		Engine.Run(frames);
 	}
 

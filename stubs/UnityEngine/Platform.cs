@@ -1,8 +1,11 @@
 // Stand-in for the Unity engine (UnityEngine): Screen, Handheld, SystemInfo, the Android bridge, WWW, AssetBundle.
 // Plain: a fixed 1280x720 screen; no movie is played (the call returns at once, the movie done); the Android bridge does nothing and answers default
-// values; there is no network, so every WWW has failed at once. WWW.EscapeURL escapes for real.
+// values. WWW makes a real HTTP request (through .NET's HttpClient); its error and bytes come from the answer, which a
+// coroutine that yields on it waits for. WWW.EscapeURL escapes for real.
 using System;
+using System.Net.Http;
 using System.Text;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -55,15 +58,37 @@ namespace UnityEngine
 
 	public class WWW : CustomYieldInstruction
 	{
-		public WWW(string url) { }
+		static readonly HttpClient s_client = new HttpClient();
+		readonly Task m_request;
+		string m_error;
+		byte[] m_bytes = new byte[0];
+
+		public WWW(string url) { m_request = Get(url); }
+
+		async Task Get(string url)
+		{
+			try
+			{
+				using (HttpResponseMessage response = await s_client.GetAsync(url))
+				{
+					m_bytes = await response.Content.ReadAsByteArrayAsync();
+					if (!response.IsSuccessStatusCode) m_error = (int)response.StatusCode + " " + response.ReasonPhrase;
+				}
+			}
+			catch (Exception e)
+			{
+				m_error = e.Message;
+			}
+		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 
-		public bool isDone { get { return true; } }
-		public string error { get { return "no network"; } }
-		public byte[] bytes { get { return new byte[0]; } }
+		public bool isDone { get { return m_request.IsCompleted; } }
+		public string error { get { return m_error; } }
+		public byte[] bytes { get { return m_bytes; } }
 		public AssetBundle assetBundle { get { return null; } }
-		public override bool keepWaiting { get { return false; } }
+		// A coroutine that yields on it resumes the next frame with the answer: that frame waits for it to come.
+		public override bool keepWaiting { get { m_request.Wait(); return false; } }
 
 		public static string EscapeURL(string s)
 		{
