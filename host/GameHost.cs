@@ -1,18 +1,19 @@
-// The start: the host does the engine's part and no more. It registers the builder of the scene that the game
-// loads for the menus and for a survival run, loads it, and runs frames. The builder creates in code what that
-// scene holds in the editor and nothing in the game creates otherwise.
+// The start: the host does the engine's part and no more. It registers the builders of the boot scene (the build's
+// first scene) and of the scenes that the game loads by name, loads the boot scene, and runs frames. A builder creates
+// in code what its scene holds in the editor and nothing in the game creates otherwise.
 using Rust.ObjectPooling;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public static class GameHost
 {
+	public const string BootScene = "Boot";
 	public const string MenuScene = "SurvivalLevel_GD_All";
 
 	public static void Start()
 	{
 		Register();
-		SceneManager.LoadScene(MenuScene);
+		SceneManager.LoadScene(BootScene);
 	}
 
 	// Where the game reads the login date and checks its connection: the daytime server stand-in on loopback.
@@ -23,13 +24,24 @@ public static class GameHost
 		NetworkHelp.ConnectionCheckUrl = server.Url;
 	}
 
-	// The builders of the scenes that the game loads by name. (Unity itself opens the build's first scene.)
+	// The builders of the build's first scene and of the scenes that the game loads by name.
 	public static void Register()
 	{
+		Engine.RegisterScene(BootScene, BuildBoot);
 		Engine.RegisterScene(MenuScene, BuildSurvivalLevel);
 		StoryLevels.Register();
 		// StoreData loads the store's items scene additively; what it holds is the prefab of the same name.
 		Engine.RegisterScene("StoreItems", () => Object.Instantiate(Resources.Load("Store/StoreItems")));
+	}
+
+	// The boot objects: the splash, which loads the menu scene after its delay or a touch, the intro movie, the OBB
+	// check and the Android plugin's start.
+	static void BuildBoot()
+	{
+		foreach (string path in new[] { "UI/Screens/UISplash", "Boot/BootupAnimation", "Boot/OBB_Downloader", "Boot/AndroidBuddyInit" })
+		{
+			Object.Instantiate(Resources.Load(path));
+		}
 	}
 
 	static void BuildSurvivalLevel()

@@ -9,7 +9,7 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		int frames = args.Length > 0 ? int.Parse(args[0]) : 300;
+		int frames = args.Length > 0 ? int.Parse(args[0]) : 450;
 		using (DaytimeServer timeServer = new DaytimeServer())
 		{
 			GameHost.UseTimeServer(timeServer);

@@ -12,13 +12,6 @@ public class BootTests : TestWorld
 	static string Scene { get { return SceneManager.GetActiveScene().name; } }
 	static UIManager UI { get { return Game.Instance().InterfaceManager; } }
 
-	// The engine opens the build's first scene, which holds the boot object; the game's own scenes are registered.
-	static T Boot<T>(string path) where T : Component
-	{
-		GameHost.Register();
-		return Object.Instantiate(Resources.Load<GameObject>(path)).GetComponent<T>();
-	}
-
 	static bool Shown(Component root, string child) { return root.transform.Find(child).gameObject.activeSelf; }
 
 	static void Touch()
@@ -39,25 +32,11 @@ public class BootTests : TestWorld
 	}
 
 	[Fact]
-	public void TheSplashLoadsTheMenuSceneAfterItsDelay()
-	{
-		UIScreen_Splash splash = Boot<UIScreen_Splash>("UI/Screens/UISplash");
-		Engine.Run(295);
-		Assert.True(splash != null);
-		Assert.False(Shown(splash, "Bar"));
-
-		Engine.Run(10);
-		Assert.Equal(GameHost.MenuScene, Scene);
-		Assert.True(splash == null);
-		Engine.Run(60);
-		Assert.Equal(UI.m_screenList.m_mainMenuScreenPath, UI.CurrentPath);
-	}
-
-	[Fact]
 	public void AKeyOnTheSplashIsIgnoredUntilTheSkipDelayThenLoadsTheMenuScene()
 	{
-		UIScreen_Splash splash = Boot<UIScreen_Splash>("UI/Screens/UISplash");
+		GameHost.Start();
 		Engine.Run(30);
+		UIScreen_Splash splash = Object.FindObjectOfType<UIScreen_Splash>();
 		Touch();
 		Engine.Run(2);
 		Assert.False(Shown(splash, "Bar"));
@@ -89,34 +68,11 @@ public class BootTests : TestWorld
 	}
 
 	[Fact]
-	public void TheBootupMoviePlaysAndIsMarkedSeenThenTheMenuSceneLoads()
-	{
-		Boot<BootupAnimation>("Boot/BootupAnimation");
-		Engine.Run(2);
-		Assert.Equal(1, PlayerPrefs.GetInt("MovieIntro.mp4"));
-		Assert.Equal(GameHost.MenuScene, Scene);
-		Engine.Run(60);
-		Assert.Equal(UI.m_screenList.m_mainMenuScreenPath, UI.CurrentPath);
-	}
-
-	[Fact]
-	public void OffAndroidTheObbDownloaderDownloadsNothingAndLoadsTheMenuSceneASecondLater()
-	{
-		OBB_Downloader obb = Boot<OBB_Downloader>("Boot/OBB_Downloader");
-		Engine.Run(1);
-		Assert.True(obb.DownloadComplete && obb.LoadingNextLevel);
-		Assert.False(obb.DownloadStarted || obb.DeletedOldOBBs);
-		Engine.Run(25);
-		Assert.NotEqual(GameHost.MenuScene, Scene);
-		Engine.Run(10);
-		Assert.Equal(GameHost.MenuScene, Scene);
-	}
-
-	[Fact]
 	public void OffAndroidThePluginHidesThePromptGetsNoDeviceInfoAndTakesADenialAsNeverAskAgain()
 	{
-		Boot(2);
-		AndoridBuddyInit init = Object.Instantiate(Resources.Load<GameObject>("Boot/AndroidBuddyInit")).GetComponent<AndoridBuddyInit>();
+		GameHost.Start();
+		Engine.Run(2);
+		AndoridBuddyInit init = Object.FindObjectOfType<AndoridBuddyInit>();
 		Assert.False(init.SetPermission.activeSelf);
 		new GameObject("SampleRunner").AddComponent<SampleRunner>();
 		Engine.Run(90);
@@ -130,8 +86,7 @@ public class BootTests : TestWorld
 		Assert.Contains("Permission: android.permission.CAMERA, Result: PERMISSION_DENIED (-1), CanNotAskAgain: True", log);
 		Assert.Contains("Permission: android.permission.GET_ACCOUNTS, Result: PERMISSION_GRANTED (0), CanNotAskAgain: False", log);
 
-		SceneManager.LoadScene(GameHost.MenuScene);
-		Engine.Run(2);
+		Until(() => Scene == GameHost.MenuScene, 400);
 		Assert.True(init == null);
 		Assert.Same(buddy, AndroidBuddy.Instance);
 	}
@@ -184,24 +139,5 @@ public class BootTests : TestWorld
 			FullscreenMovie.OnMovieClipsStarted -= onStarted;
 			FullscreenMovie.OnMovieClipsDone -= onDone;
 		}
-	}
-
-	[Fact]
-	public void WithNoLevelNamedTheBootObjectsFinishButLoadNothing()
-	{
-		GameHost.Register();
-		GameObject boot = new GameObject("Boot");
-		boot.SetActive(false);
-		BootupAnimation intro = boot.AddComponent<BootupAnimation>();
-		intro.Path = "Intro";
-		intro.LevelToLoad = "";
-		OBB_Downloader obb = boot.AddComponent<OBB_Downloader>();
-		boot.SetActive(true);
-		Engine.Run(60);
-		Assert.Equal(1, PlayerPrefs.GetInt("MovieIntro.mp4"));
-		Assert.True(obb.DownloadComplete);
-		Assert.False(obb.LoadingNextLevel);
-		Assert.True(boot != null);
-		Assert.Equal("", Scene);
 	}
 }

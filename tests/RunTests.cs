@@ -94,8 +94,7 @@ public class RunTests : TestWorld
 	[Fact]
 	public void TheTrackKeepsOnePieceBehindAndOneAheadAndIntensityRisesEveryFrequencyPieces()
 	{
-		GameHost.Start();
-		Engine.Step(1f / 30f); // the scene is built and its first pieces load at the default frequency 1
+		Boot(0); // the menu scene is built and its first pieces load at the default frequency 1
 		EnvironmentManager environment = Game.Instance().EnvironmentManager;
 		environment.IntensificationFrequency = 2;
 		int intensity = EncounterManager.Intensity, loaded = intensity - environment.StartingIntensity;

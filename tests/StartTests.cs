@@ -1,13 +1,25 @@
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class StartTests : TestWorld
 {
 	[Fact]
-	public void StartOpensTheMainMenuAndASecondStartReadsTheSave()
+	public void TheBootSceneGoesThroughTheSplashToTheMainMenuAndASecondStartReadsTheSave()
 	{
-		Boot(90);
+		GameHost.Start();
+		Engine.Run(2);
+		UIScreen_Splash splash = Object.FindObjectOfType<UIScreen_Splash>();
+		OBB_Downloader obb = Object.FindObjectOfType<OBB_Downloader>();
+		Assert.Equal(1, PlayerPrefs.GetInt("MovieIntro.mp4"));
+		Assert.True(obb.DownloadComplete);
+		Assert.False(obb.DownloadStarted || obb.LoadingNextLevel);
+		Engine.Run(293);
+		Assert.Equal(GameHost.BootScene, SceneManager.GetActiveScene().name);
+		Engine.Run(10);
+		Assert.True(splash == null);
+		Engine.Run(90);
 
 		UIManager ui = Game.Instance().InterfaceManager;
 		Assert.Equal(ui.m_screenList.m_mainMenuScreenPath, ui.CurrentPath);

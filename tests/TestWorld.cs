@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -30,10 +31,12 @@ public abstract class TestWorld : IDisposable
 		UnityEngine.Random.InitState(1);
 	}
 
-	// The game started on its main menu (after 30 frames unless told).
+	// The game started from its boot scene, whose splash gives way to the menu scene: its main menu after 30 frames
+	// unless told.
 	protected static void Boot(int frames = 30)
 	{
 		GameHost.Start();
+		Until(() => SceneManager.GetActiveScene().name == GameHost.MenuScene, 400);
 		Engine.Run(frames);
 	}
 

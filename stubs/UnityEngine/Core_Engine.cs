@@ -413,7 +413,13 @@ namespace UnityEngine
 					SceneManager.s_active = new Scene(load.name, SceneIndex(load.name));
 				}
 				Action builder;
-				if (s_sceneBuilders.TryGetValue(load.name, out builder)) builder();
+				if (s_sceneBuilders.TryGetValue(load.name, out builder))
+				{
+					// The log names what the scene brought in, where Unity would show it.
+					int before = s_objects.Count;
+					builder();
+					Debug.Log("Scene '" + load.name + "' loaded: " + string.Join(", ", s_objects.Skip(before).Where(g => g.transform.parent == null).Select(g => g.name)));
+				}
 				else Debug.LogWarning("Scene '" + load.name + "' has no builder: an empty scene is loaded.");
 				load.op.Complete();
 				if (load.mode == LoadSceneMode.Single) Broadcast("OnLevelWasLoaded", SceneIndex(load.name));

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Screen, Handheld, SystemInfo, the Android bridge, WWW, AssetBundle.
-// Plain: a fixed 1280x720 screen; no movie is played (the call returns at once, the movie done); the Android bridge does nothing and answers default
+// Plain: a fixed 1280x720 screen; no movie is played (the call logs the movie and returns at once, the movie done); the Android bridge does nothing and answers default
 // values. WWW makes a real HTTP request (through .NET's HttpClient); its error and bytes come from the answer, which a
 // coroutine that yields on it waits for. WWW.EscapeURL escapes for real.
 using System;
@@ -29,7 +29,11 @@ namespace UnityEngine
 
 	public static class Handheld
 	{
-		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) { return true; }
+		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
+		{
+			Debug.Log("Movie '" + path + "': none is played here");
+			return true;
+		}
 		public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { }
 		public static void StartActivityIndicator() { }
 		public static void StopActivityIndicator() { }
