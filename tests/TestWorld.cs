@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -22,14 +23,20 @@ public abstract class TestWorld : IDisposable
 		// still holding, would otherwise make the next run wait for it) and the actors' awareness off.
 		UILoadingScreen.Loading = false;
 		AwarenessManager.AwarenessEnabled = false;
+		// The time server and the connection check refuse at once (a closed loopback port), as when offline.
+		GameData.TimeServer = "127.0.0.1";
+		GameData.TimeServerPort = 1;
+		NetworkHelp.ConnectionCheckUrl = "http://127.0.0.1:1/";
 		// One seed for every test, so a test's rolls are the same on every run.
 		UnityEngine.Random.InitState(1);
 	}
 
-	// The game started on its main menu (after 30 frames unless told).
+	// The game started from its boot scene, whose splash gives way to the menu scene: its main menu after 30 frames
+	// unless told.
 	protected static void Boot(int frames = 30)
 	{
 		GameHost.Start();
+		Until(() => SceneManager.GetActiveScene().name == GameHost.MenuScene, 400);
 		Engine.Run(frames);
 	}
 
