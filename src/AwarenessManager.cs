@@ -4,7 +4,8 @@ using UnityEngine;
 // player or civilian that is within its awareness distance, or within its vision distance and
 // field of vision (degrees either side of its facing); a shot (TARGET_ALERT) within its hearing
 // distance gives it the shooter. An override below 0 leaves the AwarenessDesc value in force.
-// A target that leaves the scene is dropped. ChangeTarget marks a taunt as a priority target.
+// A target that leaves the scene is dropped, and so is every target once the actor leaves it (back
+// to the pool). ChangeTarget marks a taunt as a priority target.
 public class AwarenessManager : MonoBehaviour
 {
 	public static bool AwarenessEnabled = false;
@@ -59,6 +60,7 @@ public class AwarenessManager : MonoBehaviour
 	void OnDisable()
 	{
 		GlobalMessenger.RemoveListener<IActor>(BroadcastMessages.TARGET_ALERT, OnTargetAlert);
+		Target = null;
 	}
 
 	void Update()

@@ -60,6 +60,11 @@ public class UIPanel_Ammunition : Rust.UI.UIPanel
 			Game.Instance().InterfaceManager.WeaponChanged -= OnWeaponChanged;
 	}
 
+	private void Start()
+	{
+		InitializeAmmoButtons();
+	}
+
 	public void InitializeAmmoButtons()
 	{
 		BuildAmmoImages();

@@ -42,7 +42,7 @@ public class CameraTests : TestWorld
 	[Fact]
 	public void TheCameraFollowsTheRunnerAndItsTriggersOffsetAndZoomItAndTakeItBack()
 	{
-		RunTests.StartRun();
+		WorldTests.Run();
 		SideScrollingCamera camera = Camera;
 		RunTests.Advance(60);
 		Assert.Equal(15f, Runner.position.x, 1);

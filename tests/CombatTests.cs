@@ -35,6 +35,12 @@ public class CombatTests : TestWorld
 	// The HUD's count of the rounds in the clip.
 	static string ClipText { get { return RunTests.Hud<Text>("AmmoPanel/CurrentWeaponButton/ClipText").text; } }
 
+	// A HUD ammo button's counts, "clip/left" ("count/" for an accessory).
+	static string Counts(string button)
+	{
+		return RunTests.Hud<Text>("AmmoPanel/" + button + "/ClipText").text + "/" + RunTests.Hud<Text>("AmmoPanel/" + button + "/AmmoLeftText").text;
+	}
+
 	// A tap on a body part and the shooting animation.
 	static void Shoot(Controller_Enemy zombie, string part)
 	{
@@ -122,6 +128,7 @@ public class CombatTests : TestWorld
 		Solid();
 		Controller_Runner runner = game.Player;
 		WeaponRanged shotgun = runner.CurrentWeapon;
+		Assert.Equal("3/", Counts("AccessoryButton"));
 		Shoot(Zombies()[0], "Head");
 		Shoot(Zombies()[1], "Head");
 		Assert.Equal(0, shotgun.CurrentClip);
@@ -141,6 +148,8 @@ public class CombatTests : TestWorld
 		Assert.True(runner.CurrentWeapon.DrawnWeapon.activeSelf);
 		Assert.False(shotgun.DrawnWeapon.activeSelf);
 		Assert.Null(runner.CurrentSequence);
+		Assert.Equal("8/57", Counts("CurrentWeaponButton"));
+		Assert.Equal("2/16", Counts("AltWeaponButton"));
 	}
 
 	[Fact]
@@ -168,6 +177,53 @@ public class CombatTests : TestWorld
 		Assert.IsType<PlayerState_Move>(runner.State);
 		Assert.Equal(1, game.ZombieKills);
 		Assert.Equal(1, game.MeleeKills);
+	}
+
+	// The engine's part at run pace: the runner's run moves him 7.5 m a second while he runs, and a zombie's chase
+	// moves it forward at its top speed.
+	static void RunAtPace(System.Func<bool> done)
+	{
+		Controller_Runner runner = Game.Instance().Player;
+		for (int i = 0; i < 300 && !done(); i++)
+		{
+			foreach (Controller_Enemy zombie in Zombies().Where(z => z.Chase))
+			{
+				zombie.transform.position += zombie.transform.forward * zombie.MaxSpeed * Frame;
+			}
+			RunTests.Advance(1, runner.IsRunning() ? 0.25f : 0f);
+		}
+	}
+
+	[Fact]
+	public void AtRunPaceZombiesWakeChaseAndGrabTheRunnerTwoHoldersKillHimAndTheContinuesBlastClearsThem()
+	{
+		Game game = RunTests.StartRun();
+		Controller_Runner runner = game.Player;
+		GameData.Instance.PlayerData.NumPlaysSinceContinue = 10;
+
+		RunAtPace(() => runner.Struggling);
+		Controller_Enemy first = (Controller_Enemy)runner.StruggleManager.Attacker;
+		Assert.IsType<EnemyState_Struggle>(first.State);
+		Assert.True(first.Position.x < runner.Position.x);
+		RunAtPace(() => runner.IsDead);
+		IActor[] holders = runner.StruggleManager.CurrentAttackers.ToArray();
+		Assert.Equal(2, holders.Length);
+
+		UIContinueToRunScreen screen = Object.FindObjectOfType<UIContinueToRunScreen>();
+		Tap(screen, "WatchAdButton");
+		Tap(screen, "RunButton", 0);
+		DamageTrigger blast = Object.FindObjectOfType<DamageTrigger>();
+		foreach (IActor holder in holders)
+		{
+			WorldTests.Touch(blast, (Component)holder);
+		}
+		Engine.Run(3);
+
+		Assert.All(holders, h => Assert.True(h.IsDead));
+		float x = runner.Position.x;
+		RunTests.Advance(30);
+		Assert.True(runner.IsRunning());
+		Assert.Equal(x + 7.5f, runner.Position.x, 1);
 	}
 
 	[Fact]

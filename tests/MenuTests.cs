@@ -14,16 +14,16 @@ public class MenuTests : TestWorld
 	static int Cash { get { return GameData.Instance.SoftCurrency; } }
 
 	static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
-	static void Confirm() { Tap(Bar, "MessagePanel_OkCancel/ButtonOk"); }
-	static UIScreen_Survival OpenGear()
+	internal static void Confirm() { Tap(Bar, "MessagePanel_OkCancel/ButtonOk"); }
+	internal static UIScreen_Survival OpenGear()
 	{
 		Tap(Find<UISurvivalGameModeButtonPanel>(), "PlayButton");
 		Engine.Run(45);
 		return Find<UIScreen_Survival>();
 	}
-	static void TapTray(UIScreen_Survival gear, EEquipmentSlot slot)
+	internal static void TapTray(UIScreen_Survival gear, EEquipmentSlot slot)
 	{
-		Tap(gear.Tray.GridTray.GetComponentsInChildren<UISurvivalItemPanel>().First(p => p.Item.EquipmentSlot == slot));
+		Tap(gear.Tray.GetComponentsInChildren<UISurvivalItemPanel>().First(p => p.Item.EquipmentSlot == slot));
 	}
 
 	[Fact]
@@ -191,6 +191,44 @@ public class MenuTests : TestWorld
 		Assert.Equal(EPurchaseResult.Completed, Inv.UpgradeItem(revolver, 400, 1));
 		Assert.Equal(4, Inv.GetItem(revolver).Level);
 		Assert.Equal(0, Cash);
+	}
+
+	// Each upgradable item that the gear screen offers (Bat and Soldier bought first): with all its levels chosen, the
+	// screen prices them and shows a gain in some stat and a loss in none; the purchase pays that for the top level.
+	[Theory]
+	[InlineData(EEquipmentSlot.PrimaryWeapon, false, 600)]
+	[InlineData(EEquipmentSlot.SpecialWeapon, false, 750)]
+	[InlineData(EEquipmentSlot.MeleeWeapon, false, 600)]
+	[InlineData(EEquipmentSlot.MeleeWeapon, true, 750)]
+	[InlineData(EEquipmentSlot.Skin, false, 750)]
+	[InlineData(EEquipmentSlot.Skin, true, 900)]
+	[InlineData(EEquipmentSlot.Accessory, false, 450)]
+	public void EveryUpgradeCostsAndImprovesTheItem(EEquipmentSlot slot, bool buy, int cost)
+	{
+		Boot();
+		UIPlayerBar.StaticGainExperience(300);
+		UIPlayerBar.StaticGainCash(1000);
+		UIScreen_Survival gear = OpenGear();
+		TapTray(gear, slot);
+		if (buy)
+		{
+			Tap(gear, "Info/ArrowRight");
+			Tap(gear, "Info/Upgrade");
+			Confirm();
+			Engine.Run(45);
+		}
+		Tap(gear, "Info/Attributes/StatsButton");
+		Tap(gear, "Info/Stars/Star4");
+		Assert.Equal("$" + cost, gear.Info.UpgradeButtonCostText.text);
+		string[] gains = gear.Info.Attributes.Attributes.Where(a => a.gameObject.activeSelf).Select(a => a.StatNext.text).ToArray();
+		Assert.All(gains, g => Assert.StartsWith("+", g));
+		Assert.Contains(gains, g => g != "+0");
+
+		int cash = Cash;
+		Tap(gear, "Info/Upgrade");
+		Confirm();
+		Assert.Equal(4, gear.Info.Item.Level);
+		Assert.Equal(cash - cost, Cash);
 	}
 
 	[Fact]

@@ -365,6 +365,42 @@ public class WorldTests : TestWorld
 		Assert.Equal(0, game.DestructableDestroyed);
 	}
 
+	// Each power-up and accessory that the gear screen offers: bought there, it is the runner's accessory in the next
+	// run, and the HUD's accessory button uses it (a health pack once the runner is hurt).
+	[Theory]
+	[InlineData("HealthPack")]
+	[InlineData("AmmoPack")]
+	[InlineData("Adrenaline")]
+	[InlineData("InfectedBlood")]
+	[InlineData("SurvivorRage")]
+	[InlineData("SniperSupport")]
+	[InlineData("Shockwave")]
+	[InlineData("Chainsaw")]
+	[InlineData("Flare")]
+	[InlineData("Decoy")]
+	[InlineData("ProximityMine")]
+	public void EachPowerUpAndAccessoryIsBoughtOnTheGearScreenAndUsedInTheRun(string id)
+	{
+		Boot();
+		UIScreen_Survival gear = MenuTests.OpenGear();
+		MenuTests.TapTray(gear, EEquipmentSlot.Accessory);
+		for (int i = 0; i < 12 && gear.Info.Item.Desc.DescID != id; i++)
+		{
+			Tap(gear, "Info/ArrowRight");
+		}
+		Tap(gear, "Info/Upgrade");
+		MenuTests.Confirm();
+		Controller_Runner runner = RunTests.BeginRun().Player;
+		Accessory accessory = runner.CurrentAccessory;
+		Assert.Equal(id, accessory.Desc.DescID);
+		Assert.Equal(1, accessory.Quantity);
+
+		runner.TakeDamageNoReaction(10);
+		PressAccessory();
+		Engine.Step(Frame);
+		Assert.Equal(0, accessory.Quantity);
+	}
+
 	[Fact]
 	public void AHealthPackIsKeptAtFullHealthAndItsHealingStopsAtTheMaximum()
 	{

@@ -4,9 +4,10 @@ namespace Rust.UI
 {
 	/// <summary>
 	/// A part of the UI that shows and hides by fading its CanvasGroup over m_transitionTime seconds of
-	/// unscaled time. Unhide starts from Inactive and Hide from Active (Hide(true) from any shown state,
-	/// at once). A transition completes once the fade is done and no child panel is still transitioning;
-	/// OnTransitionComplete then runs while the state still names the transition, and sets the end state.
+	/// unscaled time. Unhide starts from Inactive or a fade out and Hide from Active (Hide(true) from any
+	/// shown state, at once). A transition completes once the fade is done and no child panel is still
+	/// transitioning; OnTransitionComplete then runs while the state still names the transition, and sets
+	/// the end state.
 	/// A panel starts Active unless its CanvasGroup starts at alpha 0.
 	/// </summary>
 	public class UIPanel : UIElement
@@ -103,7 +104,7 @@ namespace Rust.UI
 
 		public virtual void Unhide()
 		{
-			if (m_currentState == State.Inactive)
+			if (m_currentState == State.Inactive || m_currentState == State.TransitioningOut)
 			{
 				BeginTransition(State.TransitioningIn);
 			}
