@@ -17,6 +17,11 @@ public class CrowState_Idle : CrowState {
 	}
 	 
 	public override CrowState Update(Controller_Crow machine) {
+		// The gear screen spawns the runner again; a crow that started on the menu's track takes the new one.
+		if(!machine.m_player && Game.Instance().Player) {
+			machine.m_player = m_player = Game.Instance().Player;
+			m_playerTransform = m_player.transform;
+		}
 		if(machine.m_animator && machine.m_active && machine.m_player) {
 			// Positive once the runner is past the crow.
 			float distance = (m_playerTransform.position.x - m_animator.rootPosition.x);

@@ -17,9 +17,10 @@ public class AudioTests : TestWorld
 	// The sound sources that were last given the clip.
 	static AudioSource[] Played(string path) { return Sources.Take(16).Where(s => s.clip == Clip(path)).ToArray(); }
 
-	static GameObject Place(string prefab)
+	// An audio set piece that the woods chunk holds, as soon as it is streamed.
+	static GameObject Reach(string piece)
 	{
-		return WorldTests.Place("Audio/" + prefab, new Vector3(5f, 0f, 0f));
+		return WorldTests.Reach(piece, 80f);
 	}
 
 	// The animator's footstep event, then the frame.
@@ -72,7 +73,7 @@ public class AudioTests : TestWorld
 
 		Footstep();
 		Assert.Single(Played("Audio/Footsteps/Dirt"));
-		WorldTests.Touch(Place("ChangeFootsteps_Wood").transform, game.Player);
+		WorldTests.Touch(Reach("ChangeFootsteps_Wood").transform, game.Player);
 		Footstep();
 		Footstep();
 		Assert.Equal(2, Played("Audio/Footsteps/Wood").Length);
@@ -89,7 +90,7 @@ public class AudioTests : TestWorld
 	public void AMusicPlayerPlaysItsClipOnStartPausesResumesAndSwitchesClips()
 	{
 		RunTests.StartRun();
-		MusicPlayer player = Place("MusicPlayer").GetComponent<MusicPlayer>();
+		MusicPlayer player = Reach("MusicPlayer").GetComponent<MusicPlayer>();
 		Engine.Run(2);
 		Assert.Equal(Clip("Audio/Music/Menu"), player.MusicSource.clip);
 		Assert.True(player.MusicSource.isPlaying && player.MusicSource.loop);
@@ -116,7 +117,7 @@ public class AudioTests : TestWorld
 		Engine.Run(40);
 		AudioSource run = Audio.CurrentMusicSource;
 
-		Place("PlayMusic_Menu");
+		Reach("PlayMusic_Menu");
 		Engine.Run(15);
 		Assert.Same(run, Audio.CurrentMusicSource);
 		Engine.Run(20);
@@ -138,7 +139,7 @@ public class AudioTests : TestWorld
 	public void ADelayedAudioSourceStartsPlayingAfterItsDelay()
 	{
 		RunTests.StartRun();
-		AudioSource wind = Place("DelayedWind").GetComponent<AudioSource>();
+		AudioSource wind = Reach("DelayedWind").GetComponent<AudioSource>();
 		Engine.Run(45);
 		Assert.False(wind.isPlaying);
 		Engine.Run(20);

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,10 +9,10 @@ public class CameraTests : TestWorld
 
 	static Transform Runner { get { return Game.Instance().Player.transform; } }
 
-	// The camera triggers of a level's script, placed at the runner.
+	// The camera triggers of a level's script, that the woods chunk holds.
 	static Transform Triggers()
 	{
-		return WorldTests.Place("Triggers/CameraScripts", Runner.position).transform;
+		return WorldTests.Reach("CameraScripts").transform;
 	}
 
 	// The engine's part: the runner's collider enters the trigger.
@@ -44,11 +43,9 @@ public class CameraTests : TestWorld
 	{
 		RunTests.StartRun();
 		SideScrollingCamera camera = Camera;
-		RunTests.Advance(60);
-		Assert.Equal(15f, Runner.position.x, 1);
+		Transform triggers = Triggers();
 		AtRest(Vector3.zero);
 
-		Transform triggers = Triggers();
 		Enter(triggers, "ObstacleStart");
 		Enter(triggers, "Turn");
 		RunTests.Advance(15);
@@ -59,7 +56,7 @@ public class CameraTests : TestWorld
 		Assert.True(camera.IsOffset && camera.Zoomed);
 		AtRest(camera.Offset + camera.ZoomOffset);
 
-		Enter(Triggers(), "ObstacleEnd");
+		Enter(triggers, "ObstacleEnd");
 		RunTests.Advance(35);
 		Near(Vector3.zero, camera.Offset);
 		Near(Vector3.zero, camera.ZoomOffset);
@@ -157,7 +154,7 @@ public class CameraTests : TestWorld
 		Controller_Runner runner = game.Player;
 		Transform triggers = Triggers();
 		Enter(triggers, "ObstacleStart");
-		Controller_Enemy zombie = Object.FindObjectsOfType<Controller_Enemy>().OrderBy(z => z.transform.position.x).First();
+		Controller_Enemy zombie = WorldTests.Zombie(runner.Position + new Vector3(5f, 0f, 0f));
 		Engine.Run(300);
 		zombie.transform.position = runner.Position + new Vector3(0.8f, 0f, 0f);
 		Engine.Run(3);

@@ -423,7 +423,7 @@ public class CombatTests : TestWorld
 		if (held) touch(TouchPhase.Ended);
 		Anim.OnAnimEvent_FireRangedWeaponComplete(null);
 		Engine.Step(Frame);
-		DamageTrigger blast = Object.FindObjectOfType<DamageTrigger>();
+		DamageTrigger blast = WorldTests.Blast();
 		if (blast != null) WorldTests.Touch(blast, other);
 		Engine.Run(2);
 

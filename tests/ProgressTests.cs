@@ -6,7 +6,7 @@ using Xunit;
 
 public class ProgressTests : TestWorld
 {
-	static void Click(string path) { GameObject.Find(path).GetComponent<Button>().onClick.Invoke(); }
+	static void Click(string path) { Tap(GameObject.Find(path).transform, "", 0); }
 
 	static UIManager UI { get { return Game.Instance().InterfaceManager; } }
 

@@ -63,7 +63,7 @@ public class RunEndTests : TestWorld
 	[Fact]
 	public void ADeathWithNoContinueEndsTheRunAndTheGameOverScreenPaysItOutAndSavesIt()
 	{
-		Game game = RunTests.StartRun();
+		Game game = WorldTests.Run();
 		RunTests.Advance(400);
 		for (int i = 0; i < 4; i++)
 		{

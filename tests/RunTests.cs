@@ -13,11 +13,15 @@ public class RunTests : TestWorld
 		return BeginRun();
 	}
 
-	// From the menu, starts a survival run as the boost screen's Next does, and returns once the runner runs
-	// (GameRunning, input unlocked, the HUD open).
+	// From the main menu, a survival run started by the player's taps (the survival panel's Play, then Next on the gear,
+	// ammo, mission and boost screens); returns once the runner runs (GameRunning, input unlocked, the HUD open).
 	internal static Game BeginRun()
 	{
-		Game.Instance().StartGame();
+		Tap(Object.FindObjectOfType<UISurvivalGameModeButtonPanel>(), "PlayButton", 45);
+		foreach (System.Type screen in new[] { typeof(UIScreen_Survival), typeof(UIAmmoScreen), typeof(UIMissionScreen), typeof(UIBoostScreen) })
+		{
+			Tap((Component)Object.FindObjectOfType(screen), "NextButton");
+		}
 		Until(() => Game.Instance().GameRunning, 10);
 		Engine.Run(2);
 		return Game.Instance();

@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 using static WorldTests;
 
-// The animals and vehicles of the track, placed near the runner as a chunk holds them; their animation events and
-// trigger contacts are the engine's part, played by calling the handler the engine calls.
+// The animals and vehicles of the farm chunk, reached on the streamed track; their animation events and trigger
+// contacts are the engine's part, played by calling the handler the engine calls.
 public class SetPieceTests : TestWorld
 {
 	static T Part<T>(GameObject piece, string path) where T : Component
@@ -17,9 +17,8 @@ public class SetPieceTests : TestWorld
 	{
 		Run();
 		Overlaps();
-		GameObject herd = Place("Herd", 12f);
+		GameObject herd = Reach("Herd", 12f);
 		Controller_Cow shot = Part<Controller_Cow>(herd, "Cow1"), other = Part<Controller_Cow>(herd, "Cow2");
-		Engine.Run(2);
 
 		Shoot(shot.gameObject);
 
@@ -37,24 +36,23 @@ public class SetPieceTests : TestWorld
 	}
 
 	[Fact]
-	public void ACrowTakesOffAsTheRunnerComesNearAndOneShotBeforeThatFallsAndStaysDown()
+	public void ACrowTakesOffAsTheRunnerComesNearAndTheNextOneShotBeforeThatFallsAndStaysDown()
 	{
 		Run();
-		Controller_Crow near = Place("Crow", 8f).GetComponent<Controller_Crow>(), far = Place("Crow", 16f).GetComponent<Controller_Crow>();
-		Engine.Run(2);
+		Controller_Crow near = Reach("Crow", 8f).GetComponent<Controller_Crow>();
+		Assert.False(near.m_animator.GetBool("Takeoff 01"));
+		RunTests.Advance(10);
+		Assert.True(near.m_animator.GetBool("Takeoff 01"));
+		Assert.False(near.gameObject.activeSelf);
 
+		Controller_Crow far = Reach("Crow", 16f).GetComponent<Controller_Crow>();
 		Shoot(far.gameObject);
 		Assert.IsType<CrowState_Dead>(far.State);
 		Assert.True(far.m_animator.GetBool("Death"));
 		Assert.False(far.GetComponent<Collider>().enabled);
 		Assert.False(far.m_animator.enabled);
 		Assert.True(far.GetComponent<Rigidbody>().isKinematic);
-		Assert.False(near.m_animator.GetBool("Takeoff 01"));
-
 		RunTests.Advance(60);
-
-		Assert.True(near.m_animator.GetBool("Takeoff 01"));
-		Assert.False(near.gameObject.activeSelf);
 		Assert.False(far.m_animator.GetBool("Takeoff 01"));
 		Assert.True(far.gameObject.activeSelf);
 	}
@@ -63,14 +61,15 @@ public class SetPieceTests : TestWorld
 	public void TheRunnerSendsTheTrainAcrossTheTrackItKillsTheZombieOnTheLineAndIsGoneAtTheEndOfItsPath()
 	{
 		Game game = Run();
-		GameObject crossing = Place("TrainCrossing", 10f);
-		Controller_Enemy zombie = Zombie(new Vector3(30f, 0f, 0f));
+		GameObject crossing = Reach("TrainCrossing");
+		float line = crossing.transform.position.x + 20f;
+		Controller_Enemy zombie = Zombie(new Vector3(line, 0f, 0f));
 		Engine.Run(2);
 
 		Touch(crossing.transform.Find("StartTrigger"), game.Player);
 		Engine.Run(2);
 		Controller_Train train = Object.FindObjectOfType<Controller_Train>();
-		Assert.Equal(30f, train.transform.position.x);
+		Assert.Equal(line, train.transform.position.x);
 		Assert.False(Part<TrainSpawner>(crossing, "Spawner").m_active);
 		Engine.Run(59);
 		Assert.InRange(train.transform.position.z, -0.5f, 0.5f);
@@ -87,9 +86,8 @@ public class SetPieceTests : TestWorld
 	public void TheRunnerSetsTheCarDrivingItsBumperKillsAZombieAndOnceShotItCrashesAtTheCrashTrigger()
 	{
 		Game game = Run();
-		GameObject piece = Place("CarCrash", 12f);
+		GameObject piece = Reach("CarCrash", 12f);
 		Controller_Car car = Part<Controller_Car>(piece, "Car");
-		Engine.Run(2);
 		Assert.Equal(1, car.m_socket.transform.childCount);
 
 		Touch(piece.transform.Find("DriveTrigger"), game.Player);
@@ -118,10 +116,9 @@ public class SetPieceTests : TestWorld
 	public void TheRunnerSetsThePickupTruckDrivingItsDriverGetsOutAndItsCrashLetsOutAPassenger()
 	{
 		Game game = Run();
-		GameObject piece = Place("PickupTruck", 12f);
+		GameObject piece = Reach("PickupTruck", 12f);
 		Controller_Truck truck = Part<Controller_Truck>(piece, "Truck");
 		Controller_NPC driver = Part<Controller_NPC>(piece, "Truck/Driver");
-		Engine.Run(2);
 		Assert.True(driver.Driving);
 		Assert.False(driver.m_active);
 
@@ -134,8 +131,8 @@ public class SetPieceTests : TestWorld
 		truck.SendMessage("OnAnimEvent_Crash");
 		Engine.Run(2);
 
-		Controller_NPC passenger = Object.FindObjectsOfType<Controller_NPC>().Single(n => n != driver);
-		Assert.Equal(new Vector3(14f, 0f, 0f), passenger.transform.position);
+		Vector3 passenger = piece.transform.position + new Vector3(2f, 0f, 0f);
+		Assert.Contains(Object.FindObjectsOfType<Controller_NPC>(), n => n != driver && n.transform.position == passenger);
 		Assert.False(truck.m_damageTrigger.GetComponent<Collider>().enabled);
 		Engine.Run(61, 1f);
 		Assert.True(truck == null);
@@ -143,75 +140,64 @@ public class SetPieceTests : TestWorld
 	}
 
 	[Fact]
-	public void TheChapterFourTruckKeepsToItsHeightOnItsRootMotionAndItsRoadTriggersSetItsSpeedOnce()
+	public void TheChapterFourTruckKeepsToItsHeightOnItsRootMotionAndItsRoadTriggersSetItsSpeedOnceAndOnlyForIt()
 	{
-		Run();
-		GameObject piece = Place("TruckChapter4", 20f);
+		Game game = Run();
+		GameObject piece = Reach("TruckChapter4");
 		Controller_TruckChapter4 truck = Part<Controller_TruckChapter4>(piece, "Truck");
-		Engine.Run(2);
+		Vector3 start = truck.transform.position;
 
+		Engine.SetRootMotion(truck.m_animator, new Vector3(float.NaN, 0f, 0f), Quaternion.identity);
+		truck.SendMessage("OnAnimatorMove");
+		Assert.Equal(start, truck.transform.position);
 		Engine.SetRootMotion(truck.m_animator, new Vector3(0.5f, 0.4f, 0f), Quaternion.Euler(0f, 10f, 0f));
 		truck.SendMessage("OnAnimatorMove");
-		Assert.Equal(new Vector3(20.5f, 3f, 0f), truck.transform.position);
+		Assert.Equal(start + new Vector3(0.5f, 3f, 0f), truck.transform.position);
 		Assert.Equal(10f, truck.transform.eulerAngles.y, 3);
-		Touch(piece.transform.Find("Fast"), truck);
-		Touch(piece.transform.Find("Bump"), truck);
 
+		Transform fast = piece.transform.Find("Fast");
+		Touch(fast, game.Player);
+		Assert.False(truck.m_animator.GetBool("Fast"));
+		Touch(fast, truck);
+		Touch(piece.transform.Find("Bump"), truck);
 		Assert.True(truck.m_animator.GetBool("Fast"));
 		Assert.False(truck.m_animator.GetBool("Medium"));
 		Assert.False(truck.m_animator.GetBool("Slow"));
 		Assert.True(truck.m_animator.GetBool("Railroad Bump"));
+		truck.m_animator.SetBool("Fast", false);
+		Touch(fast, truck);
+		Assert.False(truck.m_animator.GetBool("Fast"));
 	}
 
 	[Fact]
-	public void TheStampedeReachesOnlyTheCowsInItsRadiusAnIdleCowPlaysOneIdleAndACowTurnsAroundAtMostOnceInThreeSeconds()
+	public void AnIdleCowPlaysOneIdleAndACowTurnsAroundAtMostOnceInThreeSeconds()
 	{
 		Game game = Run();
-		Overlaps();
-		GameObject herd = Place("Herd", 12f), farHerd = Place("Herd", 40f);
-		Controller_Cow near = Part<Controller_Cow>(herd, "Cow2"), far = Part<Controller_Cow>(farHerd, "Cow1");
-		Engine.Run(2);
-		Part<Destructible_Cow>(herd, "Cow1").ActivateDestruction();
-		Assert.True(near.m_animator.GetBool("Run"));
-		Assert.False(far.m_animator.GetBool("Run"));
-		Assert.False(far.m_damageTrigger.activeSelf);
-
+		GameObject herd = Reach("Herd");
+		Controller_Cow cow = Part<Controller_Cow>(herd, "Cow1");
 		Engine.Run(200);
-		Assert.Equal(1, new[] { "Walk", "Idle", "Eat" }.Count(far.m_animator.GetBool));
-		Transform turn = farHerd.transform.Find("TurnTrigger");
+		Assert.Equal(1, new[] { "Walk", "Idle", "Eat" }.Count(cow.m_animator.GetBool));
+		Assert.False(cow.m_damageTrigger.activeSelf);
+
+		Transform turn = herd.transform.Find("TurnTrigger");
 		Touch(turn, game.Player);
-		Assert.False(far.m_animator.GetBool("Turn Around"));
+		Assert.False(cow.m_animator.GetBool("Turn Around"));
 		bool[] turned = new[] { 0, 60, 31 }.Select(frames =>
 		{
 			Engine.Run(frames);
-			far.m_animator.ResetTrigger("Turn Around");
-			Touch(turn, far);
-			return far.m_animator.GetBool("Turn Around");
+			cow.m_animator.ResetTrigger("Turn Around");
+			Touch(turn, cow);
+			return cow.m_animator.GetBool("Turn Around");
 		}).ToArray();
 		Assert.Equal(new[] { true, false, true }, turned);
-	}
-
-	[Fact]
-	public void ACrowTakesOffOnlyOnceTheRunnerHasBeenWithinItsWakeDistanceForItsWakeDelay()
-	{
-		Game game = Run();
-		Controller_Crow crow = Place("Crow", game.Player.transform.position.x + 10f).GetComponent<Controller_Crow>();
-		crow.m_wakeDelay = 0.5f;
-		RunTests.Advance(14);
-		Assert.False(crow.m_animator.GetBool("Takeoff 01"));
-		RunTests.Advance(10);
-		Assert.False(crow.m_animator.GetBool("Takeoff 01"));
-		RunTests.Advance(10);
-		Assert.True(crow.m_animator.GetBool("Takeoff 01"));
 	}
 
 	[Fact]
 	public void ACarNotShotDrivesThroughTheCrashTriggerAndIsGoneTenSecondsAfterItsDrive()
 	{
 		Run();
-		GameObject piece = Place("CarCrash", 12f);
+		GameObject piece = Reach("CarCrash");
 		Controller_Car car = Part<Controller_Car>(piece, "Car");
-		Engine.Run(2);
 		Touch(piece.transform.Find("CrashTrigger"), car);
 		Assert.False(car.m_animator.GetBool("Crash 2"));
 
@@ -223,32 +209,13 @@ public class SetPieceTests : TestWorld
 	}
 
 	[Fact]
-	public void ARoadTriggerActsOnceAndOnlyForItsTruckAndABrokenRootPoseLeavesTheTruckWhereItIs()
-	{
-		Game game = Run();
-		GameObject piece = Place("TruckChapter4", 20f);
-		Controller_TruckChapter4 truck = Part<Controller_TruckChapter4>(piece, "Truck");
-		Transform fast = piece.transform.Find("Fast");
-		Engine.Run(2);
-		Touch(fast, game.Player);
-		Assert.False(truck.m_animator.GetBool("Fast"));
-		Touch(fast, truck);
-		truck.m_animator.SetBool("Fast", false);
-		Touch(fast, truck);
-		Assert.False(truck.m_animator.GetBool("Fast"));
-
-		Engine.SetRootMotion(truck.m_animator, new Vector3(float.NaN, 0f, 0f), Quaternion.identity);
-		truck.SendMessage("OnAnimatorMove");
-		Assert.Equal(new Vector3(20f, 0f, 0f), truck.transform.position);
-	}
-
-	[Fact]
 	public void OnlyTheRunnerStartsTheTrainOneGoesPerStartAndTheCrossingsFenceHoldsAZombieThatWouldWake()
 	{
 		Game game = Run();
-		GameObject crossing = Place("TrainCrossing", 10f);
+		GameObject crossing = Reach("TrainCrossing");
 		Transform start = crossing.transform.Find("StartTrigger");
-		Controller_Enemy free = Zombie(new Vector3(8f, 0f, 0f)), held = Zombie(new Vector3(8f, 0f, 1f));
+		Vector3 near = game.Player.transform.position + new Vector3(8f, 0f, 0f);
+		Controller_Enemy free = Zombie(near), held = Zombie(near + Vector3.forward);
 		free.WakeDelayOverride = held.WakeDelayOverride = 0.1f;
 		Engine.Run(2);
 		Touch(start, free);

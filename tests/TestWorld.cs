@@ -51,10 +51,13 @@ public abstract class TestWorld : IDisposable
 		}
 	}
 
-	// The player's tap on a button (the component's own object, or the child at path), and the frames after it.
+	// The player's tap on a button (the component's own object, or the child at path), and the frames after it:
+	// a player reaches only a button that is shown and interactable.
 	protected static void Tap(Component root, string path = "", int frames = 3)
 	{
-		(path == "" ? root.transform : root.transform.Find(path)).GetComponent<Button>().onClick.Invoke();
+		Button button = (path == "" ? root.transform : root.transform.Find(path)).GetComponent<Button>();
+		Assert.True(button.gameObject.activeInHierarchy && button.interactable, "button not shown or not interactable: " + button.name);
+		button.onClick.Invoke();
 		Engine.Run(frames);
 	}
 

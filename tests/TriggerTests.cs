@@ -8,10 +8,10 @@ using Object = UnityEngine.Object;
 
 public class TriggerTests : TestWorld
 {
-	// The level's scripted triggers, one of each kind, placed on the track as a chunk holds them.
+	// The level's scripted triggers, one of each kind, that the woods chunk holds.
 	static Transform Scripts()
 	{
-		return Place("Triggers/LevelScripts", new Vector3(5f, 0f, 0f)).transform;
+		return Reach("LevelScripts").transform;
 	}
 
 	static bool HudOpen()
@@ -25,7 +25,6 @@ public class TriggerTests : TestWorld
 		Game game = Run();
 		Controller_Runner runner = game.Player;
 		Transform piece = Scripts();
-		RunTests.Advance(24);
 
 		foreach (string kind in new[] { "StopPlayer", "LockInput", "HideGameHud", "SaveScriptData" })
 		{
@@ -99,13 +98,13 @@ public class TriggerTests : TestWorld
 				game.SpawnManager.DisableSpawns = false;
 				done = () => Object.FindObjectsOfType<Controller_Enemy>().Length == 3;
 				break;
-			case "MovePlayer": done = () => runner.transform.position == new Vector3(35f, 0f, 0f); break;
+			case "MovePlayer": done = () => runner.transform.position == piece.position + new Vector3(30f, 0f, 0f); break;
 			case "PlayLegacyAnimation": done = () => trigger.Find("Door").gameObject.activeSelf && !trigger.Find("Idle").gameObject.activeSelf; break;
 			case "PlayMecanimAnimation": done = () => trigger.Find("Gate").GetComponent<Animator>().GetBool("Open"); break;
 			case "SetAnimationSpeed": done = () => runner.GetComponent<Animator>().speed == 0.5f; break;
 			case "KillPlayer": done = () => runner.IsDead; break;
 			case "KillEnemy":
-				Controller_Enemy zombie = Zombie(new Vector3(8f, 0f, 0f));
+				Controller_Enemy zombie = Zombie(piece.position + new Vector3(3f, 0f, 0f));
 				other = zombie;
 				done = () => zombie.IsDead;
 				break;
@@ -135,7 +134,7 @@ public class TriggerTests : TestWorld
 	{
 		Game game = Run();
 		Transform piece = Scripts(), gameEvent = piece.Find("GameEvent"), effects = piece.Find("Effects");
-		Controller_Enemy zombie = Zombie(new Vector3(8f, 0f, 0f));
+		Controller_Enemy zombie = Zombie(piece.position + new Vector3(3f, 0f, 0f));
 		List<GameEventType> events = Events();
 		Engine.Run(2);
 
@@ -220,7 +219,7 @@ public class TriggerTests : TestWorld
 		Controller_Runner runner = game.Player;
 		Transform piece = Scripts();
 		AudioSource source = piece.Find("Sound").GetComponent<AudioSource>();
-		Controller_Enemy zombie = Zombie(new Vector3(8f, 0f, 0f));
+		Controller_Enemy zombie = Zombie(piece.position + new Vector3(3f, 0f, 0f));
 		Engine.Run(2);
 
 		Touch(piece.Find("Sound"), zombie);
@@ -234,17 +233,19 @@ public class TriggerTests : TestWorld
 		Engine.Run(60);
 		Assert.False(source.isPlaying);
 
-		AudioManager.SetPrefSoundEnabled(false);
-		Transform quiet = Scripts();
-		Touch(quiet.Find("Sound"), runner);
-		Engine.Run(40);
-		Assert.False(quiet.Find("Sound").GetComponent<AudioSource>().isPlaying);
-
 		foreach (string fade in new[] { "FadeIn", "FadeOut" })
 		{
 			Touch(piece.Find(fade), runner);
 			Engine.Run(40);
 			Assert.Equal(fade == "FadeIn" ? 0.5f : 0f, source.volume);
 		}
+
+		// The next woods chunk's sound, with sound off.
+		AudioManager.SetPrefSoundEnabled(false);
+		RunTests.Advance(60);
+		Transform quiet = Reach("LevelScripts").transform.Find("Sound");
+		Touch(quiet, runner);
+		Engine.Run(40);
+		Assert.False(quiet.GetComponent<AudioSource>().isPlaying);
 	}
 }

@@ -19,6 +19,28 @@ public class WorldTests : TestWorld
 		return Place("Props/" + prop, new Vector3(x, 0f, 0f));
 	}
 
+	// The runner runs on until a streamed chunk holds the set piece (by the name of the prefab it includes) at most
+	// `ahead` metres ahead of him; the piece the game placed.
+	internal static GameObject Reach(string piece, float ahead = 10f)
+	{
+		Transform runner = Game.Instance().Player.transform;
+		GameObject found = null;
+		for (int i = 0; i < 1200 && found == null; i++)
+		{
+			RunTests.Advance(1);
+			found = Object.FindObjectsOfType<EnvironmentChunk>().SelectMany(c => c.transform.Cast<Transform>()).Select(t => t.gameObject)
+				.FirstOrDefault(g => g.activeSelf && g.name == piece + "(Clone)" && g.transform.position.x >= runner.position.x && g.transform.position.x - runner.position.x <= ahead);
+		}
+		Assert.NotNull(found);
+		return found;
+	}
+
+	// The blast that a weapon or a thrown item has left (the set pieces' own damage triggers aside).
+	internal static DamageTrigger Blast()
+	{
+		return Object.FindObjectsOfType<DamageTrigger>().FirstOrDefault(t => t.GetComponentInParent<EnvironmentChunk>() == null);
+	}
+
 	// The engine's part: a collider enters a trigger (or, with the message, stays in or leaves it).
 	internal static void Touch(Component trigger, Component other, string message = "OnTriggerEnter")
 	{
@@ -112,31 +134,34 @@ public class WorldTests : TestWorld
 	}
 
 	[Fact]
-	public void ACivilianFromItsSpawnPointFollowsTheRunnerAndAShotAtTheZombieHoldingItRescuesIt()
+	public void ACivilianFromItsSpawnPointFollowsTheRunnerAndAShotAtTheZombieHoldingItRescuesItForTheQuestAndExperience()
 	{
 		Game game = Run();
-		GameObject spot = Place("CivilianSpawn", 10f);
-		RunTests.Advance(20);
+		GameObject spot = Reach("CivilianSpawn", 5f);
 		Touch(spot.transform.Find("SpawnTrigger"), game.Player);
 		Engine.Run(2);
-		Controller_NPC civilian = Object.FindObjectOfType<Controller_NPC>();
+		Controller_NPC civilian = Object.FindObjectsOfType<Controller_NPC>().Single(n => !n.Driving && n.transform.position == spot.transform.position);
 		Touch(spot.transform.Find("OffsetTrigger"), civilian);
 		Engine.Run(2);
-		Assert.Equal(new Vector3(10f, 0f, 0f), civilian.transform.position);
+		Assert.Equal(spot.transform.position, civilian.transform.position);
 		Assert.IsType<NPCState_Flee>(civilian.State);
 		Assert.Equal(game.Player.transform, civilian.m_fleeTarget);
 		Assert.Equal(new Vector3(1.5f, 0f, 0f), civilian.m_offsetFromPlayer);
 		Assert.Equal(1f, civilian.Speed);
 
-		Controller_Enemy zombie = Zombie(new Vector3(13f, 0f, 0f));
+		Controller_Enemy zombie = Zombie(civilian.transform.position + new Vector3(3f, 0f, 0f));
 		List<GameEventType> events = Events();
 		Grab(zombie, civilian);
 		Engine.Step(Frame);
 		Assert.IsType<NPCState_Struggle>(civilian.State);
+		int xp = game.PlayerExperienceEarned;
 		Shoot(zombie.transform.Find("Head").gameObject);
 		Engine.Run(2);
 
 		Assert.Equal(1, game.Rescues);
+		Assert.Equal(1, GameData.Instance.PlayerData.MissionSave[1].Progress);
+		SurvivalDesc pay = GameData.Instance.SurvivalDesc;
+		Assert.Equal(xp + pay.XP_SaveCivilian + (int)pay.XP_ZombieKill, game.PlayerExperienceEarned);
 		Assert.Contains(GameEventType.PlayerSavedCivilian, events);
 		Assert.True(zombie.IsDead);
 		Assert.IsType<NPCState_Flee>(civilian.State);
@@ -147,8 +172,7 @@ public class WorldTests : TestWorld
 	public void AShotGasCanBlowsUpInSlowMotionItsBlastBreaksTheAmmoBoxBesideItAndBothAreCountedAndTheAmmoPickedUp()
 	{
 		Game game = Run();
-		GameObject can = Place("GasCan", 8f), box = Place("AmmoBox", 10f);
-		Engine.Run(2);
+		GameObject can = Reach("GasCan"), box = can.transform.parent.Find("AmmoBox(Clone)").gameObject;
 		WeaponRanged gun = game.Player.CurrentWeapon;
 		int reserve = gun.ReserveAmmo;
 
@@ -179,7 +203,7 @@ public class WorldTests : TestWorld
 		Engine.Run(2);
 
 		Throw(zombie.transform.position);
-		DamageTrigger blast = Object.FindObjectOfType<DamageTrigger>();
+		DamageTrigger blast = Blast();
 		Assert.Equal(EWeaponType.Grenade, blast.m_weaponType);
 		Touch(blast, zombie);
 		Engine.Run(2);
@@ -189,7 +213,7 @@ public class WorldTests : TestWorld
 		Assert.Equal(2, (int)runner.Movement);
 		Assert.Equal(2, grenade.Quantity);
 		Engine.Run(60);
-		Assert.Null(Object.FindObjectOfType<DamageTrigger>());
+		Assert.Null(Blast());
 	}
 
 	[Theory]
@@ -264,7 +288,7 @@ public class WorldTests : TestWorld
 		Assert.NotEmpty(chasing);
 		Throw(game.Player.Position + Vector3.right);
 
-		Controller_NPC decoy = Object.FindObjectOfType<Controller_NPC>();
+		Controller_NPC decoy = GameObject.Find("Decoy").GetComponent<Controller_NPC>();
 		Assert.All(chasing, z => Assert.Same(decoy, z.AwarenessManager.Target));
 		Assert.All(chasing, z => Assert.True(z.AwarenessManager.PriorityTarget));
 		Assert.Null(decoy.transform.parent);
@@ -277,9 +301,9 @@ public class WorldTests : TestWorld
 	{
 		Game game = Run();
 		Controller_Runner runner = game.Player;
-		GameObject piece = Place("CivilianWaiting", 12f);
+		GameObject piece = Reach("CivilianWaiting", 12f);
 		Controller_NPC civilian = piece.GetComponentInChildren<Controller_NPC>();
-		Controller_Enemy zombie = Zombie(new Vector3(23f, 0f, 0f));
+		Controller_Enemy zombie = Zombie(piece.transform.position + new Vector3(11f, 0f, 0f));
 		RunTests.Advance(40);
 		Assert.True(zombie.IsDead);
 		Assert.IsType<NPCState_Idle>(civilian.State);
@@ -425,11 +449,11 @@ public class WorldTests : TestWorld
 	public void AnExtinguisherBlindsTheZombieInItsCloudUntilTheBlindnessEndsAndThenItCanBeBlindedAgain()
 	{
 		Game game = Run();
-		Controller_Enemy zombie = Zombie(new Vector3(6f, 0f, 0f));
+		GameObject first = Reach("Extinguisher", 5f);
+		Controller_Enemy zombie = Zombie(first.transform.position + Vector3.right);
+		zombie.CleanUpDistanceOverride = 200f; // as a spawn point's override keeps it, for the next extinguisher
 		Engine.Run(2);
 		Assert.True(zombie.AwarenessManager.Target.IsPlayer);
-		GameObject first = Place("Extinguisher", 5f);
-		Engine.Step(Frame);
 
 		Shoot(first);
 		Touch(first.transform.Find("Cloud"), zombie);
@@ -443,8 +467,9 @@ public class WorldTests : TestWorld
 		Assert.Empty(Effects(zombie));
 		Assert.True(zombie.AwarenessManager.enabled);
 
-		GameObject second = Place("Extinguisher", 7f);
-		Engine.Step(Frame);
+		RunTests.Advance(30);
+		GameObject second = Reach("Extinguisher", 5f);
+		zombie.transform.position = second.transform.position + Vector3.right;
 		second.GetComponent<Destructible>().ActivateDestruction();
 		Touch(second.transform.Find("Cloud"), zombie);
 		Engine.Step(Frame);
@@ -461,7 +486,7 @@ public class WorldTests : TestWorld
 		Engine.Step(Frame);
 
 		Throw(civilian.transform.position);
-		Touch(Object.FindObjectOfType<DamageTrigger>(), civilian);
+		Touch(Blast(), civilian);
 		Engine.Step(Frame);
 		Assert.Equal(new[] { "StatusEffect_Fire" }, Effects(civilian));
 		Engine.Step(Frame);
