@@ -348,11 +348,15 @@ public class MenuTests : TestWorld
 	[Fact]
 	public void TheStatsScreensListTheRunsStatsAndTheSavedTotals()
 	{
-		RunTests.StartRun();
+		// The track's encounters are off, so the kills are the test's own.
+		Boot();
+		Game.Instance().SpawnManager.DisableSpawns = true;
+		RunTests.BeginRun();
 		RunTests.Advance(400);
 		RunEndTests.Kill();
 		Tap(Find<UIGameOver>(), "NextButton");
 		RunEndTests.RunLoad();
+		Game.Instance().SpawnManager.DisableSpawns = true;
 		Game game = RunTests.BeginRun();
 		RunTests.Advance(200);
 		game.OnPlayerKill(null, new DamageInfo { WeaponCategory = EWeaponCategory.Primary });

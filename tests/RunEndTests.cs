@@ -203,14 +203,7 @@ public class RunEndTests : TestWorld
 	[Fact]
 	public void ThePauseMenuShowsOnAPauseResumesAndQuitsToTheMenusButNotUnderATapPanel()
 	{
-		Boot();
-		Tap(Object.FindObjectOfType<UISurvivalGameModeButtonPanel>(), "PlayButton", 45);
-		foreach (string screen in new[] { "UICharacterSelect", "UIAmmo", "UIMission", "UIBoost" })
-		{
-			Tap(GameObject.Find(screen + "(Clone)").transform, "NextButton", 5);
-		}
-		Until(() => Game.Instance().GameRunning, 60);
-		Game game = Game.Instance();
+		Game game = RunTests.StartRun();
 		RunTests.Advance(40);
 		Transform pause = RunTests.Hud<Transform>("Pause"), menu = pause.Find("Menu");
 		float distance = game.DistanceTraveled, time = Time.time;
@@ -229,7 +222,7 @@ public class RunEndTests : TestWorld
 		Assert.False(game.IsPaused);
 		Assert.Equal(1f, Time.timeScale);
 
-		WorldTests.Touch(WorldTests.Place("Triggers/LevelScripts", new Vector3(5f, 0f, 0f)).transform.Find("ShowScreen"), game.Player);
+		WorldTests.Touch(WorldTests.Reach("LevelScripts", 40f).transform.Find("ShowScreen"), game.Player);
 		Engine.Run(2);
 		Tap(pause, "PauseButton");
 		Engine.Pause(true);

@@ -13,12 +13,17 @@ public class RunTests : TestWorld
 		return BeginRun();
 	}
 
-	// From the main menu, a survival run started by the player's taps (the survival panel's Play, then Next on the gear,
-	// ammo, mission and boost screens); returns once the runner runs (GameRunning, input unlocked, the HUD open).
+	// From the main menu or a screen on the way, a survival run started by the player's taps (the survival panel's
+	// Play, then Next on the gear, ammo, mission and boost screens from the one open); returns once the runner runs
+	// (GameRunning, input unlocked, the HUD open).
 	internal static Game BeginRun()
 	{
-		Tap(Object.FindObjectOfType<UISurvivalGameModeButtonPanel>(), "PlayButton", 45);
-		foreach (System.Type screen in new[] { typeof(UIScreen_Survival), typeof(UIAmmoScreen), typeof(UIMissionScreen), typeof(UIBoostScreen) })
+		System.Type[] screens = { typeof(UIScreen_Survival), typeof(UIAmmoScreen), typeof(UIMissionScreen), typeof(UIBoostScreen) };
+		if (!screens.Any(s => Object.FindObjectOfType(s) != null))
+		{
+			Tap(Object.FindObjectOfType<UISurvivalGameModeButtonPanel>(), "PlayButton", 45);
+		}
+		foreach (System.Type screen in screens.SkipWhile(s => Object.FindObjectOfType(s) == null))
 		{
 			Tap((Component)Object.FindObjectOfType(screen), "NextButton");
 		}
