@@ -27,23 +27,22 @@ public static class StoryLevels
 		game.gameObject.SetActive(true);
 
 		// The level locks the camera at its start (LevelDesc); the runner's entry here hands it back to him.
-		GameObject unlock = new GameObject("CameraUnlock");
-		unlock.transform.position = new Vector3(10f, 0f, 0f);
-		unlock.AddComponent<BoxCollider>();
-		unlock.AddComponent<Trigger_LockCamera>();
+		Trigger<Trigger_LockCamera>("CameraUnlock", 10f);
 
 		// With no StoryInventory set, the gunman loads his own inventory and the runner his, the starting one.
 		Object.Instantiate(Resources.Load("Environment/Props/Cover"), new Vector3(70f, 0f, 0f), Quaternion.identity);
 		Object.Instantiate(Resources.Load("Characters/Enemies/Gunman"), new Vector3(74f, 0f, 0f), Quaternion.identity);
 
-		GameObject checkPoint = new GameObject("CheckPoint");
-		checkPoint.transform.position = new Vector3(40f, 0f, 0f);
-		checkPoint.AddComponent<BoxCollider>();
-		checkPoint.AddComponent<Trigger_CheckPoint>();
+		Trigger<Trigger_CheckPoint>("CheckPoint", 40f);
+		Trigger<LevelCompleteTrigger>("LevelComplete", 110f).NextLevelToLoad = nextLevel;
+	}
 
-		GameObject levelEnd = new GameObject("LevelComplete");
-		levelEnd.transform.position = new Vector3(110f, 0f, 0f);
-		levelEnd.AddComponent<BoxCollider>();
-		levelEnd.AddComponent<LevelCompleteTrigger>().NextLevelToLoad = nextLevel;
+	// A trigger of the track at x: its collider and its script.
+	static T Trigger<T>(string name, float x) where T : Component
+	{
+		GameObject trigger = new GameObject(name);
+		trigger.transform.position = new Vector3(x, 0f, 0f);
+		trigger.AddComponent<BoxCollider>();
+		return trigger.AddComponent<T>();
 	}
 }

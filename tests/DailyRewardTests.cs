@@ -34,8 +34,7 @@ public class DailyRewardTests : TestWorld
 		Assert.Equal(streak, GameData.Instance.PlayerData.LoginDays);
 
 		UIManager ui = Game.Instance().InterfaceManager;
-		Tap(UnityEngine.Object.FindObjectOfType<UISurvivalGameModeButtonPanel>(), "PlayButton");
-		Engine.Run(45);
+		MenuTests.OpenGear();
 		Assert.Equal(paid > 0 ? ui.m_screenList.m_rewardScreenPath : ui.m_screenList.m_characterSelectScreenPath, ui.CurrentPath);
 	}
 }

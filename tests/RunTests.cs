@@ -21,7 +21,7 @@ public class RunTests : TestWorld
 		System.Type[] screens = { typeof(UIScreen_Survival), typeof(UIAmmoScreen), typeof(UIMissionScreen), typeof(UIBoostScreen) };
 		if (!screens.Any(s => Object.FindObjectOfType(s) != null))
 		{
-			Tap(Object.FindObjectOfType<UISurvivalGameModeButtonPanel>(), "PlayButton", 45);
+			MenuTests.OpenGear();
 		}
 		foreach (System.Type screen in screens.SkipWhile(s => Object.FindObjectOfType(s) == null))
 		{

@@ -112,8 +112,7 @@ public class ServicesTests : TestWorld
 		Boot();
 		int videos = 0;
 		AdManager.Instance.OnVideoStartedEvent += () => videos++;
-		Tap(Object.FindObjectOfType<UISurvivalGameModeButtonPanel>(), "PlayButton", 45);
-		Tap(Object.FindObjectOfType<UIScreen_Survival>(), "NextButton");
+		Tap(MenuTests.OpenGear(), "NextButton");
 		// The button starts after its delay and the connectivity check, whatever that answers.
 		Until(() => Watch<UIAmmoScreen>().Button.interactable, 150);
 		Tap(Watch<UIAmmoScreen>());
@@ -193,8 +192,7 @@ public class ServicesTests : TestWorld
 	public void TheGrabBagVideoOpensTheBagAndPaysThePickedBox()
 	{
 		Boot();
-		Tap(Object.FindObjectOfType<UISurvivalGameModeButtonPanel>(), "PlayButton");
-		Engine.Run(45);
+		MenuTests.OpenGear();
 		Assert.True(Bar.GrabBagButton.gameObject.activeSelf);
 
 		Tap(Bar, "GrabBagButton");
