@@ -90,7 +90,7 @@ public class AudioTests : TestWorld
 	public void AMusicPlayerPlaysItsClipOnStartPausesResumesAndSwitchesClips()
 	{
 		RunTests.StartRun();
-		MusicPlayer player = Reach("MusicPlayer").GetComponent<MusicPlayer>();
+		MusicPlayer player = WorldTests.PlaceAhead("Audio/MusicPlayer").GetComponent<MusicPlayer>();
 		Engine.Run(2);
 		Assert.Equal(Clip("Audio/Music/Menu"), player.MusicSource.clip);
 		Assert.True(player.MusicSource.isPlaying && player.MusicSource.loop);
@@ -117,7 +117,7 @@ public class AudioTests : TestWorld
 		Engine.Run(40);
 		AudioSource run = Audio.CurrentMusicSource;
 
-		Reach("PlayMusic_Menu");
+		WorldTests.PlaceAhead("Audio/PlayMusic_Menu");
 		Engine.Run(15);
 		Assert.Same(run, Audio.CurrentMusicSource);
 		Engine.Run(20);

@@ -9,10 +9,10 @@ public class CameraTests : TestWorld
 
 	static Transform Runner { get { return Game.Instance().Player.transform; } }
 
-	// The camera triggers of a level's script, that the woods chunk holds.
+	// The camera triggers of a level's script, placed as its scene holds them.
 	static Transform Triggers()
 	{
-		return WorldTests.Reach("CameraScripts").transform;
+		return WorldTests.PlaceAhead("Triggers/CameraScripts").transform;
 	}
 
 	// The engine's part: the runner's collider enters the trigger.

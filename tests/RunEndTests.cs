@@ -222,7 +222,7 @@ public class RunEndTests : TestWorld
 		Assert.False(game.IsPaused);
 		Assert.Equal(1f, Time.timeScale);
 
-		WorldTests.Touch(WorldTests.Reach("LevelScripts", 40f).transform.Find("ShowScreen"), game.Player);
+		WorldTests.Touch(WorldTests.PlaceAhead("Triggers/LevelScripts").transform.Find("ShowScreen"), game.Player);
 		Engine.Run(2);
 		Tap(pause, "PauseButton");
 		Engine.Pause(true);

@@ -62,7 +62,7 @@ public class SetPieceTests : TestWorld
 	{
 		Game game = Run();
 		GameObject crossing = Reach("TrainCrossing");
-		float line = crossing.transform.position.x + 20f;
+		float line = crossing.transform.Find("Spawner").position.x;
 		Controller_Enemy zombie = Zombie(new Vector3(line, 0f, 0f));
 		Engine.Run(2);
 
@@ -131,7 +131,7 @@ public class SetPieceTests : TestWorld
 		truck.SendMessage("OnAnimEvent_Crash");
 		Engine.Run(2);
 
-		Vector3 passenger = piece.transform.position + new Vector3(2f, 0f, 0f);
+		Vector3 passenger = piece.transform.Find("Passenger").position;
 		Assert.Contains(Object.FindObjectsOfType<Controller_NPC>(), n => n != driver && n.transform.position == passenger);
 		Assert.False(truck.m_damageTrigger.GetComponent<Collider>().enabled);
 		Engine.Run(61, 1f);

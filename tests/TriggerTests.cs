@@ -8,10 +8,10 @@ using Object = UnityEngine.Object;
 
 public class TriggerTests : TestWorld
 {
-	// The level's scripted triggers, one of each kind, that the woods chunk holds.
+	// A scripted level's triggers, one of each kind, placed as its scene holds them.
 	static Transform Scripts()
 	{
-		return Reach("LevelScripts").transform;
+		return PlaceAhead("Triggers/LevelScripts").transform;
 	}
 
 	static bool HudOpen()
@@ -240,10 +240,9 @@ public class TriggerTests : TestWorld
 			Assert.Equal(fade == "FadeIn" ? 0.5f : 0f, source.volume);
 		}
 
-		// The next woods chunk's sound, with sound off.
+		// Another such sound, with sound off.
 		AudioManager.SetPrefSoundEnabled(false);
-		RunTests.Advance(60);
-		Transform quiet = Reach("LevelScripts").transform.Find("Sound");
+		Transform quiet = Scripts().Find("Sound");
 		Touch(quiet, runner);
 		Engine.Run(40);
 		Assert.False(quiet.GetComponent<AudioSource>().isPlaying);

@@ -13,14 +13,22 @@ public class WorldTests : TestWorld
 		return Object.Instantiate(Resources.Load<GameObject>("Environment/" + path), at, Quaternion.identity);
 	}
 
-	// One of the level's props, on the track at x.
-	internal static GameObject Place(string prop, float x)
+	// A piece of a scripted level's scene (its triggers, a music piece), which no chunk holds: placed as that scene
+	// would, 10 m ahead of the runner.
+	internal static GameObject PlaceAhead(string path)
 	{
-		return Place("Props/" + prop, new Vector3(x, 0f, 0f));
+		return Place(path, Game.Instance().Player.transform.position + new Vector3(10f, 0f, 0f));
 	}
 
-	// The runner runs on until a streamed chunk holds the set piece (by the name of the prefab it includes) at most
-	// `ahead` metres ahead of him; the piece the game placed.
+	// One of the level's props (the prefab's object of that name), on the track at x.
+	internal static GameObject Place(string prop, float x)
+	{
+		float offset = Resources.Load<GameObject>("Environment/Props/" + prop).transform.Find(prop).localPosition.x;
+		return Place("Props/" + prop, new Vector3(x - offset, 0f, 0f)).transform.Find(prop).gameObject;
+	}
+
+	// The runner runs on until a streamed chunk holds the set piece (by the name of the prefab it includes; a prop, the
+	// prefab's object of that name) at most `ahead` metres ahead of him; the piece the game placed.
 	internal static GameObject Reach(string piece, float ahead = 10f)
 	{
 		Transform runner = Game.Instance().Player.transform;
@@ -28,8 +36,9 @@ public class WorldTests : TestWorld
 		for (int i = 0; i < 1200 && found == null; i++)
 		{
 			RunTests.Advance(1);
-			found = Object.FindObjectsOfType<EnvironmentChunk>().SelectMany(c => c.transform.Cast<Transform>()).Select(t => t.gameObject)
-				.FirstOrDefault(g => g.activeSelf && g.name == piece + "(Clone)" && g.transform.position.x >= runner.position.x && g.transform.position.x - runner.position.x <= ahead);
+			found = Object.FindObjectsOfType<EnvironmentChunk>().SelectMany(c => c.transform.Cast<Transform>()).Where(t => t.name == piece + "(Clone)")
+				.Select(t => (t.Find(piece) ?? t).gameObject)
+				.FirstOrDefault(g => g.activeSelf && g.transform.position.x >= runner.position.x && g.transform.position.x - runner.position.x <= ahead);
 		}
 		Assert.NotNull(found);
 		return found;
@@ -172,7 +181,7 @@ public class WorldTests : TestWorld
 	public void AShotGasCanBlowsUpInSlowMotionItsBlastBreaksTheAmmoBoxBesideItAndBothAreCountedAndTheAmmoPickedUp()
 	{
 		Game game = Run();
-		GameObject can = Reach("GasCan"), box = can.transform.parent.Find("AmmoBox(Clone)").gameObject;
+		GameObject can = Reach("GasCan"), box = can.transform.parent.parent.Find("AmmoBox(Clone)/AmmoBox").gameObject;
 		WeaponRanged gun = game.Player.CurrentWeapon;
 		int reserve = gun.ReserveAmmo;
 
