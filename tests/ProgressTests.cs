@@ -217,29 +217,41 @@ public class ProgressTests : TestWorld
 		Assert.Equal("PLAY", play.text);
 	}
 
+	// Played as the physics world plays it (trigger contacts from the boot on, the runner moved by his root motion): the
+	// camera's unlock, the checkpoint, the gunman's cover and the level's end are met on the way, and the gunman falls to
+	// the runner's shots.
 	[Fact]
-	public void TheUnlockedEpisodeLoadsItsStoryLevelWhichCrossesACheckpointAndItsCompletionUnlocksAndSavesTheNextEpisode()
+	public void TheUnlockedEpisodeIsPlayedToItsEndPastACheckpointAndTheGunmanItsCompletionUnlocksAndSavesTheNextEpisode()
 	{
+		TriggerContacts.Begin();
 		Boot(60);
 		PlayEpisode1();
 		Game game = Game.Instance();
 		Assert.False(game.SurvivalMode);
 		Assert.Equal("Episode1", GameData.Instance.CurrentEpisode.DescID);
-		Assert.NotNull(game.Player);
-		Transform camera = game.MainCamera.transform;
+		Transform camera = game.MainCamera.transform, runner = game.Player.transform;
 		float lockedX = camera.position.x;
-		RunTests.Advance(40);
+		RunTests.Pace(30);
 		Assert.Equal(lockedX, camera.position.x);
-		Enter("CameraUnlock");
-		RunTests.Advance(60);
+		RunTests.Pace(60);
 		Engine.Run(30);
-		Assert.Equal(game.Player.transform.position.x + game.MainCamera.m_followOffset.x, camera.position.x, 2);
+		Assert.Equal(runner.position.x + game.MainCamera.m_followOffset.x, camera.position.x, 2);
 
-		Enter("CheckPoint");
+		Until(() => runner.position.x > 60f, 300, () => RunTests.Pace(1));
 		Assert.Equal(40f, CheckPointManager.Instance.CheckPointData.PlayerPosition.x);
+		Pawn gunman = GameObject.Find("Gunman(Clone)").GetComponent<Pawn>();
+		WorldTests.Shoot(gunman.gameObject);
+		Engine.Step(1f / 30f);
+		Assert.Equal(PawnFSM.StateDead, gunman.State);
 
-		Enter("LevelComplete");
-		Until(() => Game.Instance() != null && UI.CurrentPath == UI.m_screenList.m_levelSelectScreenPath, 900);
+		Until(() => UI.CurrentPath == UI.m_screenList.m_levelSelectScreenPath, 900, () =>
+		{
+			if (Game.Instance().GameRunning)
+			{
+				RunTests.Pace(1);
+			}
+			Assert.False(Game.Instance().Player != null && Game.Instance().Player.IsDead);
+		});
 		Assert.Equal(UI.m_screenList.m_levelSelectScreenPath, UI.CurrentPath);
 		Assert.Null(CheckPointManager.Instance.CheckPointData);
 		float unlocked;

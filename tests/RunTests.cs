@@ -46,6 +46,23 @@ public class RunTests : TestWorld
 		}
 	}
 
+	// The engine's part of frames at run pace: the runner's root motion (0.25 m a frame while he runs or crouches
+	// along a cover, none while he stands, struggles or lies dead) and a fleeing civilian's, towards its place beside
+	// its target.
+	internal static void Pace(int frames)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			foreach (Controller_NPC civilian in Object.FindObjectsOfType<Controller_NPC>().Where(n => n.State is NPCState_Flee && n.m_fleeTarget != null))
+			{
+				Vector3 place = civilian.m_fleeTarget.position + civilian.m_offsetFromPlayer - civilian.transform.position;
+				civilian.transform.position += place.normalized * Mathf.Min(0.25f, place.magnitude);
+			}
+			Controller_Runner runner = Game.Instance().Player;
+			Advance(1, runner.IsRunning() || runner.IsInCover ? 0.25f : 0f);
+		}
+	}
+
 	// A part of the HUD.
 	internal static T Hud<T>(string path) where T : Component
 	{

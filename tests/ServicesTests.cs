@@ -256,6 +256,8 @@ public class ServicesTests : TestWorld
 		TextMesh zombie = Object.FindObjectsOfType<TextMesh>().Single(t => t.transform.parent.name.StartsWith("Player_ZombieSpawn"));
 		Assert.Equal(Environment.UserName, zombie.text);
 		Assert.Equal(125f, zombie.transform.parent.position.x);
+		Controller_Enemy named = Object.FindObjectsOfType<Controller_Enemy>().Single(z => z.transform.position.x == 125f);
+		Assert.Equal(Environment.UserName, named.GetComponentInChildren<TextMesh>().text);
 
 		RunTests.BeginRun();
 		RunTests.Advance(300);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -20,9 +21,11 @@ public abstract class TestWorld : IDisposable
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
 		Engine.Reset();
 		// A new process starts with no level load under way (a test that ended during one, its loading screen
-		// still holding, would otherwise make the next run wait for it) and the actors' awareness off.
+		// still holding, would otherwise make the next run wait for it), the actors' awareness off and no checkpoint
+		// manager (the last world's, destroyed, would still hold its checkpoint).
 		UILoadingScreen.Loading = false;
 		AwarenessManager.AwarenessEnabled = false;
+		typeof(CheckPointManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		// The time server and the connection check refuse at once (a closed loopback port), as when offline.
 		GameData.TimeServer = "127.0.0.1";
 		GameData.TimeServerPort = 1;

@@ -27,8 +27,16 @@ public class WorldTests : TestWorld
 		return Place("Props/" + prop, new Vector3(x - offset, 0f, 0f)).transform.Find(prop).gameObject;
 	}
 
-	// The runner runs on until a streamed chunk holds the set piece (by the name of the prefab it includes; a prop, the
-	// prefab's object of that name) at most `ahead` metres ahead of him; the piece the game placed.
+	// The set pieces that the streamed chunks hold, by the name of the prefab that a chunk includes (a prop: the
+	// prefab's object of that name).
+	internal static IEnumerable<GameObject> Pieces(string piece)
+	{
+		return Object.FindObjectsOfType<EnvironmentChunk>().SelectMany(c => c.transform.Cast<Transform>()).Where(t => t.name == piece + "(Clone)")
+			.Select(t => (t.Find(piece) ?? t).gameObject).Where(g => g.activeSelf);
+	}
+
+	// The runner runs on until a streamed chunk holds the set piece at most `ahead` metres ahead of him; the piece the
+	// game placed.
 	internal static GameObject Reach(string piece, float ahead = 10f)
 	{
 		Transform runner = Game.Instance().Player.transform;
@@ -36,9 +44,7 @@ public class WorldTests : TestWorld
 		for (int i = 0; i < 1200 && found == null; i++)
 		{
 			RunTests.Advance(1);
-			found = Object.FindObjectsOfType<EnvironmentChunk>().SelectMany(c => c.transform.Cast<Transform>()).Where(t => t.name == piece + "(Clone)")
-				.Select(t => (t.Find(piece) ?? t).gameObject)
-				.FirstOrDefault(g => g.activeSelf && g.transform.position.x >= runner.position.x && g.transform.position.x - runner.position.x <= ahead);
+			found = Pieces(piece).FirstOrDefault(g => g.transform.position.x >= runner.position.x && g.transform.position.x - runner.position.x <= ahead);
 		}
 		Assert.NotNull(found);
 		return found;
@@ -140,6 +146,74 @@ public class WorldTests : TestWorld
 	static string[] Effects(Component actor)
 	{
 		return actor.GetComponents<MonoBehaviour>().Select(c => c.GetType().Name).Where(n => n.StartsWith("StatusEffect_")).ToArray();
+	}
+
+	// A survival run as the physics world plays it (trigger contacts from the boot on, the runner and the civilians moved
+	// by their root motion) goes on through a street, a farm and a woods piece, meeting each set piece on its own: the
+	// farm's animals are alive when the run starts, a shot at the street's crate breaks it alone, the car that the
+	// runner set driving crashes at its crash trigger once shot, a waiting civilian holds him only once it has woken, and
+	// the runner, who wins every struggle, runs 200 m.
+	[Fact]
+	public void ASurvivalRunGoesOnThroughAStreetAFarmAndAWoodsPieceAndMeetsEachSetPieceOnItsOwn()
+	{
+		TriggerContacts.Begin();
+		Boot();
+		Game game = RunTests.BeginRun();
+		Assert.NotEmpty(Pieces("Herd"));
+		Assert.All(Object.FindObjectsOfType<Controller_Cow>(), cow => Assert.IsNotType<CowState_Dead>(cow.State));
+		Assert.All(Object.FindObjectsOfType<Controller_Crow>(), crow => Assert.IsNotType<CrowState_Dead>(crow.State));
+		Controller_Runner runner = game.Player;
+		HashSet<string> passed = new HashSet<string>();
+		bool crateShot = false, carCrashed = false;
+
+		for (int i = 0; i < 1500 && game.DistanceTraveled < 200f; i++)
+		{
+			RunTests.Pace(1);
+			Controller_Enemy holding = Object.FindObjectsOfType<Controller_Enemy>().FirstOrDefault(z => z.State is EnemyState_Struggle);
+			if (holding != null)
+			{
+				CombatTests.WinStruggle(holding);
+			}
+			// A waiting civilian's stop holds the runner only once the civilian has woken and comes to him.
+			if (runner.MoveOverride && runner.Movement == (int)EPlayerMovement.Idle)
+			{
+				Assert.Contains(Pieces("CivilianWaiting"), p => p.GetComponentInChildren<Controller_NPC>().m_fleeTarget == runner.transform);
+			}
+			passed.UnionWith(Object.FindObjectsOfType<EnvironmentChunk>().Where(c => runner.Position.x - c.transform.position.x is >= 0f and < 40f).Select(c => c.name));
+
+			GameObject crate = Pieces("Crate").FirstOrDefault(c => c.transform.position.x - runner.Position.x is > 3f and < 8f);
+			if (crate != null && !crateShot)
+			{
+				GameObject[] props = new[] { "AmmoBox", "GasCan", "Extinguisher" }.SelectMany(Pieces)
+					.Where(p => p.GetComponentInParent<EnvironmentChunk>() == crate.GetComponentInParent<EnvironmentChunk>()).ToArray();
+				Assert.Equal(3, props.Length);
+				int broken = game.DestructableDestroyed;
+				Engine.CastHits = (ray, radius, length) => TriggerContacts.At(crate.transform.position)
+					.Select(c => new RaycastHit { collider = c, point = c.transform.position, distance = Vector3.Distance(ray.origin, c.transform.position) }).ToArray();
+				Fire(crate.transform.position);
+				Engine.CastHits = null;
+				Assert.Equal(broken + 1, game.DestructableDestroyed);
+				Assert.False(crate.GetComponent<Collider>().enabled);
+				Assert.All(props, p => Assert.True(p.GetComponent<Collider>().enabled));
+				crateShot = true;
+			}
+
+			// The car's drive animation carries it on along its road, here 0.5 m a frame.
+			Controller_Car car = Pieces("CarCrash").Select(p => p.transform.Find("Car").GetComponent<Controller_Car>()).FirstOrDefault(c => c.m_animator.GetBool("Drive"));
+			if (car != null && !carCrashed)
+			{
+				Shoot(car.gameObject);
+				Until(() => car.m_animator.GetBool("Crash 2"), 40, () => car.transform.position += new Vector3(0.5f, 0f, 0f));
+				Assert.True(car.m_animator.GetBool("Crash 2"));
+				carCrashed = true;
+			}
+		}
+
+		Assert.True(game.DistanceTraveled >= 200f);
+		Assert.False(runner.IsDead);
+		Assert.True(game.GameRunning);
+		Assert.True(crateShot && carCrashed);
+		Assert.Subset(passed, new HashSet<string> { "Chunk_Street(Clone)", "Chunk_Farm(Clone)", "Chunk_Woods(Clone)" });
 	}
 
 	[Fact]
@@ -608,5 +682,100 @@ public class WorldTests : TestWorld
 		Assert.Equal(85, runner.HitPoints);
 		Assert.Equal(0, pickup.Quantity);
 		Assert.Equal(3, runner.CurrentAccessory.Quantity);
+	}
+}
+
+// The engine's part of the collision world for trigger contacts, from the moment it is made (it lives through scene
+// loads): each frame, a collider whose object holds a trigger script gets OnTriggerEnter from each other body's
+// collider that comes to overlap it (in x and z: a box by its size, a sphere or a capsule by its radius),
+// OnTriggerStay while it stays and OnTriggerExit when it leaves. The colliders of one body (an object with a collider
+// and the colliders below it) do not touch each other.
+public class TriggerContacts : MonoBehaviour
+{
+	static readonly string[] Messages = { "OnTriggerEnter", "OnTriggerStay", "OnTriggerExit" };
+	static readonly Dictionary<System.Type, bool> s_scripts = new Dictionary<System.Type, bool>();
+	HashSet<(Collider trigger, Collider other)> m_touching = new HashSet<(Collider, Collider)>();
+
+	internal static void Begin()
+	{
+		GameObject world = new GameObject("TriggerContacts");
+		DontDestroyOnLoad(world);
+		world.AddComponent<TriggerContacts>();
+	}
+
+	static bool IsTriggerScript(System.Type type)
+	{
+		bool found;
+		if (!s_scripts.TryGetValue(type, out found))
+		{
+			for (System.Type t = type; t != typeof(MonoBehaviour) && !found; t = t.BaseType)
+			{
+				found = Messages.Any(m => t.GetMethod(m, System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Instance
+					| System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null);
+			}
+			s_scripts[type] = found;
+		}
+		return found;
+	}
+
+	static Vector2 Half(Collider collider)
+	{
+		BoxCollider box = collider as BoxCollider;
+		SphereCollider sphere = collider as SphereCollider;
+		CapsuleCollider capsule = collider as CapsuleCollider;
+		return box != null ? new Vector2(box.size.x, box.size.z) * 0.5f : Vector2.one * (sphere != null ? sphere.radius : capsule != null ? capsule.radius : 0.5f);
+	}
+
+	static bool Overlap(Collider a, Vector3 at, Vector2 half)
+	{
+		Vector2 extent = Half(a) + half;
+		Vector3 d = a.transform.position - at;
+		return Mathf.Abs(d.x) < extent.x && Mathf.Abs(d.z) < extent.y;
+	}
+
+	static Transform Body(Collider collider)
+	{
+		Transform body = collider.transform;
+		while (body.parent != null && body.parent.GetComponent<Collider>() != null)
+		{
+			body = body.parent;
+		}
+		return body;
+	}
+
+	static Collider[] Active()
+	{
+		return FindObjectsOfType<Collider>().Where(c => c.enabled && c.gameObject.activeInHierarchy).ToArray();
+	}
+
+	// The colliders at a point, as a cast aimed at it finds them.
+	internal static Collider[] At(Vector3 point)
+	{
+		return Active().Where(c => Overlap(c, point, Vector2.zero)).ToArray();
+	}
+
+	void FixedUpdate()
+	{
+		Collider[] colliders = Active();
+		HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		foreach (Collider trigger in colliders.Where(c => c.GetComponents<MonoBehaviour>().Any(m => m.enabled && IsTriggerScript(m.GetType()))))
+		{
+			foreach (Collider other in colliders.Where(o => o != trigger && Body(o) != Body(trigger) && Overlap(o, trigger.transform.position, Half(trigger))))
+			{
+				touching.Add((trigger, other));
+			}
+		}
+		foreach ((Collider trigger, Collider other) in touching)
+		{
+			if (trigger != null && other != null)
+			{
+				trigger.SendMessage(m_touching.Contains((trigger, other)) ? "OnTriggerStay" : "OnTriggerEnter", other, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+		foreach ((Collider trigger, Collider other) in m_touching.Where(p => !touching.Contains(p) && p.trigger != null && p.other != null))
+		{
+			trigger.SendMessage("OnTriggerExit", other, SendMessageOptions.DontRequireReceiver);
+		}
+		m_touching = touching;
 	}
 }
