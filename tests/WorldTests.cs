@@ -150,9 +150,9 @@ public class WorldTests : TestWorld
 
 	// A survival run as the physics world plays it (trigger contacts from the boot on, the runner and the civilians moved
 	// by their root motion) goes on through a street, a farm and a woods piece, meeting each set piece on its own: the
-	// farm's animals are alive when the run starts, a shot at the street's crate breaks it alone, the car that the
-	// runner set driving crashes at its crash trigger once shot, a waiting civilian holds him only once it has woken, and
-	// the runner, who wins every struggle, runs 200 m.
+	// farm's animals are alive and its truck waits when the run starts, a shot at the street's crate breaks it alone,
+	// the car that the runner set driving crashes at its crash trigger once shot, a waiting civilian holds him only once
+	// it has woken, and the runner, who wins every struggle, runs 200 m.
 	[Fact]
 	public void ASurvivalRunGoesOnThroughAStreetAFarmAndAWoodsPieceAndMeetsEachSetPieceOnItsOwn()
 	{
@@ -162,6 +162,7 @@ public class WorldTests : TestWorld
 		Assert.NotEmpty(Pieces("Herd"));
 		Assert.All(Object.FindObjectsOfType<Controller_Cow>(), cow => Assert.IsNotType<CowState_Dead>(cow.State));
 		Assert.All(Object.FindObjectsOfType<Controller_Crow>(), crow => Assert.IsNotType<CrowState_Dead>(crow.State));
+		Assert.All(Object.FindObjectsOfType<Controller_TruckChapter4>(), truck => Assert.False(truck.m_animator.GetBool("Fast") || truck.m_animator.GetBool("Railroad Bump")));
 		Controller_Runner runner = game.Player;
 		HashSet<string> passed = new HashSet<string>();
 		bool crateShot = false, carCrashed = false;
