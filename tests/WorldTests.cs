@@ -182,8 +182,8 @@ public class WorldTests : TestWorld
 			}
 			passed.UnionWith(Object.FindObjectsOfType<EnvironmentChunk>().Where(c => runner.Position.x - c.transform.position.x is >= 0f and < 40f).Select(c => c.name));
 
-			GameObject crate = Pieces("Crate").FirstOrDefault(c => c.transform.position.x - runner.Position.x is > 3f and < 8f);
-			if (crate != null && !crateShot)
+			GameObject crate = crateShot ? null : Pieces("Crate").FirstOrDefault(c => c.transform.position.x - runner.Position.x is > 3f and < 8f);
+			if (crate != null)
 			{
 				GameObject[] props = new[] { "AmmoBox", "GasCan", "Extinguisher" }.SelectMany(Pieces)
 					.Where(p => p.GetComponentInParent<EnvironmentChunk>() == crate.GetComponentInParent<EnvironmentChunk>()).ToArray();
@@ -200,8 +200,8 @@ public class WorldTests : TestWorld
 			}
 
 			// The car's drive animation carries it on along its road, here 0.5 m a frame.
-			Controller_Car car = Pieces("CarCrash").Select(p => p.transform.Find("Car").GetComponent<Controller_Car>()).FirstOrDefault(c => c.m_animator.GetBool("Drive"));
-			if (car != null && !carCrashed)
+			Controller_Car car = carCrashed ? null : Pieces("CarCrash").Select(p => p.transform.Find("Car").GetComponent<Controller_Car>()).FirstOrDefault(c => c.m_animator.GetBool("Drive"));
+			if (car != null)
 			{
 				Shoot(car.gameObject);
 				Until(() => car.m_animator.GetBool("Crash 2"), 40, () => car.transform.position += new Vector3(0.5f, 0f, 0f));
