@@ -49,9 +49,6 @@ public static class GameHost
 		Object.Instantiate(Resources.Load("Store/StoreData"));
 		new GameObject("LeaderboardSpawns").AddComponent<LeaderboardSpawns>();
 		Game game = BuildLevel("Desc/Levels/SurvivalLevel");
-		SpawnManager spawnManager = game.GetComponent<SpawnManager>();
-		spawnManager.EncounterList = Resources.Load<EncounterList>("Desc/Encounters/Survival");
-		spawnManager.EnemySet = Resources.Load<EnemySet>("Desc/Encounters/Zombies");
 		game.m_startGame = false;
 		game.m_deathExplosion = Resources.Load<Destructible_Explosion>("Destructibles/DeathExplosion");
 		game.Settings = Resources.Load<SettingsDesc>("Desc/Settings");
@@ -63,7 +60,8 @@ public static class GameHost
 	}
 
 	// What every level scene holds: the camera, the spawn point, the scene's singletons, a Starter and the Game
-	// object with its managers, handed back inactive so that its fields are set before it wakes.
+	// object with its managers (the spawn manager with the zombie encounters), handed back inactive so that its fields
+	// are set before it wakes.
 	internal static Game BuildLevel(string levelDescPath)
 	{
 		GameObject cameraObject = new GameObject("Main Camera");
@@ -88,7 +86,9 @@ public static class GameHost
 		Game game = gameObject.AddComponent<Game>();
 		gameObject.AddComponent<UIManager>();
 		gameObject.AddComponent<InputManager>();
-		gameObject.AddComponent<SpawnManager>();
+		SpawnManager spawnManager = gameObject.AddComponent<SpawnManager>();
+		spawnManager.EncounterList = Resources.Load<EncounterList>("Desc/Encounters/Survival");
+		spawnManager.EnemySet = Resources.Load<EnemySet>("Desc/Encounters/Zombies");
 		gameObject.AddComponent<EnvironmentManager>().EnvironmentDesc = Resources.Load<EnvironmentDesc>("Desc/Environment/Chapter1");
 		gameObject.AddComponent<LevelBehavior>().m_levelDesc = Resources.Load<LevelDesc>(levelDescPath);
 		game.m_camera = sideScrollingCamera;

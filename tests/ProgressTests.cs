@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -217,11 +219,36 @@ public class ProgressTests : TestWorld
 		Assert.Equal("PLAY", play.text);
 	}
 
-	// Played as the physics world plays it (trigger contacts from the boot on, the runner moved by his root motion): the
-	// camera's unlock, the checkpoint, the gunman's cover and the level's end are met on the way, and the gunman falls to
-	// the runner's shots.
+	// A frame of an episode as the engine plays it: the root motion (RunTests.Pace) and the gunman's shot animation's
+	// event as each of his shots begins, which `shots` records (whether the runner was in his cover, and the hit points
+	// that the shot took). A player who plays wins a struggle that holds the runner; it returns whether one did.
+	static bool Play(bool playing, List<(bool cover, int lost)> shots)
+	{
+		Controller_Runner runner = Game.Instance().Player;
+		GameObject gunmanObject = GameObject.Find("Gunman(Clone)");
+		Pawn gunman = gunmanObject == null ? null : gunmanObject.GetComponent<Pawn>();
+		bool aiming = gunman != null && gunman.State == PawnFSM.StateAction;
+		RunTests.Pace(1);
+		if (gunman != null && !aiming && gunman.State == PawnFSM.StateAction)
+		{
+			int hitPoints = runner.HitPoints;
+			gunman.SendMessage("PlayMuzzleFlash");
+			shots.Add((runner.IsInCover, hitPoints - runner.HitPoints));
+		}
+		Controller_Enemy holding = runner.State is PlayerState_Struggle
+			? UnityEngine.Object.FindObjectsOfType<Controller_Enemy>().Where(z => z.State is EnemyState_Struggle).OrderBy(z => Vector3.Distance(z.Position, runner.Position)).FirstOrDefault() : null;
+		if (playing && holding != null)
+		{
+			CombatTests.WinStruggle(holding);
+		}
+		return holding != null;
+	}
+
+	// Played as the physics world plays it (trigger contacts from the boot on): the camera's unlock, a zombie, the
+	// checkpoint, the gunman, whose hit out of cover hurts the runner, and the level's end are met on the way, and the
+	// gunman falls to the runner's shots.
 	[Fact]
-	public void TheUnlockedEpisodeIsPlayedToItsEndPastACheckpointAndTheGunmanItsCompletionUnlocksAndSavesTheNextEpisode()
+	public void TheUnlockedEpisodeIsPlayedToItsEndPastAZombieACheckpointAndTheGunmanItsCompletionUnlocksAndSavesTheNextEpisode()
 	{
 		TriggerContacts.Begin();
 		Boot(60);
@@ -237,18 +264,22 @@ public class ProgressTests : TestWorld
 		Engine.Run(30);
 		Assert.Equal(runner.position.x + game.MainCamera.m_followOffset.x, camera.position.x, 2);
 
-		Until(() => runner.position.x > 60f, 300, () => RunTests.Pace(1));
+		List<(bool cover, int lost)> shots = new List<(bool, int)>();
+		bool zombieMet = false;
+		Until(() => shots.Any(s => !s.cover), 900, () => zombieMet |= Play(true, shots));
+		Assert.True(zombieMet);
 		Assert.Equal(40f, CheckPointManager.Instance.CheckPointData.PlayerPosition.x);
+		Assert.Equal((false, 1), shots.First(s => !s.cover));
 		Pawn gunman = GameObject.Find("Gunman(Clone)").GetComponent<Pawn>();
 		WorldTests.Shoot(gunman.gameObject);
-		Engine.Step(1f / 30f);
+		Until(() => gunman.State == PawnFSM.StateDead, 30);
 		Assert.Equal(PawnFSM.StateDead, gunman.State);
 
 		Until(() => UI.CurrentPath == UI.m_screenList.m_levelSelectScreenPath, 900, () =>
 		{
 			if (Game.Instance().GameRunning)
 			{
-				RunTests.Pace(1);
+				Play(true, shots);
 			}
 			Assert.False(Game.Instance().Player != null && Game.Instance().Player.IsDead);
 		});
@@ -259,23 +290,28 @@ public class ProgressTests : TestWorld
 		Assert.Equal(1f, unlocked);
 	}
 
+	// The player plays past the checkpoint, then stops: a zombie kills the runner, the episode is failed, and Retry
+	// starts the level again at the checkpoint, where the camera follows the runner.
 	[Fact]
-	public void ARetryAfterDeathRestartsTheLevelAtTheLastCheckpoint()
+	public void AnEpisodeIsFailedWhenThePlayerStopsPlayingAndItsRetryRestartsTheLevelAtTheLastCheckpoint()
 	{
+		TriggerContacts.Begin();
 		Boot(60);
 		PlayEpisode1();
+		Controller_Runner runner = Game.Instance().Player;
+		List<(bool cover, int lost)> shots = new List<(bool, int)>();
+		Until(() => CheckPointManager.Instance.CheckPointData != null, 900, () => Play(true, shots));
+		Until(() => runner.IsDead, 900, () => Play(false, shots));
+		Engine.Run(60);
+		Assert.Equal(UI.m_screenList.m_gameOverScreenPath, UI.CurrentPath);
+		UIGameOver screen = UnityEngine.Object.FindObjectOfType<UIGameOver>();
+		Assert.Equal("FAILED!", screen.m_EpisodeTitle.text);
 
-		Vector3 cameraAtCheckPoint = new Vector3(40f, 2f, -10f);
-		Game.Instance().MainCamera.transform.position = cameraAtCheckPoint;
-		Enter("CheckPoint");
-		Game.Instance().GameOver();
-		Game.Instance().Reset();
-		Engine.Run(5);
+		Tap(screen.m_retryButton);
 		Until(() => SceneManager.GetActiveScene().name == "Episode1" && Game.Instance() != null && Game.Instance().GameRunning, 900);
-
 		Game game = Game.Instance();
 		Assert.Equal(40f, game.Player.transform.position.x);
-		Assert.Equal(cameraAtCheckPoint, game.MainCamera.transform.position);
-		Assert.True(game.MainCamera.Locked);
+		Engine.Run(60);
+		Assert.Equal(40f + game.MainCamera.m_followOffset.x, game.MainCamera.transform.position.x, 1);
 	}
 }

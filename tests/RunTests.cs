@@ -47,12 +47,16 @@ public class RunTests : TestWorld
 	}
 
 	// The engine's part of frames at run pace: the runner's root motion (0.25 m a frame while he runs or crouches
-	// along a cover, none while he stands, struggles or lies dead) and a fleeing civilian's, towards its place beside
-	// its target.
+	// along a cover, none while he stands, struggles or lies dead), a fleeing civilian's, towards its place beside
+	// its target, and a chasing zombie's, ahead at its top speed in metres a second.
 	internal static void Pace(int frames)
 	{
 		for (int i = 0; i < frames; i++)
 		{
+			foreach (Controller_Enemy zombie in Object.FindObjectsOfType<Controller_Enemy>().Where(z => z.State is EnemyState_Chase))
+			{
+				zombie.transform.position += zombie.transform.forward * zombie.MaxSpeed / 30f;
+			}
 			foreach (Controller_NPC civilian in Object.FindObjectsOfType<Controller_NPC>().Where(n => n.State is NPCState_Flee && n.m_fleeTarget != null))
 			{
 				Vector3 place = civilian.m_fleeTarget.position + civilian.m_offsetFromPlayer - civilian.transform.position;

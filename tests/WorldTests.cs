@@ -152,7 +152,9 @@ public class WorldTests : TestWorld
 	// by their root motion) goes on through a street, a farm and a woods piece, meeting each set piece on its own: the
 	// farm's animals are alive and its truck waits when the run starts, a shot at the street's crate breaks it alone,
 	// the car that the runner set driving crashes at its crash trigger once shot, a waiting civilian holds him only once
-	// it has woken, and the runner, who wins every struggle, runs 200 m.
+	// it has woken, the footsteps go back to dirt on a street or farm after the woods, and the runner, who wins every
+	// struggle, runs 200 m. Then the player stops tapping: the runner is grabbed and dies, and the game over pays and
+	// counts the run.
 	[Fact]
 	public void ASurvivalRunGoesOnThroughAStreetAFarmAndAWoodsPieceAndMeetsEachSetPieceOnItsOwn()
 	{
@@ -165,9 +167,10 @@ public class WorldTests : TestWorld
 		Assert.All(Object.FindObjectsOfType<Controller_TruckChapter4>(), truck => Assert.False(truck.m_animator.GetBool("Fast") || truck.m_animator.GetBool("Railroad Bump")));
 		Controller_Runner runner = game.Player;
 		HashSet<string> passed = new HashSet<string>();
-		bool crateShot = false, carCrashed = false;
+		bool crateShot = false, carCrashed = false, woods = false, dirtAgain = false;
+		int cash = GameData.Instance.SoftCurrency;
 
-		for (int i = 0; i < 1500 && game.DistanceTraveled < 200f; i++)
+		for (int i = 0; i < 1500 && (game.DistanceTraveled < 200f || !dirtAgain); i++)
 		{
 			RunTests.Pace(1);
 			Controller_Enemy holding = Object.FindObjectsOfType<Controller_Enemy>().FirstOrDefault(z => z.State is EnemyState_Struggle);
@@ -181,6 +184,11 @@ public class WorldTests : TestWorld
 				Assert.Contains(Pieces("CivilianWaiting"), p => p.GetComponentInChildren<Controller_NPC>().m_fleeTarget == runner.transform);
 			}
 			passed.UnionWith(Object.FindObjectsOfType<EnvironmentChunk>().Where(c => runner.Position.x - c.transform.position.x is >= 0f and < 40f).Select(c => c.name));
+			// Past a chunk's footsteps trigger, the footsteps of its ground.
+			string chunk = Object.FindObjectsOfType<EnvironmentChunk>().Where(c => runner.Position.x - c.transform.position.x is >= 1.5f and < 40f).Select(c => c.name).FirstOrDefault();
+			string steps = runner.transform.Cast<Transform>().Select(t => t.name).Single(n => n.StartsWith("Footsteps"));
+			woods |= chunk == "Chunk_Woods(Clone)" && steps == "Footsteps_Wood(Clone)";
+			dirtAgain |= woods && chunk is "Chunk_Street(Clone)" or "Chunk_Farm(Clone)" && steps == "Footsteps_Dirt(Clone)";
 
 			GameObject crate = crateShot ? null : Pieces("Crate").FirstOrDefault(c => c.transform.position.x - runner.Position.x is > 3f and < 8f);
 			if (crate != null)
@@ -215,22 +223,34 @@ public class WorldTests : TestWorld
 		Assert.True(game.GameRunning);
 		Assert.True(crateShot && carCrashed);
 		Assert.Subset(passed, new HashSet<string> { "Chunk_Street(Clone)", "Chunk_Farm(Clone)", "Chunk_Woods(Clone)" });
+		Assert.True(dirtAgain);
+
+		for (int i = 0; i < 600 && !runner.IsDead; i++)
+		{
+			RunTests.Pace(1);
+		}
+		Engine.Run(5);
+		Assert.True(runner.IsDead);
+		Assert.Equal(game.InterfaceManager.m_screenList.m_gameOverScreenPath, game.InterfaceManager.CurrentPath);
+		Assert.True(GameData.Instance.SoftCurrency > cash);
+		Assert.Equal(1, GameData.Instance.PlayerData.Plays);
+		Assert.Equal((int)game.DistanceTraveled, GameData.Instance.LongestDistance);
 	}
 
 	[Fact]
 	public void ACivilianFromItsSpawnPointFollowsTheRunnerAndAShotAtTheZombieHoldingItRescuesItForTheQuestAndExperience()
 	{
 		Game game = Run();
-		GameObject spot = Reach("CivilianSpawn", 5f);
-		Touch(spot.transform.Find("SpawnTrigger"), game.Player);
+		Transform spot = Reach("CivilianSpawn", 5f).transform.Find("SpawnPoint");
+		Touch(spot.parent.Find("SpawnTrigger"), game.Player);
 		Engine.Run(2);
-		Controller_NPC civilian = Object.FindObjectsOfType<Controller_NPC>().Single(n => !n.Driving && n.transform.position == spot.transform.position);
-		Touch(spot.transform.Find("OffsetTrigger"), civilian);
+		Controller_NPC civilian = Object.FindObjectsOfType<Controller_NPC>().Single(n => !n.Driving && n.transform.position == spot.position);
+		Touch(spot.parent.Find("OffsetTrigger"), civilian);
 		Engine.Run(2);
-		Assert.Equal(spot.transform.position, civilian.transform.position);
+		Assert.Equal(spot.position, civilian.transform.position);
 		Assert.IsType<NPCState_Flee>(civilian.State);
 		Assert.Equal(game.Player.transform, civilian.m_fleeTarget);
-		Assert.Equal(new Vector3(1.5f, 0f, 0f), civilian.m_offsetFromPlayer);
+		Assert.Equal(new Vector3(-1.5f, 0f, 0f), civilian.m_offsetFromPlayer);
 		Assert.Equal(1f, civilian.Speed);
 
 		Controller_Enemy zombie = Zombie(civilian.transform.position + new Vector3(3f, 0f, 0f));
@@ -381,17 +401,16 @@ public class WorldTests : TestWorld
 	}
 
 	[Fact]
-	public void ACivilianWaitingForHelpHoldsTheRunnerShootsTheZombieNearItAndLetsTheRunnerGoOnceItIsClose()
+	public void ACivilianWaitingForHelpHoldsTheRunnerAndLetsHimGoOnceItIsCloseAndOneArmedByALevelShootsTheZombieNearIt()
 	{
 		Game game = Run();
 		Controller_Runner runner = game.Player;
 		GameObject piece = Reach("CivilianWaiting", 12f);
 		Controller_NPC civilian = piece.GetComponentInChildren<Controller_NPC>();
-		Controller_Enemy zombie = Zombie(piece.transform.position + new Vector3(11f, 0f, 0f));
 		RunTests.Advance(40);
-		Assert.True(zombie.IsDead);
 		Assert.IsType<NPCState_Idle>(civilian.State);
 		Assert.Null(civilian.m_fleeTarget);
+		Assert.Null(civilian.m_rangedWeapon);
 
 		RunTests.Advance(8);
 		Touch(piece.transform.Find("WaitTrigger"), runner);
@@ -405,6 +424,15 @@ public class WorldTests : TestWorld
 		Engine.Run(2);
 		Assert.False(runner.MoveOverride);
 		Assert.Equal(2, runner.Movement);
+
+		// A scripted level's armed civilian (its revolver and its hand for it set before its Start).
+		Controller_NPC armed = PlaceAhead("Props/CivilianWaiting").GetComponentInChildren<Controller_NPC>();
+		armed.m_shootsZombies = true;
+		armed.m_rangedWeaponDesc = Resources.Load<WeaponDesc>("Desc/Items/Weapons/NPCRevolver");
+		new GameObject("Weapons/NPCRevolver").transform.SetParent(armed.transform);
+		Controller_Enemy zombie = Zombie(armed.transform.position + new Vector3(5f, 0f, 0f));
+		Engine.Run(40);
+		Assert.True(zombie.IsDead);
 	}
 
 	[Fact]
