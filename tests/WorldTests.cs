@@ -156,7 +156,7 @@ public class WorldTests : TestWorld
 	// struggle, runs 200 m. Then the player stops tapping: the runner is grabbed and dies, and the game over pays and
 	// counts the run.
 	[Fact]
-	public void ASurvivalRunGoesOnThroughAStreetAFarmAndAWoodsPieceAndMeetsEachSetPieceOnItsOwn()
+	public void ASurvivalRunGoesOnThroughAStreetAFarmAndAWoodsPieceMeetingEachSetPieceOnItsOwnAndIsLostOnceThePlayerStops()
 	{
 		TriggerContacts.Begin();
 		Boot();
