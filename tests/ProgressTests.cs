@@ -44,11 +44,6 @@ public class ProgressTests : TestWorld
 		Assert.True(Game.Instance().GameRunning);
 	}
 
-	static void Enter(string trigger)
-	{
-		WorldTests.Touch(GameObject.Find(trigger).transform, Game.Instance().Player);
-	}
-
 	[Fact]
 	public void GameEventsAdvanceTheQuestsAndTheMissionsScreenPaysAndReplacesTheDoneMission()
 	{

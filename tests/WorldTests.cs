@@ -183,9 +183,10 @@ public class WorldTests : TestWorld
 			{
 				Assert.Contains(Pieces("CivilianWaiting"), p => p.GetComponentInChildren<Controller_NPC>().m_fleeTarget == runner.transform);
 			}
-			passed.UnionWith(Object.FindObjectsOfType<EnvironmentChunk>().Where(c => runner.Position.x - c.transform.position.x is >= 0f and < 40f).Select(c => c.name));
+			EnvironmentChunk[] chunks = Object.FindObjectsOfType<EnvironmentChunk>();
+			passed.UnionWith(chunks.Where(c => runner.Position.x - c.transform.position.x is >= 0f and < 40f).Select(c => c.name));
 			// Past a chunk's footsteps trigger, the footsteps of its ground.
-			string chunk = Object.FindObjectsOfType<EnvironmentChunk>().Where(c => runner.Position.x - c.transform.position.x is >= 1.5f and < 40f).Select(c => c.name).FirstOrDefault();
+			string chunk = chunks.Where(c => runner.Position.x - c.transform.position.x is >= 1.5f and < 40f).Select(c => c.name).FirstOrDefault();
 			string steps = runner.transform.Cast<Transform>().Select(t => t.name).Single(n => n.StartsWith("Footsteps"));
 			woods |= chunk == "Chunk_Woods(Clone)" && steps == "Footsteps_Wood(Clone)";
 			dirtAgain |= woods && chunk is "Chunk_Street(Clone)" or "Chunk_Farm(Clone)" && steps == "Footsteps_Dirt(Clone)";
