@@ -81,10 +81,14 @@ public class AdManagerSubsystem_WWW : AdManagerSubsystem
                 System.IO.FileStream stream = new System.IO.FileStream(videoFile, FileMode.Create);
                 stream.Write(www.bytes, 0, www.bytes.Length);
                 stream.Close();
-            }
 
-            // The path is recorded even when the download errored.
-            cachedURL = playVideoFile;
+                // The path is recorded only when the download succeeded.
+                cachedURL = playVideoFile;
+            }
+            else
+            {
+                Owner.NotifyCacheFailure();
+            }
         }
 
         Caching = false;
