@@ -17,13 +17,17 @@ public class AndoridBuddyInit : MonoBehaviour
 
 
     /// <summary>
-    /// Registers the permission result handler on every Awake; the handler is added again each time
-    /// a new instance wakes.
+    /// Registers the permission result handler on every Awake; any handler left by an earlier
+    /// instance is removed first so only one stays registered.
     /// </summary>
     private void Awake()
     {
         Debug.Log("INIT ANDROID BUDDY!!!!!!");
-        AndroidBuddy.OnAndroidPermissionCallback += (List<AndroidPermissionRequestResult> requestResult) =>
+        if (pn != null)
+        {
+            AndroidBuddy.OnAndroidPermissionCallback -= pn;
+        }
+        pn = (List<AndroidPermissionRequestResult> requestResult) =>
         {
             StringBuilder stringBuilder = new StringBuilder();
             stringBuilder.Append("Results for premission request:");
@@ -53,6 +57,7 @@ public class AndoridBuddyInit : MonoBehaviour
                 AndroidBuddy.Instance.GotoAppSettings();
             }
         };
+        AndroidBuddy.OnAndroidPermissionCallback += pn;
 
         // The permission prompt object is shown on Android and in the editors so the flow can be
         // tested there; other platforms hide it.
