@@ -214,10 +214,10 @@ public class AnimOverrideManager : MonoBehaviour
                 }
 
                 // Restore our info
-                for ( int layerIndex = 0; layerIndex < m_animator.layerCount; ++layerIndex )
+                for ( int layerIndex = 0; layerIndex < m_animator.layerCount && layerIndex < stateInfo.Length; ++layerIndex )
                 {
-                    // Resumes each layer at its saved normalized time; this assumes the new
-                    // controller has at least as many layers as the old one.
+                    // Resumes each layer at its saved normalized time; layers the old controller
+                    // did not have are left in their default state.
                     m_animator.Play( stateInfo[ layerIndex ].fullPathHash, layerIndex, stateInfo[ layerIndex ].normalizedTime );
                 }
             }
