@@ -287,6 +287,7 @@ public class BodyPartManager : MonoBehaviour
             if (randomChoice < 0.5f)
             {
                 TurnOffPartVisual(m_armRightBone);
+                m_bodyPartsLost.Add(BodyPartType.armRight);
                 // Only the first socket in each list is used, so each list needs at least one
                 // entry.
                 PlayBloodParticles(m_bloodDrainPrefab, m_armRightLowerPrefabSockets[0].transform);
@@ -294,6 +295,7 @@ public class BodyPartManager : MonoBehaviour
             else
             {
                 TurnOffPartVisual(m_armLeftBone);
+                m_bodyPartsLost.Add(BodyPartType.armLeft);
                 PlayBloodParticles(m_bloodDrainPrefab, m_armLeftLowerPrefabSockets[0].transform);
             }
             return true;
@@ -343,6 +345,14 @@ public class BodyPartManager : MonoBehaviour
 
     public void BreakOffHeadWhole(Vector3 direction, float magnitude)
     {
+        if (m_bodyPartsLost.Contains(BodyPartType.headWhole) || m_bodyPartsLost.Contains(BodyPartType.head3))
+        {
+            return;
+        }
+        m_bodyPartsLost.Add(BodyPartType.headWhole);
+        m_bodyPartsLost.Add(BodyPartType.head1);
+        m_bodyPartsLost.Add(BodyPartType.head2);
+        m_bodyPartsLost.Add(BodyPartType.head3);
         // Active headwear and guaranteed parts are moved onto the spawned head so they fly off
         // with it.
         GameObject wholeHead = SingletonMonoBehaviour<ObjectPool>.Instance.Spawn(m_bodyPartPaths[BodyPartType.headWhole], m_headSocket.position, m_headSocket.rotation);
@@ -438,8 +448,8 @@ public class BodyPartManager : MonoBehaviour
 
     private GameObject SpawnPart(string prefabPath, GameObject location, Vector3 direction, float magnitude)
     {
-        // Uses the socket's local rotation as the spawn rotation.
-        GameObject spawn = SingletonMonoBehaviour<ObjectPool>.Instance.Spawn(prefabPath, location.transform.position, location.transform.localRotation);
+        // Uses the socket's world rotation as the spawn rotation.
+        GameObject spawn = SingletonMonoBehaviour<ObjectPool>.Instance.Spawn(prefabPath, location.transform.position, location.transform.rotation);
         if (spawn != null)
         {
             BeginBreak(spawn, direction, magnitude);
