@@ -164,9 +164,8 @@ public class Bow : WeaponRangedBehaviour, IDeferrable
 
         this.modifiedRange = m_RangedWeapon.Attributes.Range;
 
-        // This casts Owner to Controller_Runner whenever Owner is a player, so any other player
-        // type would throw here; the earlier null check on Owner does not cover this line either.
-        if (Owner.IsPlayer && !(Owner as Controller_Runner).m_lockPositionZ)
+        // Only a runner player without a locked Z position gets the extra range.
+        if (Owner != null && Owner.IsPlayer && Owner is Controller_Runner && !(Owner as Controller_Runner).m_lockPositionZ)
         {
             modifiedRange += 2;
         }
