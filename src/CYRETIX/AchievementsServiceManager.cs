@@ -272,9 +272,9 @@ namespace CYRETIX
         // Reports achievement progress to the attached Online Service
         public void ReportProgress(Achievement achievement)
         {
-            // With no matching service this dereferences null. Reports made before sign-in
+            // With no matching service the report is skipped. Reports made before sign-in
             // finishes are dropped, not queued.
-            if (CurrentOnlineService.IsAuthenticated)
+            if (CurrentOnlineService != null && CurrentOnlineService.IsAuthenticated)
             {
                 CurrentOnlineService.ReportAchievement(achievement);
             }
@@ -283,7 +283,7 @@ namespace CYRETIX
         // Reports score to the attached Online Service
         public void ReportScore(Leaderboard leaderboard)
         {
-            if (CurrentOnlineService.IsAuthenticated)
+            if (CurrentOnlineService != null && CurrentOnlineService.IsAuthenticated)
             {
                 CurrentOnlineService.ReportScore(leaderboard);
             }
