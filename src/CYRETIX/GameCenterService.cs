@@ -211,13 +211,13 @@ namespace CYRETIX
                 List<Leaderboard.LeaderboardEntry> entries = new List<Leaderboard.LeaderboardEntry>();
                 foreach (IScore score in scores)
                 {
-                    // Only scores whose leaderboardID differs from the local user's are kept. With
+                    // Only scores whose leaderboardID matches the local user's are kept. With
                     // no local score, leaderboardId stays empty and everything is kept.
-                    if (score.leaderboardID != leaderboardId)
+                    if (string.IsNullOrEmpty(leaderboardId) || score.leaderboardID == leaderboardId)
                     {
                         Leaderboard.LeaderboardEntry entry = new Leaderboard.LeaderboardEntry();
-                        // Name is filled from leaderboardID, not from a user name.
-                        entry.Name = score.leaderboardID;
+                        // Name is filled from the player's userID.
+                        entry.Name = score.userID;
                         entry.Score = score.value;
                         entry.Rank = score.rank;
                         entries.Add(entry);

@@ -39,6 +39,7 @@ namespace UnityEngine.SocialPlatforms
 	public interface IScore
 	{
 		string leaderboardID { get; set; }
+		string userID { get; }
 		long value { get; set; }
 		int rank { get; }
 	}
