@@ -72,8 +72,10 @@ public class CommandSequence : ScriptableObject
         if (Current != null)
         {
             Current.EndCommand();
+            Current = null;
         }
 
+        IsComplete = true;
         Subject = null;
     }
 
