@@ -146,7 +146,16 @@ public class Controller_Crow : FSM.MachineMonoBehaviour<Controller_Crow, CrowSta
 	{
 		if( m_enviroPrefab != null )
 		{
+			m_enviroPrefab.ResetEvent -= Reset;
 			m_enviroPrefab.ResetEvent += Reset;
+		}
+	}
+
+	private void OnDestroy()
+	{
+		if( m_enviroPrefab != null )
+		{
+			m_enviroPrefab.ResetEvent -= Reset;
 		}
 	}
 
