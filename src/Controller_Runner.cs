@@ -1596,7 +1596,7 @@ public class Controller_Runner : MachineMonoBehaviour<Controller_Runner, PlayerS
 					return false;
 				}
 				
-				if (PrimaryWeapon.CanUse() || SecondaryWeapon.CanUse())
+				if ((PrimaryWeapon != null && PrimaryWeapon.CanUse()) || (SecondaryWeapon != null && SecondaryWeapon.CanUse()))
 				{
 					SwitchRangedWeapon();
 					return false;
@@ -2217,14 +2217,17 @@ public class Controller_Runner : MachineMonoBehaviour<Controller_Runner, PlayerS
 				
 				SingletonMonoBehaviour<GameEventManager>.Instance.SendGameEvent(GameEventType.IncreaseAmmo, itemPrimaryAmmo);
 
-				int reserveSecondaryAmmo = SecondaryWeapon.Attributes.MaxAmmo / 3;
-				
-				ItemAmountEvent itemSecondaryAmmo = new ItemAmountEvent();
-				itemSecondaryAmmo.Item = SecondaryWeapon;
-				itemSecondaryAmmo.Amount = reserveSecondaryAmmo;
-				itemSecondaryAmmo.Reserve = true;
-				
-				SingletonMonoBehaviour<GameEventManager>.Instance.SendGameEvent(GameEventType.IncreaseAmmo, itemSecondaryAmmo);
+				if (SecondaryWeapon != null)
+				{
+					int reserveSecondaryAmmo = SecondaryWeapon.Attributes.MaxAmmo / 3;
+					
+					ItemAmountEvent itemSecondaryAmmo = new ItemAmountEvent();
+					itemSecondaryAmmo.Item = SecondaryWeapon;
+					itemSecondaryAmmo.Amount = reserveSecondaryAmmo;
+					itemSecondaryAmmo.Reserve = true;
+					
+					SingletonMonoBehaviour<GameEventManager>.Instance.SendGameEvent(GameEventType.IncreaseAmmo, itemSecondaryAmmo);
+				}
 				break;
 			case GameEventType.UsedAdrenaline:
 				AddHP(5);
