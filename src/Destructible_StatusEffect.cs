@@ -70,7 +70,7 @@ public class Destructible_StatusEffect : Destructible
         if(otherestructibe_fire != null && 
             otherestructibe_fire.m_statusEffect == this.m_statusEffect && otherestructibe_fire.m_contagious)
         {
-            otherestructibe_fire.OnCatchEffect(Object.gameObject);
+            otherestructibe_fire.OnCatchEffect(gameObject);
         }
 
         IActor actor = Object.GetComponentInParent<IActor>();
