@@ -61,7 +61,7 @@ public class DrawCommand : Command
 
 	void Draw()
 	{
-		if(!hasDrawn && Player != null)
+		if(!hasDrawn && Player != null && Weapon != null)
 		{
 			hasDrawn = true;
 
