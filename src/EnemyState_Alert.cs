@@ -53,7 +53,7 @@ public class EnemyState_Alert : EnemyState
 
     public override EnemyState Update(Controller_Enemy machine)
     {
-        if(m_machine.AwarenessManager.Target != null)
+        if(m_machine.AwarenessManager != null && m_machine.AwarenessManager.Target != null)
         {
             if (m_machine.IdleType != EIdleType.Sleep)   // No turning towards the player if the enemy is sleeping
             {
