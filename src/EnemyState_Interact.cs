@@ -27,6 +27,12 @@ public class EnemyState_Interact : EnemyState
         {
             // New parameters set while this state runs restart the animation and reattach the new
             // target to the enemy.
+            if(m_interactParameters.Target != null)
+            {
+                // give the previous target back to its original parent
+                m_interactParameters.Target.GameObject.transform.parent = m_originalTargetTransform;
+            }
+            m_originalTargetTransform = null;
             ActivateInteractParameters();
         }
 
@@ -73,8 +79,7 @@ public class EnemyState_Interact : EnemyState
             // save the original so we can restore it when we're done
             if(m_originalTargetTransform == null)
             {
-                // Only the first target's parent is recorded. After a parameter change, Stop
-                // restores that same parent onto the current target.
+                // The current target's parent is recorded, and Stop restores it onto that target.
                 m_originalTargetTransform = m_interactParameters.Target.GameObject.transform.parent;
             }
 
