@@ -44,6 +44,10 @@ public class GraphData
                     // Every linked node must be in Nodes; otherwise this lookup throws.
                     newNode.Parents.Add(mapping[parent]);
                 }
+                else
+                {
+                    newNode.Parents.Add(null);
+                }
             }
 
             foreach (var child in oldNode.Children)
@@ -51,6 +55,10 @@ public class GraphData
                 if (child != null)
                 {
                     newNode.Children.Add(mapping[child]);
+                }
+                else
+                {
+                    newNode.Children.Add(null);
                 }
             }
         }
