@@ -76,9 +76,9 @@ public class GrenadeLauncherII : WeaponRangedBehaviour
         float radius = ((float)m_RangedWeapon.Accuracy / 100) * 0.3f;
         modifiedRange = m_RangedWeapon.Attributes.Range;
 
-        // Owner is read here without a null check, unlike the start position above, and a player
-        // owner is cast to Controller_Runner directly.
-        if (Owner.IsPlayer && !(Owner as Controller_Runner).m_lockPositionZ)
+        // Owner is null checked here, like the start position above, and a player owner is only
+        // cast to Controller_Runner when it is one.
+        if (Owner != null && Owner.IsPlayer && Owner is Controller_Runner && !(Owner as Controller_Runner).m_lockPositionZ)
         {
             // A runner free to move in depth gets 2 extra units of reach, so a range of 10 becomes
             // 12.
