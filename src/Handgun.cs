@@ -91,7 +91,7 @@ public class Handgun : WeaponRangedBehaviour
 
         // Buff player Z-range
         // This buff is simulating z-range, which also makes it prone to hitting Z-range objects (car)
-        if (Owner.IsPlayer && (Owner as Controller_Runner).m_lockPositionZ == false)
+        if (Owner != null && Owner.IsPlayer && (Owner as Controller_Runner).m_lockPositionZ == false)
         {
             // Only a player not locked on Z gets the extra 2 units. An Accuracy 80 weapon with
             // Range 10 then casts 12.
