@@ -25,10 +25,10 @@ public class HandheldMoviePlayer : MonoBehaviour
         Controls = FullScreenMovieControlMode.CancelOnInput;
 
         // Add .mp4 if necessary
-        if (!Path.ToLower().EndsWith(".mp4"))
+        if (!System.IO.Path.HasExtension(Path))
         {
-            // A Path with no extension such as "intro" becomes "intro.mp4"; the test ignores case,
-            // so "Intro.MP4" stays as is.
+            // A Path with no extension such as "intro" becomes "intro.mp4"; one that names its
+            // extension, such as "Intro.MP4" or "intro.mov", stays as is.
             Path += ".mp4";
         }
         if (PlayerPrefs.GetInt("Movie" + Path, 0) == 1)
