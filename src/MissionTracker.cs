@@ -927,10 +927,11 @@ public class MissionTracker : SingletonMonoBehaviour<MissionTracker>
 		List<Item> listSkins;
 		switch (quest.QuestSubType)
 		{
-			// Progress is added for every paid skin each time the screen opens, on top of what was
-			// saved before, so repeat visits keep raising it.
+			// Progress is recounted from the paid skins owned each time the screen opens, replacing
+			// what was saved before.
 			case EMissionQuestSubType.Skin:
 			listSkins = new List<Item>();
+			save.Progress = 0;
 			inventory.InqItemsForSlot(EEquipmentSlot.Skin, ref listSkins);
 			
 			foreach (Item skin in listSkins)
