@@ -85,6 +85,8 @@ public class MusicPlayer : MonoBehaviour
 				
 			case MusicPlayer.ELoopingMode.Repeat:
 				MusicSource.loop = false;
+				if(IsInvoking("Looper"))
+					CancelInvoke("Looper");
 				// Fires 0.1 s before the clip ends, counted from the current play position; Repeat
 				// and RepeatEnding schedule identically here.
 				Invoke("Looper", MusicClip.length - 0.1f - MusicSource.time);
@@ -92,6 +94,8 @@ public class MusicPlayer : MonoBehaviour
 
 			case MusicPlayer.ELoopingMode.RepeatEnding:
 				MusicSource.loop = false;
+				if(IsInvoking("Looper"))
+					CancelInvoke("Looper");
 				Invoke("Looper", MusicClip.length - MusicSource.time - 0.1f);
 				break;
 			}
@@ -161,8 +165,8 @@ public class MusicPlayer : MonoBehaviour
 			Invoke("Looper", MusicClip.length - 0.1f);
 			break;
 		case MusicPlayer.ELoopingMode.RepeatEnding:
-			// RepeatEnding starts at LoopingMidTime on every play, including the first.
-			MusicSource.time = LoopingMidTime;
+			// RepeatEnding starts at 0 on the first play and at LoopingMidTime on each repeat.
+			MusicSource.time = MusicSource.isPlaying ? LoopingMidTime : 0;
 			Invoke("Looper", MusicClip.length - MusicSource.time - 0.1f);
 			break;
 		}
