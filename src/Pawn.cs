@@ -155,10 +155,10 @@ public class Pawn : MonoBehaviour, IActor, ICharacter
     public virtual bool IsInvulnerable { get { return m_isInvulnerable; } }
 
     /// <summary>
-    /// Based on Health, not HitPoints. Damage from TakeDamage lowers only HitPoints, which is what
-    /// moves the FSM to the dead state.
+    /// True when either Health or HitPoints is used up. Damage from TakeDamage lowers only
+    /// HitPoints, which is what moves the FSM to the dead state.
     /// </summary>
-    public bool HasNoHealth { get { return Health <= 0.0f; } }
+    public bool HasNoHealth { get { return Health <= 0.0f || m_hitPoints <= 0; } }
     public bool IsDead { get { return HasNoHealth; } }
 
     public float Radius
@@ -253,9 +253,9 @@ public class Pawn : MonoBehaviour, IActor, ICharacter
     public float BiteDuration { get { return 0.0f; } }
 
     /// <summary>
-    /// Compares exact runtime types, so subclasses of PlayerState_Idle do not count as idle.
+    /// True while the pawn is in the FSM's default state.
     /// </summary>
-    public bool Idle { get { return State.GetType() == typeof(PlayerState_Idle); } }
+    public bool Idle { get { return State == PawnFSM.StateDefault; } }
 
     private bool m_moveOverride = false;
     public bool MoveOverride { get { return m_moveOverride; } }
@@ -263,7 +263,7 @@ public class Pawn : MonoBehaviour, IActor, ICharacter
     private EPlayerMovement m_moveOverrideType = EPlayerMovement.Walk;
     public EPlayerMovement MoveOverrideType { get { return m_moveOverrideType; } }
 
-    public bool Struggling { get { return State.GetType() == typeof(PlayerState_Struggle); } }
+    public bool Struggling { get { return State == PawnFSM.StateStruggle; } }
 
     public int TotalAmmo { get { return m_currentWeapon == null ? 0 : m_currentWeapon.ReserveAmmo; } }
 
@@ -486,7 +486,7 @@ public class Pawn : MonoBehaviour, IActor, ICharacter
 
     void OnAnimatorMove()
     {
-        if (m_animator != null)
+        if (m_animator != null && Time.deltaTime > 0.0f)
         {
             // Converts this frame's root-motion displacement into a velocity, e.g. 0.05 units over
             // 0.02 s is 2.5 units per second.

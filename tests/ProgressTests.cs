@@ -269,6 +269,7 @@ public class ProgressTests : TestWorld
 		WorldTests.Shoot(gunman.gameObject);
 		Until(() => gunman.State == PawnFSM.StateDead, 30);
 		Assert.Equal(PawnFSM.StateDead, gunman.State);
+		Assert.True(gunman.IsDead);
 
 		Until(() => UI.CurrentPath == UI.m_screenList.m_levelSelectScreenPath, 900, () =>
 		{
