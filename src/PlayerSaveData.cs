@@ -249,14 +249,14 @@ public class PlayerSaveData : SaveData
 		}
 		Plays = Unserialize(info, "Plays", Plays);
 		Kills = Unserialize(info, "Kills", Kills);
+		Headshots = Unserialize(info, "Headshots", Headshots);
 		Rescues = Unserialize(info, "Rescues", Rescues);
 		PrimaryKills = Unserialize(info, "PrimaryKills", PrimaryKills);
 		SpecialKills = Unserialize(info, "SpecialKills", SpecialKills);
 		MeleeKills = Unserialize(info, "MeleeKills", MeleeKills);
 		NPCKills = Unserialize(info, "NPCKills", NPCKills);
 		TotalDistance = Unserialize(info, "TotalDistance", TotalDistance);
-		// Defaults to 0 rather than the current value, unlike the other stats; Headshots is never
-		// read or written here.
+		// Defaults to 0 rather than the current value, unlike the other stats.
 		LongestDistance = Unserialize(info, "LongestDistance", 0);
 		CharacterPlays = UnserializeDict<string, int>("CharacterPlays", info);
 		WeaponKills = UnserializeDict<string, int>("WeaponKills", info);
@@ -312,6 +312,7 @@ public class PlayerSaveData : SaveData
 		Serialize(info, "StoredCheckHash", SoftCurrency.ToString().GetHashCode().ToString());
 		Serialize(info, "Plays", Plays);
 		Serialize(info, "Kills", Kills);
+		Serialize(info, "Headshots", Headshots);
 		Serialize(info, "Rescues", Rescues);
 		Serialize(info, "PrimaryKills", PrimaryKills);
 		Serialize(info, "SpecialKills", SpecialKills);

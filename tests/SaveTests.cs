@@ -12,6 +12,7 @@ public class SaveTests : TestWorld
 		data.SoftCurrency = 1234;
 		data.PlayerLevel = 7;
 		data.Kills = 42;
+		data.Headshots = 5;
 		data.SelectedCharacter = "Runner";
 		data.CharacterPlays["Runner"] = 3;
 		SaveData.SaveToFile(data);
@@ -23,6 +24,7 @@ public class SaveTests : TestWorld
 		Assert.Equal(1234, read.SoftCurrency);
 		Assert.Equal(7, read.PlayerLevel);
 		Assert.Equal(42, read.Kills);
+		Assert.Equal(5, read.Headshots);
 		Assert.Equal("Runner", read.SelectedCharacter);
 		Assert.Equal(3, read.CharacterPlays["Runner"]);
 	}
