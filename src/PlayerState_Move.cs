@@ -68,7 +68,7 @@ public class PlayerState_Move : PlayerState
         if (m_machine.CurrentSequence == null)
         {
             // Judge turn-around-sprint and long-term-sprint when we are walking around with a primary weapon
-            if (!m_machine.MoveOverride && m_machine.CurrentWeapon.EquipmentSlot == EEquipmentSlot.PrimaryWeapon)
+            if (!m_machine.MoveOverride && m_machine.CurrentWeapon != null && m_machine.CurrentWeapon.EquipmentSlot == EEquipmentSlot.PrimaryWeapon)
             {
                 float currentTime = Time.time;
                 float diffLastInputTime = currentTime - Game.Instance().InputManager.LastInputTime;
