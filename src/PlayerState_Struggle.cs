@@ -319,7 +319,7 @@ public class PlayerState_Struggle : PlayerState
             {
                 if (m_machine.StruggleManager.Struggling)
                 {
-                    int criticalChance = m_machine.MeleeWeapon.Critical;
+                    int criticalChance = m_machine.MeleeWeapon != null ? m_machine.MeleeWeapon.Critical : -1;
                     // Roll 0..99 with <=, so Critical 0 still crits on a roll of 0 and Critical 99
                     // or more always crits.
                     int roll = UnityEngine.Random.Range(0, 100);
