@@ -63,9 +63,9 @@ public class Rifle : WeaponRangedBehaviour
         float maxSpreadRadius = (m_RangedWeapon.Accuracy/100.0f) * 0.3f;
 
         modifiedRange = m_RangedWeapon.Attributes.Range;
-        // Assumes a player owner is a Controller_Runner; Owner is dereferenced here even though
-        // the line above allows it to be null.
-        if (Owner.IsPlayer && !(Owner as Controller_Runner).m_lockPositionZ)
+        // The range bonus applies only to a player owner that is a Controller_Runner; a missing
+        // owner gets no bonus.
+        if (Owner != null && Owner.IsPlayer && Owner is Controller_Runner && !(Owner as Controller_Runner).m_lockPositionZ)
            modifiedRange += 2;
 
         DrawDebug(startPosition, normDir, maxSpreadRadius, Color.red);
