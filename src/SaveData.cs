@@ -239,6 +239,7 @@ public class SaveData : ISerializable, IDeserializationCallback {
 			stream.Close();
 			
 			data = new T();
+			data.InitSave();
 
 			SaveToFile(data, filePath);
 		}
