@@ -73,7 +73,7 @@ public class TossItemCommand : AccessoryCommand
     {
         // The animation events are only hooked when a throw starts, so an early release or the
         // timeout must subscribe them first.
-        if (Player != null && m_tossedItem != null && m_tossed == false)
+        if (Player != null && m_tossedItem != null && m_tossed == false && m_startedToss == false)
         {
             Game.Instance().AnimEventManager.TossGrenade += HandleEvent_TossGrenade;
             Game.Instance().AnimEventManager.TossGrenadeComplete += HandleEvent_TossGrenadeComplete;
@@ -81,6 +81,7 @@ public class TossItemCommand : AccessoryCommand
             Player.Animator.SetTrigger(PlayerAnimParameters.USE_ACCESSORY_THROW);
             Player.SetAnimOverride(m_tossedItem.AnimationOverride);
             m_tossedItem.Enable();
+            m_startedToss = true;
         }
     }
 

@@ -319,6 +319,14 @@ public class WorldTests : TestWorld
 		Assert.Equal(2, grenade.Quantity);
 		Engine.Run(60);
 		Assert.Null(Blast());
+
+		// A tap just before the three seconds to aim run out still throws one grenade.
+		PressAccessory();
+		Engine.Run(85);
+		TapAt(zombie.transform.position);
+		Engine.Run(10);
+		Game.Instance().AnimEventManager.OnAnimEvent_TossGrenade(null);
+		Assert.Single(Object.FindObjectsOfType<TossedItemBehavior>());
 	}
 
 	[Theory]
