@@ -110,8 +110,10 @@ public class UIGameOver2 : MonoBehaviour
 		// need to compute again because of monetary shuffling
 		int workingAmount = GameData.Instance.SoftCurrency;
 		Game.Instance().Player.PrimaryWeapon.GiveAmmo(ActualReloadCost(Game.Instance().Player.PrimaryWeapon, ref workingAmount));
-		Game.Instance().Player.SecondaryWeapon.GiveAmmo(ActualReloadCost(Game.Instance().Player.SecondaryWeapon, ref workingAmount));
-		Game.Instance().Player.CurrentAccessory.Quantity += ActualReloadCost(Game.Instance().Player.CurrentAccessory, ref workingAmount);
+		if(Game.Instance().Player.SecondaryWeapon != null)
+			Game.Instance().Player.SecondaryWeapon.GiveAmmo(ActualReloadCost(Game.Instance().Player.SecondaryWeapon, ref workingAmount));
+		if(Game.Instance().Player.CurrentAccessory != null)
+			Game.Instance().Player.CurrentAccessory.Quantity += ActualReloadCost(Game.Instance().Player.CurrentAccessory, ref workingAmount);
 		// diff is the positive total spent, and cash is reduced by it.
 		int diff = -(workingAmount - GameData.Instance.SoftCurrency);
 		Game.Instance().SendResourceSpentEvent(diff, "coin", "ammo", "reload_and_run");
