@@ -82,7 +82,7 @@ public class UILoadingScreen : MonoBehaviour
 		
 		yield return Resources.UnloadUnusedAssets();
 
-		yield return new WaitForSeconds(0.25f);
+		yield return new WaitForSecondsRealtime(0.25f);
 
 		{
 			// Loading an intermediate scene and unloading assets frees the old level before the
@@ -90,11 +90,11 @@ public class UILoadingScreen : MonoBehaviour
 			SceneManager.LoadScene("Loading");
 		}
 
-		yield return new WaitForSeconds(0.25f);
+		yield return new WaitForSecondsRealtime(0.25f);
 
 		yield return Resources.UnloadUnusedAssets();
 		
-		yield return new WaitForSeconds(1.0f);
+		yield return new WaitForSecondsRealtime(1.0f);
 
 		if (Application.CanStreamedLevelBeLoaded(levelToLevel))
 		{
