@@ -56,7 +56,7 @@ public class UIPanel_Ammunition : Rust.UI.UIPanel
 			SingletonMonoBehaviour<GameEventManager>.Instance.BroadcastGameEvent -= HandleEvents;
 		}
 
-		if (Game.Instance() != null)
+		if (Game.Instance() != null && Game.Instance().InterfaceManager != null)
 			Game.Instance().InterfaceManager.WeaponChanged -= OnWeaponChanged;
 	}
 
