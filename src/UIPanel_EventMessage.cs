@@ -102,10 +102,14 @@ public class UIPanel_EventMessage : UIPanel {
 	/// check would no longer match.
 	/// </summary>
 	protected override void OnTransitionComplete(){
-		if ( m_currentState == State.TransitioningOut ){
+		bool wasOut = m_currentState == State.TransitioningOut;
+		if ( wasOut && !m_basicMessage ){
 			Cleanup();
 		}
 		base.OnTransitionComplete();
+		if ( wasOut && m_basicMessage ){
+			Unhide();
+		}
 	}
 
 	/// <summary>
