@@ -100,6 +100,7 @@ public class UISeason : MonoBehaviour {
 		// The stored index is clamped because the season may now have fewer episodes than when it
 		// was saved.
 		int stored = Mathf.Clamp( PlayerPrefs.GetInt( Season.SeasonNameLoc + "Episode", 0 ), 0, Season.Episodes.Length - 1 );
+		CurrentEpisode = -1;
 		SelectEpisode( stored );
 		
 		// get post battle rewards if we're waiting for them
