@@ -447,6 +447,14 @@ public class UISurvivalItemInfo : MonoBehaviour
                         if (MessageReciever != null)
                         {
                             MessageReciever.SendMessage("OnBuyItem", Item);
+                            if (Results != null)
+                            {
+                                int boughtIdx = Results.FindIndex(i => Item.Desc.DescID == i.Desc.DescID);
+                                if (boughtIdx != -1)
+                                {
+                                    Results[boughtIdx] = Item;
+                                }
+                            }
                             NextItem(0);
                         }
 
