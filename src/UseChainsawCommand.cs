@@ -111,7 +111,10 @@ public class UseChainsawCommand : UseItemCommand
         Behavior.transform.localPosition = Vector3.zero;
         Behavior.transform.localRotation = Quaternion.identity;
 
-        Player.CurrentWeapon.WeaponBehaviour.gameObject.SetActive(false);
+        if (Player.CurrentWeapon != null)
+        {
+            Player.CurrentWeapon.WeaponBehaviour.gameObject.SetActive(false);
+        }
 
         Player.SetAnimOverride(CustomType.ToString());
         // Updating the animator at once applies the new override on this frame instead of the
@@ -245,9 +248,12 @@ public class UseChainsawCommand : UseItemCommand
 
             Player.SetAnimatorParameter<bool>(PlayerAnimParameters.POWERUP, false);
 
-            Player.CurrentWeapon.WeaponBehaviour.gameObject.SetActive(true);
+            if (Player.CurrentWeapon != null)
+            {
+                Player.CurrentWeapon.WeaponBehaviour.gameObject.SetActive(true);
 
-            Player.SetAnimOverride(Game.Instance().Player.CurrentWeapon.AnimOverride);
+                Player.SetAnimOverride(Game.Instance().Player.CurrentWeapon.AnimOverride);
+            }
             Player.ClearMovementOverride();
             Player.CustomInterrupt = true;
         }
