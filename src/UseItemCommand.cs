@@ -49,9 +49,9 @@ public class UseItemCommand : AccessoryCommand
                     accessory = Player.CurrentAccessory;
                 }
 
-                // A runner with no current accessory (or pickup) makes this line throw, since
-                // accessory is not null-checked.
-                PowerUpDesc = accessory.AccessoryDesc as PowerUpDesc;
+                // A runner with no current accessory (or pickup) leaves PowerUpDesc null and
+                // completes below.
+                PowerUpDesc = accessory != null ? accessory.AccessoryDesc as PowerUpDesc : null;
 
                 if(PowerUpDesc != null)
                 {
