@@ -4,6 +4,8 @@ using UnityEngine;
 public class WeaponMeleeBoost : Boost 
 {
 	WeaponMeleeBoostDesc desc;
+	[System.NonSerialized]
+	float appliedArmorBonus;
 
 	/// <summary>
 	/// Subscriptions depend on desc values read here, and EndBoost unsubscribes by the same tests,
@@ -54,15 +56,18 @@ public class WeaponMeleeBoost : Boost
 	void WeaponMeleeBoost_OnGameStarted ()
 	{
 		// Armor is clamped to 0..10 on start, e.g. 8 + 5 gives 10.
-		Game.Instance().Player.ArmorBonus = Mathf.Clamp(Game.Instance().Player.ArmorBonus + desc.ArmorBonus, 0.0f, 10.0f);
+		float armorBefore = Game.Instance().Player.ArmorBonus;
+		Game.Instance().Player.ArmorBonus = Mathf.Clamp(armorBefore + desc.ArmorBonus, 0.0f, 10.0f);
+		appliedArmorBonus = Game.Instance().Player.ArmorBonus - armorBefore;
 	}
 
 	/// <summary>
-	/// Subtracts the full bonus even if the clamp limited what was added, so 8 + 5 clamped to 10
-	/// ends at 5, not 8.
+	/// Subtracts only what the clamp let through on start, so 8 + 5 clamped to 10
+	/// ends at 8.
 	/// </summary>
 	void WeaponMeleeBoost_OnGameEndeded ()
 	{
-		Game.Instance().Player.ArmorBonus -= desc.ArmorBonus;
+		Game.Instance().Player.ArmorBonus -= appliedArmorBonus;
+		appliedArmorBonus = 0.0f;
 	}
 }
