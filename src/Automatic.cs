@@ -84,9 +84,8 @@ public class Automatic : WeaponRangedBehaviour
         float radius = m_RangedWeapon.Accuracy / 100.0f * 0.25f;
         modifiedRange = m_RangedWeapon.Attributes.Range;
 
-        // A player not locked in Z gets 2 more metres of range. Owner is used without a null check
-        // here, unlike the start point above.
-        if (Owner.IsPlayer && !(Owner as Controller_Runner).m_lockPositionZ)
+        // A player not locked in Z gets 2 more metres of range; a missing owner gets none.
+        if (Owner != null && Owner.IsPlayer && !(Owner as Controller_Runner).m_lockPositionZ)
         {
             modifiedRange += CLOSE_QUARTERS_RANGE;
         }

@@ -93,9 +93,8 @@ public class GrenadeLauncher : WeaponRangedBehaviour
         float radius = m_RangedWeapon.Accuracy / 100f * 0.25f;
 
         modifiedRange = m_RangedWeapon.Attributes.Range;
-        // A player who is not locked on Z gets 2 extra units of range. The cast is Owner-based, so
-        // Owner must be set here.
-        if (Owner.IsPlayer && !((Controller_Runner)Owner).m_lockPositionZ)
+        // A player who is not locked on Z gets 2 extra units of range; a missing owner gets none.
+        if (Owner != null && Owner.IsPlayer && !((Controller_Runner)Owner).m_lockPositionZ)
             modifiedRange += 2.0f;
 
         DrawDebug(start, direction, radius, Color.red);

@@ -79,7 +79,7 @@ public class Shotgun : WeaponRangedBehaviour
         float maxSpreadRadius = (m_RangedWeapon.Accuracy/100.0f) * 0.5f;
 
         modifiedRange = m_RangedWeapon.Attributes.Range;
-        if (Owner.IsPlayer && !(Owner as Controller_Runner).m_lockPositionZ)
+        if (Owner != null && Owner.IsPlayer && !(Owner as Controller_Runner).m_lockPositionZ)
             modifiedRange += 1;
         // Fan half-angle in degrees shrinks as accuracy rises: Accuracy 100 gives 0, Accuracy 50
         // gives 15.
