@@ -139,7 +139,7 @@ public class GrenadeLauncher : WeaponRangedBehaviour
 
         bool criticalRange = hitDist < critRange;
 
-        bool penetratingShot = false;
+        bool stopsBullet = false;
 
         DamageInfo damageInfo = GetDamageInfo();
 
@@ -156,7 +156,7 @@ public class GrenadeLauncher : WeaponRangedBehaviour
                 damageInfo.Victim = destructible.gameObject;
 
                 if (destructible.StopsBullet)
-                    penetratingShot = true;
+                    stopsBullet = true;
             }
 
             SingletonMonoBehaviour<GameEventManager>.Instance.SendGameEvent(GameEventType.DamageEvent, damageInfo);
@@ -322,9 +322,8 @@ public class GrenadeLauncher : WeaponRangedBehaviour
                 }
             }
 
-            // Any hit on a character reports as penetrating, which lets the caller continue
-            // through it.
-            penetratingShot = true;
+            // Any hit on a character stops the shot, so it counts toward the weapon's piercing.
+            stopsBullet = true;
             InflictDamage(damageInfo);
         }
 
@@ -345,7 +344,7 @@ public class GrenadeLauncher : WeaponRangedBehaviour
             SingletonMonoBehaviour<Rust.ObjectPooling.ObjectPool>.Instance.Spawn(m_groundFireVFXPath, fireplaceVFX, Quaternion.identity);
         }
 
-        return penetratingShot;
+        return stopsBullet;
     }
 
     protected override DamageInfo GetDamageInfo()
