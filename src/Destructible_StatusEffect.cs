@@ -66,11 +66,11 @@ public class Destructible_StatusEffect : Destructible
     /// </summary>
     public virtual void Hit(GameObject Object)
     {
-        Destructible_StatusEffect otherestructibe_fire = Object.GetComponent<Destructible_StatusEffect>();
-        if(otherestructibe_fire != null && 
-            otherestructibe_fire.m_statusEffect == this.m_statusEffect && otherestructibe_fire.m_contagious)
+        Destructible_StatusEffect otherDestructible = Object.GetComponent<Destructible_StatusEffect>();
+        if(otherDestructible != null && 
+            otherDestructible.m_statusEffect == this.m_statusEffect && otherDestructible.m_contagious)
         {
-            otherestructibe_fire.OnCatchEffect(gameObject);
+            otherDestructible.OnCatchEffect(gameObject);
         }
 
         IActor actor = Object.GetComponentInParent<IActor>();

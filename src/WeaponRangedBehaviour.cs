@@ -72,7 +72,7 @@ public abstract class WeaponRangedBehaviour : WeaponBehaviour
 	/// </summary>
 	protected virtual void ProcessHits(RaycastHit[] hits, ref List<GameObject> objectsHit)
 	{
-		List<RaycastHit> sortedHists = new List<RaycastHit>();
+		List<RaycastHit> sortedHits = new List<RaycastHit>();
 		List<IActor> headActors = new List<IActor>();
 		GameObject hitObject = null;
         for (int i = 0; i < hits.Length; ++i)
@@ -85,27 +85,27 @@ public abstract class WeaponRangedBehaviour : WeaponBehaviour
 				if( hitObject.tag == DESTRUCTABLE_TAG || hitObject.tag == HEAD_TAG || hitObject.tag == BODY_TAG || hitObject.tag == LEGS_TAG || hitObject.tag == ENEMY_TAG || hitObject.tag == NPC_TAG)
 				{
 					float dist = Vector3.Distance(hits[i].point, transform.position);
-					if (sortedHists.Count == 0)
+					if (sortedHits.Count == 0)
 					{
-						sortedHists.Add (hits[i]);
+						sortedHits.Add (hits[i]);
 					}
 					else
 					{
 						bool addedHit = false;
 						// Insertion sort by distance from this weapon: each hit goes before the
 						// first stored hit that is farther away. Ties keep arrival order.
-						for(int j = 0; j < (int)sortedHists.Count; j++)
+						for(int j = 0; j < (int)sortedHits.Count; j++)
 						{
-							float dist2 = Vector3.Distance(sortedHists[j].point, transform.position);
+							float dist2 = Vector3.Distance(sortedHits[j].point, transform.position);
 							if(dist < dist2)
 							{
-								sortedHists.Insert(j, hits[i]);
+								sortedHits.Insert(j, hits[i]);
 								addedHit = true;
 								break;
 							}
 						}
 						if(!addedHit)
-							sortedHists.Add (hits[i]);
+							sortedHits.Add (hits[i]);
 					}
 					// Actors whose head was struck are remembered so that their body and leg
 					// colliders are skipped below, and a headshot is not lost to a nearer body
@@ -119,13 +119,13 @@ public abstract class WeaponRangedBehaviour : WeaponBehaviour
 				}
 			}
         }
-		for(int k = 0; k < (int)sortedHists.Count; k++)
+		for(int k = 0; k < (int)sortedHits.Count; k++)
 		{
 			// objectsHit can already hold entries from the caller. With Piercing 0 the loop stops
 			// once one object is counted, and with Piercing 2 it stops after three.
 			if(objectsHit.Count > 0 && objectsHit.Count > m_RangedWeapon.Attributes.Piercing)
 				break;
-			hitObject = sortedHists[k].collider.gameObject;
+			hitObject = sortedHits[k].collider.gameObject;
 			if(hitObject != null)
 			{
 				IActor actor = hitObject.GetComponentInParent<IActor>();
@@ -140,7 +140,7 @@ public abstract class WeaponRangedBehaviour : WeaponBehaviour
 				{
 					// The object counts toward piercing only when Hit reports success. The base
 					// Hit always returns false, so subclasses must override it.
-					if(Hit(sortedHists[k]))
+					if(Hit(sortedHits[k]))
 						objectsHit.Add(hitObject);
 				}
 			}
