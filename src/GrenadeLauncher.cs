@@ -95,7 +95,7 @@ public class GrenadeLauncher : WeaponRangedBehaviour
         modifiedRange = m_RangedWeapon.Attributes.Range;
         // A player who is not locked on Z gets 2 extra units of range; a missing owner gets none.
         if (Owner != null && Owner.IsPlayer && !((Controller_Runner)Owner).m_lockPositionZ)
-            modifiedRange += 2.0f;
+            modifiedRange += CLOSE_QUARTERS_RANGE;
 
         DrawDebug(start, direction, radius, Color.red);
         RaycastHit[] hits = Physics.SphereCastAll(start, radius, direction, modifiedRange);

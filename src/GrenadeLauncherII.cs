@@ -82,7 +82,7 @@ public class GrenadeLauncherII : WeaponRangedBehaviour
         {
             // A runner free to move in depth gets 2 extra units of reach, so a range of 10 becomes
             // 12.
-            modifiedRange = modifiedRange + 2f;
+            modifiedRange = modifiedRange + CLOSE_QUARTERS_RANGE;
         }
 
         DrawDebug(start, dirNormalized, radius, Color.red);
