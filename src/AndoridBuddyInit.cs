@@ -13,7 +13,7 @@ public class AndoridBuddyInit : MonoBehaviour
 	private string packageName     = string.Empty;
 	private string googleAdvertisingId = "waiting...";
 	private string androidId           = string.Empty;
-    private static Action<List<AndroidPermissionRequestResult>> pn;
+    private static Action<List<AndroidPermissionRequestResult>> permissionCallback;
 
 
     /// <summary>
@@ -23,11 +23,11 @@ public class AndoridBuddyInit : MonoBehaviour
     private void Awake()
     {
         Debug.Log("INIT ANDROID BUDDY!!!!!!");
-        if (pn != null)
+        if (permissionCallback != null)
         {
-            AndroidBuddy.OnAndroidPermissionCallback -= pn;
+            AndroidBuddy.OnAndroidPermissionCallback -= permissionCallback;
         }
-        pn = (List<AndroidPermissionRequestResult> requestResult) =>
+        permissionCallback = (List<AndroidPermissionRequestResult> requestResult) =>
         {
             StringBuilder stringBuilder = new StringBuilder();
             stringBuilder.Append("Results for premission request:");
@@ -57,7 +57,7 @@ public class AndoridBuddyInit : MonoBehaviour
                 AndroidBuddy.Instance.GotoAppSettings();
             }
         };
-        AndroidBuddy.OnAndroidPermissionCallback += pn;
+        AndroidBuddy.OnAndroidPermissionCallback += permissionCallback;
 
         // The permission prompt object is shown on Android and in the editors so the flow can be
         // tested there; other platforms hide it.

@@ -69,7 +69,7 @@ public class GrenadeLauncher : WeaponRangedBehaviour
         SingletonMonoBehaviour<GameEventManager>.Instance.SendGameEvent(GameEventType.PlayerShot_Start, null);
         Game.Instance().Player.Animator.SetBool(PlayerAnimParameters.AUTOFIRE, true);
 
-        List<GameObject> m_ignoreList = new List<GameObject>();
+        List<GameObject> ignoreList = new List<GameObject>();
 
         Vector3 start;
 
@@ -101,14 +101,14 @@ public class GrenadeLauncher : WeaponRangedBehaviour
         RaycastHit[] hits = Physics.SphereCastAll(start, radius, direction, modifiedRange);
 
         // Prioritize anything we hit which is not an enemy.
-        ProcessHits(hits, ref m_ignoreList);
+        ProcessHits(hits, ref ignoreList);
 
         // Finally, we weren't able to hit anything except an enemy, which we can still shoot
         // through, so just hit the first one.
-        if (m_ignoreList.Count == 0 && hits.Length > 0)
+        if (ignoreList.Count == 0 && hits.Length > 0)
             Hit(hits[0]);
 
-        m_ignoreList.Clear();
+        ignoreList.Clear();
 
         SingletonMonoBehaviour<GameEventManager>.Instance.SendGameEvent(GameEventType.PlayerShot_End, null);
     }
