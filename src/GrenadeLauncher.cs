@@ -206,7 +206,7 @@ public class GrenadeLauncher : WeaponRangedBehaviour
             {
                 // Stopping power 2 or more always gives Critical. Below that, a hit closer than 2
                 // units has a 50% chance of Critical, otherwise it is a Headshot.
-                if ((int)m_RangedWeapon.Attributes.StoppingPower >= 2 || (hitDist < 2f && Random.value < 0.50f))
+                if (m_RangedWeapon.Attributes.StoppingPower >= 2 || (hitDist < 2f && Random.value < 0.50f))
                 {
                     damageInfo.DamageType = EEnemyDamageType.Critical;
                 }
@@ -220,8 +220,8 @@ public class GrenadeLauncher : WeaponRangedBehaviour
                 {
                     // Inside critical range, stopping power 3 or more always gives CriticalHeavy.
                     // At exactly 2, the chance equals the accuracy fraction.
-                    if ((int)m_RangedWeapon.Attributes.StoppingPower >= 3 ||
-                        ((int)m_RangedWeapon.Attributes.StoppingPower == 2 && Random.value < accModifier))
+                    if (m_RangedWeapon.Attributes.StoppingPower >= 3 ||
+                        (m_RangedWeapon.Attributes.StoppingPower == 2 && Random.value < accModifier))
                     {
                         damageInfo.DamageType = EEnemyDamageType.CriticalHeavy;
                     }
@@ -237,7 +237,7 @@ public class GrenadeLauncher : WeaponRangedBehaviour
                         if (damageInfo.DamageType == EEnemyDamageType.Critical) // downgraded from Critical to Heavy (long-range)
                         {
                             damageInfo.DamageType = EEnemyDamageType.Heavy;
-                            if ((int)m_RangedWeapon.Attributes.StoppingPower < 3)
+                            if (m_RangedWeapon.Attributes.StoppingPower < 3)
                             {
                                 damageInfo.Dismembered = false;
                             }
@@ -267,7 +267,7 @@ public class GrenadeLauncher : WeaponRangedBehaviour
             }
             else if (hit.collider.gameObject.tag == BODY_TAG)
             {
-                if ((int)m_RangedWeapon.Attributes.StoppingPower >= 3 &&
+                if (m_RangedWeapon.Attributes.StoppingPower >= 3 &&
                     criticalRange)
                 {
                     damageInfo.Dismembered = true;
@@ -275,7 +275,7 @@ public class GrenadeLauncher : WeaponRangedBehaviour
 
                 // The Heavy result on a body hit needs stopping power 3 or more, critical range
                 // and a 50% roll. Every other body hit splits evenly between Basic and BasicAlt.
-                if ((int)m_RangedWeapon.Attributes.StoppingPower >= 3 &&
+                if (m_RangedWeapon.Attributes.StoppingPower >= 3 &&
                     criticalRange &&
                     Random.value < 0.5f)
                 {
@@ -295,7 +295,7 @@ public class GrenadeLauncher : WeaponRangedBehaviour
             }
             else if (hit.collider.gameObject.tag == LEGS_TAG)
             {
-                if ((int)m_RangedWeapon.Attributes.StoppingPower >= 3 &&
+                if (m_RangedWeapon.Attributes.StoppingPower >= 3 &&
                     criticalRange)
                 {
                     damageInfo.Dismembered = true;

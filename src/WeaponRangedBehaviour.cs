@@ -94,7 +94,7 @@ public abstract class WeaponRangedBehaviour : WeaponBehaviour
 						bool addedHit = false;
 						// Insertion sort by distance from this weapon: each hit goes before the
 						// first stored hit that is farther away. Ties keep arrival order.
-						for(int j = 0; j < (int)sortedHits.Count; j++)
+						for(int j = 0; j < sortedHits.Count; j++)
 						{
 							float dist2 = Vector3.Distance(sortedHits[j].point, transform.position);
 							if(dist < dist2)
@@ -119,7 +119,7 @@ public abstract class WeaponRangedBehaviour : WeaponBehaviour
 				}
 			}
         }
-		for(int k = 0; k < (int)sortedHits.Count; k++)
+		for(int k = 0; k < sortedHits.Count; k++)
 		{
 			// objectsHit can already hold entries from the caller. With Piercing 0 the loop stops
 			// once one object is counted, and with Piercing 2 it stops after three.
