@@ -10,20 +10,9 @@ public class EnemyWaitOnDeath : MonoBehaviour
 {
     public IActor WaitOnTarget;
 
-    private bool m_started;
-
-    private void Start()
-    {
-        GlobalMessenger.AddListener<IActor>( BroadcastMessages.ENEMY_DEATH, OnDeath );
-        m_started = true;
-    }
-
     private void OnEnable()
     {
-        if(m_started)
-        {
-            GlobalMessenger.AddListener<IActor>( BroadcastMessages.ENEMY_DEATH, OnDeath );
-        }
+        GlobalMessenger.AddListener<IActor>( BroadcastMessages.ENEMY_DEATH, OnDeath );
     }
 
     private void OnDisable()
