@@ -2,9 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A sound event that plays one of its clips at random through the AudioManager while sound is on
-/// (the 3D play does not check the setting itself): at the given transform's position, or as a 2D
-/// sound when the transform is null.
+/// A sound event that plays one of its clips at random through the AudioManager while sound is on:
+/// at the given transform's position, or as a 2D sound when the transform is null.
 /// </summary>
 public class AudioEventRandom : MonoBehaviour
 {

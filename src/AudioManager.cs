@@ -17,6 +17,9 @@ public class AudioManager : MonoBehaviour {
 	private AudioSource[] MusicSources;
 	private AudioSource[] AmbientSources;
 
+	// The fade running on each source, so a new fade on a reused source replaces the old one.
+	private Dictionary<AudioSource, Coroutine> m_Fades = new Dictionary<AudioSource, Coroutine>();
+
 	// In order to manage ambient sources we'll keep a list
 	protected class AmbientSound
 	{
@@ -130,6 +133,8 @@ public class AudioManager : MonoBehaviour {
 				m_SoundEnabled = value;
 
 				SetPrefSoundEnabled(value);
+				UpdateFXVolume();
+				UpdateAmbientVolume();
 			} 
 		} 
 	}
@@ -284,9 +289,18 @@ public class AudioManager : MonoBehaviour {
 		yield return null;
 	}
 		
+	// Stops the fade still running on a reused source, so it cannot turn down or stop what plays next.
+	private void StopFade(AudioSource source)
+	{
+		Coroutine fade;
+		if (m_Fades.TryGetValue(source, out fade) && fade != null)
+			StopCoroutine(fade);
+	}
+
 	public void FadeAudioSource(AudioSource source, float dstVolume, float timeToFade) {
 
-		StartCoroutine(FadeAudioSourceCoroutine(source, dstVolume, timeToFade, true   /* respect ducking states */ )); 
+		StopFade(source);
+		m_Fades[source] = StartCoroutine(FadeAudioSourceCoroutine(source, dstVolume, timeToFade, true   /* respect ducking states */ )); 
 	}
 	
 	// PLAY OVERLOADS
@@ -340,6 +354,7 @@ public class AudioManager : MonoBehaviour {
 		source.clip = clip;
 		source.volume = FXVolume;
 		source.pitch = 1.0f;
+		source.loop = false;
 		source.spatialBlend = 0.0f; 
 		if (Camera.main != null) {
 			source.transform.position = Camera.main.transform.position;
@@ -362,6 +377,7 @@ public class AudioManager : MonoBehaviour {
 		source.clip = clip;
 		source.volume = FXVolume;
 		source.pitch = UnityEngine.Random.Range(0.85f,1.15f);
+		source.loop = false;
 		source.spatialBlend = 0.0f; 
 		if (Camera.main != null) {
 			source.transform.position = Camera.main.transform.position;
@@ -443,8 +459,11 @@ public class AudioManager : MonoBehaviour {
 	/// <param name="position">Position.</param>
 	public void PlaySound3D(AudioClip clip, Vector3 position, bool isLooping = false, float volumeScale = 1f)
 	{
-		// Unlike the 2D overloads this ignores SoundEnabled and does not reset pitch, so a random
-		// pitch from PlaySoundRandPitch can carry over.
+		// Like the 2D overloads this does nothing while sound is off. It does not reset pitch, so a
+		// random pitch from PlaySoundRandPitch can carry over.
+		if (!SoundEnabled)
+			return;
+
 		AudioSource source = FXSources[nextFXSource];
 		source.clip = clip;
 		source.volume = FXVolume * volumeScale;
@@ -537,6 +556,7 @@ public class AudioManager : MonoBehaviour {
 					FadeAudioSource(prev, 0.0f, crossFadeTime);	
 			} else {
 				// Without a cross-fade the volume is set at once, including ducking.
+				StopFade(curr);
 				curr.volume = (MusicEnabled)?MusicVolume*m_Ducking:0;
 				curr.Play();	   
 				if (prev.isPlaying)
@@ -648,7 +668,7 @@ public class AudioManager : MonoBehaviour {
 	{
 		for (int i = 0; i < AmbientSources.Length; i++) {
 			if(AmbientSources[i] != null)
-				AmbientSources[i].volume = AmbientVolume*m_Ducking;
+				AmbientSources[i].volume = SoundEnabled?AmbientVolume*m_Ducking:0;
 		}
 	}
 }

@@ -61,6 +61,16 @@ public class AudioTests : TestWorld
 		Assert.False(menu.isPlaying);
 		Assert.Equal(Clip("Audio/Ambient/Wind"), Ambient.clip);
 		Assert.Equal(0.2f, Ambient.volume, 3);
+
+		// Back and forth within a cross-fade: the fade-out still running on the reused source does not stop its music.
+		Audio.PlayMusic(Clip("Audio/Music/Menu"));
+		Engine.Run(10);
+		Audio.PlayMusic(Clip("Audio/Music/Survival"));
+		Engine.Run(40);
+		Assert.Same(run, Audio.CurrentMusicSource);
+		Assert.True(run.isPlaying);
+		Assert.Equal(0.75f, run.volume, 3);
+		Assert.False(menu.isPlaying);
 	}
 
 	[Fact]
@@ -167,6 +177,7 @@ public class AudioTests : TestWorld
 		UIScreen options = OpenOptions();
 		AudioSource menu = Audio.CurrentMusicSource;
 		Tap(options, "Sound/Off");
+		Assert.All(Sources.Take(16), s => Assert.Equal(0f, s.volume));
 		Tap(options, "Music/Off");
 		ButtonSound();
 		Assert.Empty(Played("Audio/UI/Sfx_UI_Gen_Select_Opt_02"));
