@@ -26,7 +26,7 @@ public class Controller_Enemy : MachineMonoBehaviour<Controller_Enemy, EnemyStat
     protected float m_timeOfDeath = 0;  // Time when this zombie died
     protected bool m_obstaclePlaying = false;
     protected float m_wakeDelayOverride = -1;
-    protected float m_wakeDistanceOverride = -1;
+    protected float m_wakeDistanceOverride = 0;
     protected float m_alertDurationOverride = -1;
     protected float m_cleanUpDistanceOverride = -1;
     protected EIdleType m_idleType = EIdleType.Basic;
@@ -174,7 +174,7 @@ public class Controller_Enemy : MachineMonoBehaviour<Controller_Enemy, EnemyStat
                     AwarenessManager.Target = null;
                 }
 
-                ObjectPool.Instance.Recycle(gameObject);
+                SuspendActor();
             }
         }
     }
@@ -272,6 +272,7 @@ public class Controller_Enemy : MachineMonoBehaviour<Controller_Enemy, EnemyStat
         // Reset basic variables
         m_hitPoints = m_desc.m_hitpoints;
         m_timeOfDeath = 0;
+        m_deathType = EDeathType.Generic;
         m_obstaclePlaying = false;
         m_idleLocked = false;
 

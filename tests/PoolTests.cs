@@ -80,6 +80,18 @@ public class PoolTests : TestWorld
 		GameObject[] heads = Pooled(Head);
 		WorldTests.Shoot(zombie.transform.Find("Head").gameObject);
 		Assert.Equal(heads, Live<BodyPart>());
+
+		// Standing at its next spawn (as a spawn point sets it), a shotgun's headshot is a shotgun death, not the handgun's
+		// of before.
+		Assert.Equal((int)EDeathType.Headshot, zombie.Animator.GetInteger(EnemyAnimParameters.DEATH_TYPE));
+		zombie.GetComponent<EnemyAnimEventManager>().OnAnimEvent_DeathComplete();
+		Engine.Run(100);
+		Assert.Same(zombie, WorldTests.Zombie(Game.Instance().Player.transform.position + new Vector3(6f, 0f, 0f)));
+		zombie.IdleType = EIdleType.Basic;
+		CombatTests.SwitchWeapon();
+		WorldTests.Shoot(zombie.transform.Find("Head").gameObject);
+		Assert.True(zombie.IsDead);
+		Assert.Equal((int)EDeathType.Shotgun, zombie.Animator.GetInteger(EnemyAnimParameters.DEATH_TYPE));
 	}
 
 	[Fact]

@@ -261,6 +261,10 @@ public class ServicesTests : TestWorld
 
 		RunTests.BeginRun();
 		RunTests.Advance(300);
+		// Left behind, the named zombie goes back to the pool without its name.
+		RunTests.Advance(250);
+		Assert.False(named.gameObject.activeInHierarchy);
+		Assert.Null(named.GetComponentInChildren<TextMesh>(true));
 		RunEndTests.Kill(3);
 		Restart();
 		Assert.Equal(100, ((Achievement)AchievementsServiceManager.Achievements["Run100"]).PercentCompleted);
