@@ -408,8 +408,8 @@ public class Destructible : MonoBehaviour
     }
 
     /// <summary>
-    /// Restores the unbroken look: collider on, only mesh 0 visible, stage 0. The drop rolls, the
-    /// glint state and the effect socket index are left unchanged.
+    /// Restores the unbroken look: collider on, only mesh 0 visible, stage 0, effects from the
+    /// first socket again. The drop rolls and the glint state are left unchanged.
     /// </summary>
     public virtual void Reset()
     {
@@ -434,6 +434,7 @@ public class Destructible : MonoBehaviour
             }
         }
         m_meshStateIndex = 0;
+        m_fxSocketIndex = 0;
     }
 
     public enum EDestructibleType
@@ -474,7 +475,10 @@ public class Destructible : MonoBehaviour
     // Needs to stay around for anim events on destructibles
     public void ActivateDestruction()
     {
-        ActivateDestruction(new RaycastHit());
+        // With no hit, the effect and any push start from the prop itself.
+        RaycastHit hit = new RaycastHit();
+        hit.point = transform.position;
+        ActivateDestruction(hit);
     }
 
     /// <summary>
@@ -666,14 +670,18 @@ public class Destructible : MonoBehaviour
     }
 
     /// <summary>
-    /// A push breaks one stage and then always applies physics, whatever ForceApplied is.
+    /// A push breaks one stage and then applies physics whatever ForceApplied is, if the prop
+    /// still has a Rigidbody.
     /// </summary>
     private void OnPush(GameObject Source)
     {
         RaycastHit temp = new RaycastHit();
         temp.point = GetComponent<Collider>().ClosestPointOnBounds(Source.transform.position);
         ActivateDestruction(temp);
-        ApplyPhysics(temp);
+        if (m_rigidbody)
+        {
+            ApplyPhysics(temp);
+        }
     }
 
     //Apply physics to the object if a bullet hits it or it is pushed.

@@ -66,6 +66,12 @@ public class Destructible_Explosion : Destructible_StatusEffect
 
     public override void ActivateDestruction(RaycastHit hit)
     {
+        // A prop already broken sends no second blast to its neighbours.
+        if (m_destroyed)
+        {
+            return;
+        }
+
         base.ActivateDestruction(hit);
 
         var colliders = Physics.OverlapSphere(transform.position, m_ExplosionRadius);

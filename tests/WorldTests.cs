@@ -508,6 +508,23 @@ public class WorldTests : TestWorld
 		Touch(can.transform.Find("Blast"), crates[0]);
 		Engine.Run(2);
 		Assert.Equal(0, game.DestructableDestroyed);
+
+		// A gas can that a blast has set to go off, broken before its delay is up, blasts once: the crate beside it,
+		// out of the first blast's reach, is counted once.
+		Overlaps();
+		Destructible Aside(string prop, float x)
+		{
+			GameObject placed = Place(prop, x);
+			placed.transform.parent.position += new Vector3(0f, 0f, 40f);
+			return placed.GetComponent<Destructible>();
+		}
+		Destructible first = Aside("GasCan", 100f), lit = Aside("GasCan", 103f), beside = Aside("Crate", 108f);
+		Engine.Step(Frame);
+		first.ActivateDestruction();
+		lit.ActivateDestruction();
+		Engine.Run(200);
+		Assert.False(beside.GetComponent<Collider>().enabled);
+		Assert.Equal(2, game.DestructableDestroyed);
 	}
 
 	// Each power-up and accessory that the gear screen offers: bought there, it is the runner's accessory in the next
