@@ -20,10 +20,6 @@ public class HandheldMoviePlayer : MonoBehaviour
 
     void Awake()
     {
-        // Whatever Controls the inspector sets is replaced here, so input can always cancel
-        // playback.
-        Controls = FullScreenMovieControlMode.CancelOnInput;
-
         // Add .mp4 if necessary
         if (!System.IO.Path.HasExtension(Path))
         {
@@ -31,6 +27,7 @@ public class HandheldMoviePlayer : MonoBehaviour
             // extension, such as "Intro.MP4" or "intro.mov", stays as is.
             Path += ".mp4";
         }
+        // The Controls set in the inspector hold on a first viewing; once seen, input can cancel.
         if (PlayerPrefs.GetInt("Movie" + Path, 0) == 1)
         {
             Controls = FullScreenMovieControlMode.CancelOnInput;

@@ -105,6 +105,9 @@ public class BootTests : TestWorld
 		Assert.Equal("before after", events);
 
 		Assert.Equal(1, PlayerPrefs.GetInt("MovieIntro.mp4"));
+		// Its hidden controls hold the first time; seen once, a tap may cancel it.
+		Assert.Equal(FullScreenMovieControlMode.Hidden, first.Controls);
+		Assert.Equal(FullScreenMovieControlMode.CancelOnInput, Movie("Intro", false).Controls);
 		Movie("Outro.MP4", true);
 		Engine.Run(1);
 		Assert.Equal(1, PlayerPrefs.GetInt("MovieOutro.MP4"));
