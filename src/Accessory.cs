@@ -92,6 +92,7 @@ public class Accessory : Item
 			Debug.LogError("Tossed Item \"" + PrefabPath + "\" could not be found.");
 			return;
 		}
+		m_accessoryBehavior.m_accessory = this;
 
 		// hide
 		m_accessoryBehavior.gameObject.SetActive(false);

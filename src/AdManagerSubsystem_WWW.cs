@@ -84,6 +84,7 @@ public class AdManagerSubsystem_WWW : AdManagerSubsystem
 
                 // The path is recorded only when the download succeeded.
                 cachedURL = playVideoFile;
+                Owner.NotifyCacheSuccess();
             }
             else
             {

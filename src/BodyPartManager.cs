@@ -13,6 +13,32 @@ public class AccessoryPart
     public GameObject Part;
 
     public int Weight;
+
+    // Where the part sat on its body before it flew off with a whole head.
+    private Transform m_home;
+    private Vector3 m_homePosition;
+    private Quaternion m_homeRotation;
+
+    public void MoveTo(Transform head)
+    {
+        m_home = Part.transform.parent;
+        m_homePosition = Part.transform.localPosition;
+        m_homeRotation = Part.transform.localRotation;
+        Part.transform.parent = head;
+    }
+
+    /// <summary>
+    /// Puts the part back where it sat, if it still rides on the given head.
+    /// </summary>
+    public void ReturnFrom(Transform head)
+    {
+        if (Part.transform.parent == head)
+        {
+            Part.transform.parent = m_home;
+            Part.transform.localPosition = m_homePosition;
+            Part.transform.localRotation = m_homeRotation;
+        }
+    }
 }
 
 public class BodyPartManager : MonoBehaviour
@@ -362,7 +388,7 @@ public class BodyPartManager : MonoBehaviour
             {
                 if (guaranteedPart.Part.activeSelf)
                 {
-                    guaranteedPart.Part.transform.parent = wholeHead.transform;
+                    guaranteedPart.MoveTo(wholeHead.transform);
                 }
             }
 
@@ -370,7 +396,7 @@ public class BodyPartManager : MonoBehaviour
             {
                 if (headwear.Part.activeSelf)
                 {
-                    headwear.Part.transform.parent = wholeHead.transform;
+                    headwear.MoveTo(wholeHead.transform);
                 }
             }
 
@@ -468,7 +494,16 @@ public class BodyPartManager : MonoBehaviour
 
     private void EndBreak(BodyPart part)
     {
-        // Fires three seconds after the break and returns the part to the pool.
+        // Fires three seconds after the break and returns the part to the pool, without the
+        // headwear and guaranteed parts that flew off on it: they go back to this body.
+        foreach (AccessoryPart guaranteedPart in m_guaranteedParts)
+        {
+            guaranteedPart.ReturnFrom(part.transform);
+        }
+        foreach (AccessoryPart headwear in m_headwear)
+        {
+            headwear.ReturnFrom(part.transform);
+        }
         SingletonMonoBehaviour<ObjectPool>.Instance.Recycle(part.gameObject);
     }
 

@@ -368,7 +368,7 @@ public class Inventory : MonoBehaviour {
 
         if( storyMode ) {
             InventoryDesc inv = Game.Instance().StoryInventory != null ? Game.Instance().StoryInventory : m_desc;
-            if( m_desc == null ) {
+            if( inv == null ) {
                 Debug.LogError("No Desc specific for inventory load");
                 return;
             }
@@ -378,7 +378,7 @@ public class Inventory : MonoBehaviour {
         }
         else if( data.InventoryItems.Count == 0 ) {
             InventoryDesc inv = SingletonMonoBehaviour<GameData>.Instance.SurvivalDesc.StartingInventory;
-            if( m_desc == null ) {
+            if( inv == null ) {
                 Debug.LogError("No Desc specific for inventory load");
                 return;
             }
@@ -390,6 +390,7 @@ public class Inventory : MonoBehaviour {
             foreach( ItemSaveData itemData in data.InventoryItems ) {
                 if( itemData.Signature != SingletonMonoBehaviour<GameData>.Instance.PlayerData.SpecialUniqueID ) {
                     Debug.Log("Item was discarded because of bad signature");
+                    continue;
                 }
                 ItemDesc itemDesc = DescLoader.LoadDesc<ItemDesc>(Cipher.Caesar(itemData.DescID, 7));
                 if( itemDesc != null ) {

@@ -46,19 +46,18 @@ public class UISurvivalItemPanel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Runs Refresh first, then captures the name colour; RefreshItem may already have changed
-	/// Name.color before this capture.
+	/// Captures the designed name colour before the first Refresh can turn it white.
 	/// </summary>
 	void Start () {
+	 	if (Name != null) {
+			OriginalNameColor = Name.color;
+		}
+
 	 	Refresh();
 
 	 	if (Animator != null) {
 	 		Animator.SetBool ("Selected", IsSelected);
 	 	}
-
-	 	if (Name != null) {
-			OriginalNameColor = Name.color;
-		}
 	}
 	
 	public void Refresh() {

@@ -154,8 +154,8 @@ public class WeaponRanged : Weapon
             {
                 if (DefaultAmmoID != null)
                 {
-                    // Missing ammo is created at the level-0 maximum and saved. PostInit then
-                    // returns, so the clip and reserve stay unset until it runs again.
+                    // Missing ammo is created at the level-0 maximum and saved, and fills the clip
+                    // and reserve below.
                     Ammo = m_inventory.AddItem(DefaultAmmoID, WeaponRangedDesc.Attributes[0].MaxAmmo) as Ammo;
                     Debug.Log("WARNING WeaponRanged::Start Owner has no ammunition equipped for the current weapon. Ammo Created");
                     m_inventory.SaveInventory();
@@ -164,8 +164,8 @@ public class WeaponRanged : Weapon
                 if (Ammo == null)
                 {
                     Debug.Log("WARNING WeaponRanged::Start Owner has no ammunition equipped for the current weapon.");
+                    return;
                 }
-                return;
             }
 
             // Must set these after WeaponRanged::Start.
