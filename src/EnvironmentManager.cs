@@ -71,7 +71,7 @@ public class EnvironmentManager : MonoBehaviour
         m_spawnedChunkCount             = 0;
 
         m_spawnedChunkCountSinceLandmark    = 0;
-        m_landmarkIndex                     = UnityEngine.Random.Range( 0, m_desc.m_landmarkPrefabs.Length );
+        m_landmarkIndex                     = m_desc != null ? UnityEngine.Random.Range( 0, m_desc.m_landmarkPrefabs.Length ) : 0;
         m_spawnedChunkCountLandmark         = 0;
 
         m_spawningLandmark                  = false;
